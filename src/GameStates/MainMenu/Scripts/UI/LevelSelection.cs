@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Pelnevia.Downhill.UI
+{
+    public class LevelSelection : MonoBehaviour
+    {
+        [SerializeField]
+        private GameObject m_levelSelectionButton;
+    }
+}

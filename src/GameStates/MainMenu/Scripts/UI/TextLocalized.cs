@@ -1,0 +1,40 @@
+using Pelnevia.Framework.EventSystem;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Pelnevia.Downhill.UI
+{
+    [AddComponentMenu("UI/Localized Text", 10)]
+
+    public class TextLocalized : Text, ILocalizable
+    {
+        [SerializeField]
+        private string m_locaKeyString = string.Empty;
+
+        public void SetID(string locaKey)
+        {
+            m_locaKeyString = locaKey.ToUpper();
+            UpdateLanguage();
+        }
+
+        protected override void Start()
+        {
+            SetID(m_locaKeyString);
+
+            if (Application.isPlaying)
+            {
+                EventManager.AddListener(EventCollection.LOCALIZATION_CHANGED, UpdateLanguage);
+            }
+
+            base.Start();
+        }
+
+        /// <summary>
+        /// Fetch the current language for display.
+        /// </summary>
+        public void UpdateLanguage()
+        {
+            text = LocalizationManager.GetLocalizedString(m_locaKeyString);
+        }
+    }
+}

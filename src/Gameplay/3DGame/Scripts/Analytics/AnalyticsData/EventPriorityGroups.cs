@@ -1,0 +1,12 @@
+namespace Pelnevia.Downhill.Analytics
+{
+    public enum EventPriorityGroups
+    {
+        UIPriority,
+        GameplayModePriority,
+        CrashPriority,
+        ResetPlayerPriority,
+        FinishPriority,
+        PlayerPathPriority
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Pelnevia.Downhill.Cameras {
+    public enum CameraTargetPriority {
+        High,
+        Medium,
+        Low
+    };
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace Pelnevia.Downhill.Factories {
+    public delegate GameObject GetRagdollInstance(Transform playerTransform);
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Pelnevia.Downhill.Vehicle.Animation {
+    interface IVehicleAnimation {
+        void UpdateAnimation();
+        void Reset();
+
+        void Pause();
+        void Play();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Pelnevia.Downhill.SaveGame.Parameter {
+    public enum Gender {
+		Female = 0,
+		Male = 1,
+	}
+}

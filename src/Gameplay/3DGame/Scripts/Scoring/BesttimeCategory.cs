@@ -1,0 +1,8 @@
+namespace Pelnevia.Downhill.Scoring {
+    public enum BesttimeCategory {
+        None,
+        Personal,
+        Daily,
+        AllTime
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine.Assertions;
+
+namespace Pelnevia.Downhill.Tracks.Grounds {
+	public interface IRequiredGroundInfo {
+		GroundInfo groundInfo {
+			set;
+		}
+	}
+}

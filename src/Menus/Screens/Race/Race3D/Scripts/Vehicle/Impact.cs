@@ -1,0 +1,25 @@
+using UnityEngine;
+using Pelnevia.Framework;
+
+namespace Pelnevia.Downhill.Vehicle
+{
+	public class Impact {
+		public Vector2D position;
+		public Vector2D speed;
+		public float force;
+
+		public Impact(Vector3 position, Vector2D speed, float impactScale) {
+			this.position = (Vector2D)position;
+			this.speed = speed;
+			this.force = speed.magnitude * impactScale;
+		}
+
+		public Impact(Collision collision, Vector2D speed) {
+			this.position = (Vector2D)collision.contacts[0].point;
+			this.speed = speed;
+
+			var impactScale = collision.collider.GetComponent<VehicleHitZone>().ImpactScale;
+			this.force = speed.magnitude * impactScale;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Pelnevia.Downhill.Vehicle.Controller
+{
+    public class RequiresVehicleControllerInjectionAttribute : System.Attribute 
+    {
+        
+    }
+}

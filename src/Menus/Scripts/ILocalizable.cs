@@ -1,0 +1,5 @@
+namespace Pelnevia.Downhill.UI {
+    public interface ILocalizable {
+        void SetID(string key);
+    }
+}

@@ -1,0 +1,5 @@
+public interface ISceneTimeDisplay {
+    void SetActive();
+    void OnReset();
+    void SetTime();
+}

@@ -1,0 +1,110 @@
+using Pelnevia.Framework;
+using System;
+using UnityEngine;
+using Rewired;
+
+namespace Pelnevia.Downhill.Input.Devices
+{
+    public class KeyboardDevice : IInputDevice
+    {
+        // Rewired ids
+        private const int CATEGORY_USER_LAYOUTS = 0;
+        private const int CATEGORY_DEFAULT = 2;
+        private const int ACTION_ACCELERATION = 3;
+        private const int ACTION_RELATIVE_STEERING = 14;
+        private const int LAYOUT_KEYBOARD_DEFAULT = 0;
+        private const int LAYOUT_KEYBOARD_INVERTED = 1;
+        private const int LAYOUT_KEYBOARD_MOUSE_STEER = 2;
+        private const int LAYOUT_KEYBOARD_TEXT_FIELD = 3;
+
+        // Player as reference to rewired
+        Player m_player;
+
+        // properties
+        public float Steering { get; private set; }
+        public float Acceleration { get; private set; }
+        public bool IsActive
+        {
+            get
+            {
+                Keyboard kb = m_player.controllers.Keyboard;
+                return (ReInput.time.unscaledTime - kb.GetLastTimeActive()) < 0.1f;
+            }
+        }
+
+        // Current mapping
+        private KeyboardConfigurations m_currentConfiguration;
+        public KeyboardConfigurations CurrentConfiguration
+        {
+            get { return m_currentConfiguration; }
+            set
+            {
+                if (m_currentConfiguration != value)
+                {
+                    m_currentConfiguration = value;
+                }
+            }
+        }
+
+        // Get buttons out of the player
+        public bool GetButton(int buttonID) { return m_player.GetButton(buttonID); }
+
+        // Interface methods
+        public void Initialize(Rewired.Player player, Func<Transform> getPlayerTransform, Func<Transform> getCameraTransform)
+        {
+            m_player = player;
+        }
+
+        public void UpdateInput()
+        {
+            Acceleration = m_player.GetAxis(ACTION_ACCELERATION);
+
+            if (m_currentConfiguration != KeyboardConfigurations.MouseSteering)
+            {
+                Steering = m_player.GetAxis(ACTION_RELATIVE_STEERING);
+            }
+            else
+            {
+                Steering = 0f;
+            }
+        }
+
+        public void SetMode(bool menuMode, bool textMode)
+        {
+            bool menuMap = menuMode && !textMode;
+            bool gameplayMap = !menuMode && !textMode;
+            bool textMap = textMode;
+
+            // toggle menu maps
+            foreach(ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_USER_LAYOUTS, ControllerType.Keyboard))
+            {
+                bool toggle = (menuMap && (map.layoutId != LAYOUT_KEYBOARD_TEXT_FIELD)) || (textMap && (LAYOUT_KEYBOARD_TEXT_FIELD == map.layoutId));
+                map.enabled = toggle;
+            }
+
+            // toggle gameplay maps
+            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_DEFAULT, ControllerType.Keyboard))
+            {
+                bool toggle = gameplayMap && (Config2RewiredLayoutID(m_currentConfiguration) == map.layoutId);
+                map.enabled = toggle;
+            }
+        }
+
+        private int Config2RewiredLayoutID(KeyboardConfigurations config)
+        {
+            switch (config)
+            {
+                case KeyboardConfigurations.Default:
+                    return LAYOUT_KEYBOARD_DEFAULT;
+
+                case KeyboardConfigurations.Inverted:
+                    return LAYOUT_KEYBOARD_INVERTED;
+
+                case KeyboardConfigurations.MouseSteering:
+                    return LAYOUT_KEYBOARD_MOUSE_STEER;
+            }
+
+            return -1;
+        }
+    }
+}
