@@ -1,0 +1,149 @@
+// The host program: does Unity's part for the game (builds scene 0, runs the frames) and nothing more.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+
+namespace Downhill.Host
+{
+    public static class Host
+    {
+        public const string GameType = "Pelnevia.Downhill.Game";
+
+        /// <summary>Scene 0 ("gameplay"): one object carrying the game, and the event system the UI needs.</summary>
+        public static void BuildScene0()
+        {
+            new GameObject("EventSystem", typeof(EventSystem));
+            Add("Game", GameType);
+        }
+
+        public static void Boot()
+        {
+            Devices.Reset();
+            EngineLoop.Boot(BuildScene0);
+        }
+
+        /// <summary>What the editor's Add Component does: puts a component on an object, creating the object if it is missing.</summary>
+        public static Component Add(string objectPath, string typeName)
+        {
+            Type type = AssetLoader.ResolveType(typeName);
+            GameObject go = GameObject.Find(objectPath);
+            if (go == null)
+            {
+                Transform parent = null;
+                foreach (string part in objectPath.Split('/'))
+                {
+                    Transform next = parent != null ? parent.Find(part) : GameObject.Find(part)?.transform;
+                    if (next == null)
+                    {
+                        next = new GameObject(part).transform;
+                        next.SetParent(parent, false);
+                    }
+                    parent = next;
+                }
+                go = parent.gameObject;
+            }
+            return go.AddComponent(type);
+        }
+
+        /// <summary>What a renderer would show, as text: the active camera and the active UI.</summary>
+        public static string Screen()
+        {
+            Camera cam = Camera.main ?? UnityEngine.Object.FindObjectOfType<Camera>();
+            string camera = cam == null ? "camera: none" : string.Format(CultureInfo.InvariantCulture, "camera {0} at {1} looking {2}",
+                cam.name, cam.transform.position, cam.transform.forward);
+            return camera + System.Environment.NewLine + UIStandIn.Describe();
+        }
+
+        private static float Seconds(string[] args, int index, float fallback)
+        {
+            return args.Length > index ? float.Parse(args[index], CultureInfo.InvariantCulture) : fallback;
+        }
+
+        /// <summary>Runs one command; false when the host should end.</summary>
+        public static bool Execute(string line, TextWriter output)
+        {
+            string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (args.Length == 0 || args[0].StartsWith("#"))
+            {
+                return true;
+            }
+            switch (args[0])
+            {
+                case "wait":
+                    EngineLoop.Run(Seconds(args, 1, EngineLoop.FrameTime));
+                    break;
+                case "key":
+                    KeyCode key = Enum.Parse<KeyCode>(args[1], true);
+                    Devices.Keyboard.Press(key);
+                    EngineLoop.Run(Seconds(args, 2, EngineLoop.FrameTime));
+                    Devices.Keyboard.Release(key);
+                    EngineLoop.Frame();
+                    break;
+                case "click":
+                    if (!UIStandIn.Click(string.Join(" ", args.Skip(1))))
+                    {
+                        output.WriteLine("nothing to click: " + string.Join(" ", args.Skip(1)));
+                    }
+                    EngineLoop.Frame();
+                    break;
+                case "pad":
+                    Devices.Gamepad.Set(args[1], Seconds(args, 2, 0f));
+                    EngineLoop.Frame();
+                    break;
+                case "touch":
+                    Devices.Touchscreen.Begin(0, new Vector2(Seconds(args, 1, 0f), Seconds(args, 2, 0f)));
+                    EngineLoop.Run(Seconds(args, 3, EngineLoop.FrameTime));
+                    Devices.Touchscreen.End(0);
+                    EngineLoop.Frame();
+                    break;
+                case "screen":
+                    output.WriteLine(Screen());
+                    break;
+                case "add":
+                    Add(args[1], args[2]);
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    output.WriteLine("unknown command: " + line);
+                    break;
+            }
+            return !Application.quitRequested;
+        }
+
+        public static int Main(string[] argv)
+        {
+            try
+            {
+                Boot();
+            }
+            catch (InvalidDataException e)
+            {
+                System.Console.Out.WriteLine("cannot start: " + e.Message);
+                return 1;
+            }
+            EngineLoop.Frame();
+            string line;
+            while ((line = System.Console.In.ReadLine()) != null)
+            {
+                try
+                {
+                    if (!Execute(line.Trim(), System.Console.Out))
+                    {
+                        break;
+                    }
+                }
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidDataException)
+                {
+                    System.Console.Out.WriteLine("bad command: " + line + " (" + e.Message + ")");
+                }
+            }
+            EngineLoop.Quit();
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in for Rewired's Rewired.Integration.UnityUI.RewiredStandaloneInputModule (the plug-in cannot be had here):
+// turns player 0's UI actions into navigation events (move, submit, cancel) for the selected UI object.
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Rewired.Integration.UnityUI
+{
+    public class RewiredStandaloneInputModule : BaseInputModule
+    {
+        private const float MoveDeadZone = 0.6f;
+
+        [SerializeField] private string m_submitButton = "UISubmit";
+        [SerializeField] private string m_cancelButton = "UICancel";
+        [SerializeField] private string m_horizontalAxis = "UIHorizontal";
+        [SerializeField] private string m_verticalAxis = "UIVertical";
+        [SerializeField] private float m_repeatDelay = 0.5f;
+        [SerializeField] private float m_inputActionsPerSecond = 10f;
+
+        [System.NonSerialized] private MoveDirection m_lastMoveDir = MoveDirection.None;
+        [System.NonSerialized] private int m_consecutiveMoves;
+        [System.NonSerialized] private float m_nextMoveTime;
+
+        /// <summary>Action name that submits the selected object.</summary>
+        public string submitButton
+        {
+            get { return m_submitButton; }
+            set { m_submitButton = value; }
+        }
+
+        /// <summary>Action name that cancels.</summary>
+        public string cancelButton
+        {
+            get { return m_cancelButton; }
+            set { m_cancelButton = value; }
+        }
+
+        /// <summary>Action name of the horizontal navigation axis.</summary>
+        public string horizontalAxis
+        {
+            get { return m_horizontalAxis; }
+            set { m_horizontalAxis = value; }
+        }
+
+        /// <summary>Action name of the vertical navigation axis.</summary>
+        public string verticalAxis
+        {
+            get { return m_verticalAxis; }
+            set { m_verticalAxis = value; }
+        }
+
+        /// <summary>Seconds a held direction waits before it repeats.</summary>
+        public float repeatDelay
+        {
+            get { return m_repeatDelay; }
+            set { m_repeatDelay = value; }
+        }
+
+        public override void Process()
+        {
+            EventSystem system = EventSystem.current;
+            if (!ReInput.isReady || system == null)
+            {
+                return;
+            }
+            GameObject selected = system.currentSelectedGameObject;
+            bool used = false;
+            if (selected != null)
+            {
+                BaseEventData update = GetBaseEventData();
+                ExecuteEvents.Execute(selected, update, ExecuteEvents.updateSelectedHandler);
+                used = update.used;
+            }
+            if (!system.sendNavigationEvents || used)
+            {
+                return;
+            }
+            Player player = ReInput.players.GetPlayer(0);
+            if (!SendMove(player, system))
+            {
+                SendSubmitOrCancel(player, system);
+            }
+        }
+
+        /// <summary>Sends a move on a fresh push, then again after the repeat delay, then at the repeat rate.</summary>
+        private bool SendMove(Player player, EventSystem system)
+        {
+            float x = player.GetAxis(m_horizontalAxis);
+            float y = player.GetAxis(m_verticalAxis);
+            AxisEventData data = GetAxisEventData(x, y, MoveDeadZone);
+            if (data.moveDir == MoveDirection.None)
+            {
+                m_consecutiveMoves = 0;
+                m_lastMoveDir = MoveDirection.None;
+                return false;
+            }
+            float now = Time.realtimeSinceStartup;
+            bool freshPush = data.moveDir != m_lastMoveDir || player.GetButtonDown(m_horizontalAxis) || player.GetButtonDown(m_verticalAxis);
+            if (freshPush)
+            {
+                m_consecutiveMoves = 0;
+            }
+            else if (now < m_nextMoveTime)
+            {
+                return false;
+            }
+            m_nextMoveTime = now + (m_consecutiveMoves == 0 ? m_repeatDelay : 1f / Mathf.Max(0.01f, m_inputActionsPerSecond));
+            m_consecutiveMoves++;
+            m_lastMoveDir = data.moveDir;
+            GameObject selected = system.currentSelectedGameObject;
+            if (selected == null)
+            {
+                return false;
+            }
+            ExecuteEvents.Execute(selected, data, ExecuteEvents.moveHandler);
+            return data.used;
+        }
+
+        private void SendSubmitOrCancel(Player player, EventSystem system)
+        {
+            GameObject selected = system.currentSelectedGameObject;
+            if (selected == null)
+            {
+                return;
+            }
+            BaseEventData data = GetBaseEventData();
+            if (player.GetButtonDown(m_submitButton))
+            {
+                ExecuteEvents.Execute(selected, data, ExecuteEvents.submitHandler);
+            }
+            if (player.GetButtonDown(m_cancelButton) && !data.used)
+            {
+                ExecuteEvents.Execute(system.currentSelectedGameObject, data, ExecuteEvents.cancelHandler);
+            }
+        }
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for Unity's UnityEngine.Bounds (the real engine cannot be had here).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>An axis-aligned box given by its center and extents (half its size).</summary>
+    [Serializable]
+    public struct Bounds : IEquatable<Bounds>
+    {
+        private Vector3 m_Center;
+        private Vector3 m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extents = size * 0.5f;
+        }
+
+        public Vector3 center
+        {
+            get { return m_Center; }
+            set { m_Center = value; }
+        }
+
+        public Vector3 size
+        {
+            get { return m_Extents * 2f; }
+            set { m_Extents = value * 0.5f; }
+        }
+
+        public Vector3 extents
+        {
+            get { return m_Extents; }
+            set { m_Extents = value; }
+        }
+
+        public Vector3 min
+        {
+            get { return m_Center - m_Extents; }
+            set { SetMinMax(value, max); }
+        }
+
+        public Vector3 max
+        {
+            get { return m_Center + m_Extents; }
+            set { SetMinMax(min, value); }
+        }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            m_Extents = (max - min) * 0.5f;
+            m_Center = min + m_Extents;
+        }
+
+        /// <summary>Grows the box to include point.</summary>
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        /// <summary>Grows the box to include the other box.</summary>
+        public void Encapsulate(Bounds bounds)
+        {
+            Encapsulate(bounds.center - bounds.extents);
+            Encapsulate(bounds.center + bounds.extents);
+        }
+
+        /// <summary>Grows the size by amount along each axis.</summary>
+        public void Expand(float amount)
+        {
+            amount *= 0.5f;
+            m_Extents += new Vector3(amount, amount, amount);
+        }
+
+        public void Expand(Vector3 amount)
+        {
+            m_Extents += amount * 0.5f;
+        }
+
+        /// <summary>True when point lies inside the box or on its surface.</summary>
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x
+                && point.y >= lo.y && point.y <= hi.y
+                && point.z >= lo.z && point.z <= hi.z;
+        }
+
+        /// <summary>The point of the box nearest to point (point itself when inside).</summary>
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return new Vector3(
+                Mathf.Clamp(point.x, lo.x, hi.x),
+                Mathf.Clamp(point.y, lo.y, hi.y),
+                Mathf.Clamp(point.z, lo.z, hi.z));
+        }
+
+        /// <summary>The squared distance from point to the box (0 inside).</summary>
+        public float SqrDistance(Vector3 point)
+        {
+            return (ClosestPoint(point) - point).sqrMagnitude;
+        }
+
+        /// <summary>True when the boxes overlap or touch.</summary>
+        public bool Intersects(Bounds bounds)
+        {
+            Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
+            return aMin.x <= bMax.x && aMax.x >= bMin.x
+                && aMin.y <= bMax.y && aMax.y >= bMin.y
+                && aMin.z <= bMax.z && aMax.z >= bMin.z;
+        }
+
+        public bool IntersectRay(Ray ray)
+        {
+            float distance;
+            return IntersectRay(ray, out distance);
+        }
+
+        /// <summary>
+        /// Slab test of the ray against the box. distance is where the ray enters the box;
+        /// it is negative when the ray starts inside.
+        /// </summary>
+        public bool IntersectRay(Ray ray, out float distance)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            Vector3 o = ray.origin;
+            Vector3 d = ray.direction;
+            float tMin = float.NegativeInfinity;
+            float tMax = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (Math.Abs(d[axis]) < 1e-12f)
+                {
+                    if (o[axis] < lo[axis] || o[axis] > hi[axis])
+                    {
+                        distance = 0f;
+                        return false;
+                    }
+                    continue;
+                }
+                float inv = 1f / d[axis];
+                float t1 = (lo[axis] - o[axis]) * inv;
+                float t2 = (hi[axis] - o[axis]) * inv;
+                if (t1 > t2)
+                {
+                    float tmp = t1;
+                    t1 = t2;
+                    t2 = tmp;
+                }
+                tMin = Math.Max(tMin, t1);
+                tMax = Math.Min(tMax, t2);
+                if (tMin > tMax)
+                {
+                    distance = 0f;
+                    return false;
+                }
+            }
+            if (tMax < 0f)
+            {
+                distance = 0f;
+                return false;
+            }
+            distance = tMin;
+            return true;
+        }
+
+        public static bool operator ==(Bounds lhs, Bounds rhs)
+        {
+            return lhs.center == rhs.center && lhs.extents == rhs.extents;
+        }
+
+        public static bool operator !=(Bounds lhs, Bounds rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public bool Equals(Bounds other)
+        {
+            return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Bounds b && Equals(b);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
+        }
+
+        public override string ToString()
+        {
+            return "Center: " + m_Center.ToString() + ", Extents: " + m_Extents.ToString();
+        }
+    }
+}
