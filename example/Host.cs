@@ -11,13 +11,11 @@ namespace Downhill.Host
 {
     public static class Host
     {
-        public const string GameType = "Pelnevia.Downhill.Game";
-
         /// <summary>Scene 0 ("gameplay"): one object carrying the game, and the event system the UI needs.</summary>
         public static void BuildScene0()
         {
             new GameObject("EventSystem", typeof(EventSystem));
-            Add("Game", GameType);
+            new GameObject("Game").AddComponent<Pelnevia.Downhill.Game>();
         }
 
         public static void Boot()
@@ -117,15 +115,7 @@ namespace Downhill.Host
 
         public static int Main(string[] argv)
         {
-            try
-            {
-                Boot();
-            }
-            catch (InvalidDataException e)
-            {
-                System.Console.Out.WriteLine("cannot start: " + e.Message);
-                return 1;
-            }
+            Boot();
             EngineLoop.Frame();
             string line;
             while ((line = System.Console.In.ReadLine()) != null)

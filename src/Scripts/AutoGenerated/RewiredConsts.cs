@@ -55,6 +55,16 @@ namespace RewiredConsts {
         public const int RESET_PLAYER = 25;
         [Rewired.Dev.ActionIdFieldInfo(categoryName = "Game Play", friendlyName = "Reset game")]
         public const int RESET_GAME = 24;
+        [Rewired.Dev.ActionIdFieldInfo(categoryName = "Game Play", friendlyName = "Pause or resume the run")]
+        public const int PAUSE = 31;
+        [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu Actions", friendlyName = "Popup: yes")]
+        public const int POPUP_YES = 32;
+        [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu Actions", friendlyName = "Popup: no")]
+        public const int POPUP_NO = 33;
+        [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu Actions", friendlyName = "Popup: cancel")]
+        public const int POPUP_CANCEL = 34;
+        [Rewired.Dev.ActionIdFieldInfo(categoryName = "Menu Actions", friendlyName = "Open cross settings")]
+        public const int OPEN_CROSS_SETTINGS = 35;
     }
 
     public static class Category {

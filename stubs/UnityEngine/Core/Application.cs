@@ -78,7 +78,7 @@ namespace UnityEngine
         }
 
         /// <summary>No renderer here: the request is logged.</summary>
-        public static void CaptureScreenshot(string filename)
+        public static void CaptureScreenshot(string filename, int superSize = 0)
         {
             Debug.Log("Application.CaptureScreenshot " + filename);
         }

@@ -26,6 +26,9 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
+        /// <summary>An editor flag (static batching); kept, with no renderer to batch.</summary>
+        public bool isStatic { get; set; }
+
         public GameObject() : this("New Game Object")
         {
         }

@@ -157,6 +157,11 @@ namespace UnityEngine
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
 
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
+        {
+            Translate(new Vector3(x, y, z), relativeTo);
+        }
+
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(eulers);

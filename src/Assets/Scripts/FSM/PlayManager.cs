@@ -518,7 +518,7 @@ namespace Pelnevia.Downhill
                 }
             }
 
-            CameraManager.playCamera.ResetOverride(continued ? 3f : 0f);
+            CameraManager.playCamera.ResetOverride(continued ? 3f : 0f, ~0 /* all ResetFlags */);
 
             ScreenBase.Hide<LoadingScreen>();
         }

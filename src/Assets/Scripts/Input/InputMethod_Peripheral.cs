@@ -332,7 +332,7 @@ namespace Pelnevia.Downhill.Input
 				m_boostActive = m_rewiredPlayer.GetButton((int)Actions.Boost);
 
 				if (m_rewiredPlayer.GetButtonDown((int)Actions.Screenshot)) // screenshot
-					Application.CaptureScreenshot(Application.dataPath + "/Screenshot_" + DateTime.Now.ToString("MM_dd-HH_mm_ss") + ".png", 2);
+					UnityEngine.Application.CaptureScreenshot(UnityEngine.Application.dataPath + "/Screenshot_" + DateTime.Now.ToString("MM_dd-HH_mm_ss") + ".png", 2);
 			}
 
 		}

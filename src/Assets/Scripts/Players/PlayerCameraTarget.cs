@@ -31,7 +31,7 @@ namespace Pelnevia.Downhill.Players
 
         public CameraTargetPriority cameraTargetPriority
         {
-            get { return m_isLocalPlayer ? CameraTargetPriority.Player : CameraTargetPriority.MainAI; }
+            get { return m_isLocalPlayer ? CameraTargetPriority.High : CameraTargetPriority.Medium; }
         }
 
         public Vector3 position

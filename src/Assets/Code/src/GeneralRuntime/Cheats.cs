@@ -4,7 +4,8 @@ using Pelnevia.Framework.EventSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace Pelnevia.Downhill.Degbugging {
+namespace Pelnevia.Downhill.Debugging {
+    using Input = UnityEngine.Input; // Pelnevia.Downhill.Input (a namespace) would hide UnityEngine.Input here
     public class Cheats : MonoBehaviour {
         bool m_active;
         bool m_textModeOverride;

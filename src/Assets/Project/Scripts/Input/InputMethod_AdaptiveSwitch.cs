@@ -5,6 +5,7 @@ using Pelnevia.Framework;
 using Pelnevia.Framework.EventSystem;
 using Rewired;
 using UnityEngine;
+using Helper = Pelnevia.Framework.Helper;
 
 namespace Pelnevia.Downhill.Input
 {
@@ -379,52 +380,52 @@ namespace Pelnevia.Downhill.Input
             // When paused or not running, always enable
             if (IsInAnyMenu)
             {
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.EscapeRun))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_CANCEL))
                     EventManager.TriggerEvent(EventCollection.CLICK_BACK);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Pause))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.PAUSE))
                 {
                     EventManager.TriggerEvent(EventCollection.CLICK_RESUME);
                     PlayManager.PlayerActivate(m_player.ID);
                 }
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OpenRunProgressionMenu))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_ACTION_1))
                     EventManager.TriggerEvent(EventCollection.MAP_ZOOM_IN);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OpenRankOverview))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_ACTION_2))
                     EventManager.TriggerEvent(EventCollection.MAP_ZOOM_OUT);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UIDown))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_DOWN))
                     EventManager.TriggerEvent(EventCollection.CLICK_DOWN);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UIRight))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_RIGHT))
                     EventManager.TriggerEvent(EventCollection.RIGHT);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UILeft))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_LEFT))
                     EventManager.TriggerEvent(EventCollection.LEFT);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UIUp))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_UP))
                     EventManager.TriggerEvent(EventCollection.CLICK_UP);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Popup_No))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.POPUP_NO))
                     EventManager.TriggerEvent(EventCollection.POPUP_NO);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Popup_Yes))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.POPUP_YES))
                     EventManager.TriggerEvent(EventCollection.POPUP_YES);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Popup_Cancel))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.POPUP_CANCEL))
                     EventManager.TriggerEvent(EventCollection.POPUP_CANCEL);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OpenCrossSettings))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OPEN_CROSS_SETTINGS))
                     EventManager.TriggerEvent(EventCollection.OPEN_CROSS_SETTINGS);
             }
             else
             {
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.EscapeRun))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_CANCEL))
                     EventManager.TriggerEvent(EventCollection.PAUSE);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.Pause))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.PAUSE))
                     EventManager.TriggerEvent(EventCollection.PAUSE);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OpenRunProgressionMenu))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_ACTION_1))
                     EventManager.TriggerEvent(EventCollection.MAP_ZOOM_IN);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.OpenRankOverview))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_ACTION_2))
                     EventManager.TriggerEvent(EventCollection.DEBUG_RANK_IN);
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.RestartFromStart))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.RESET_GAME))
                 {
                     GameTime.CallDelayed(() =>
                     {
                         EventManager.TriggerEvent(EventCollection.OPEN_MAIN_MENU);
                     }, 1);
                 }
-                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.LooseRecord))
+                if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.SCREENSHOT))
                     Application.CaptureScreenshot(Application.dataPath + "/Screenshot_" + System.DateTime.Now.ToString("MM_dd-HH_mm_ss") + ".png", 2);
             }
         }
@@ -469,7 +470,7 @@ namespace Pelnevia.Downhill.Input
         {
             device.UpdateInput();
             acceleration = device.Acceleration;
-            boost = device.GetButton(RewiredConsts.Action.Boost);
+            boost = device.GetButton(RewiredConsts.Action.BOOST);
         }
         #endregion
 

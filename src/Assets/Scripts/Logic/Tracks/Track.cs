@@ -307,7 +307,7 @@ namespace Pelnevia.Downhill.Tracks
         /// <summary>
         /// Initializes the track.
         /// </summary>
-        public void Initialize(bool isPrimaryScene, TransitionTimes blendTime)
+        public void Initialize(bool isPrimaryScene, TransitionTimes blendTime = null)
         {
             // DO NOT REMOVE!
             StopCoroutine(nameof(SetEnvironmentParameter));

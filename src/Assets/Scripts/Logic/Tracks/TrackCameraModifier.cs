@@ -11,7 +11,7 @@ namespace Pelnevia.Downhill.Tracks
     public class TrackCameraModifier : MonoBehaviour, ICameraModifierSource
     {
         [SerializeField]
-        private CameraModifierParameters m_parameters = null;
+        private CameraModifierParameters m_parameters = default;
 
         private static AnimationCurve s_distanceInfluenceMap;
         private Transform m_transform;

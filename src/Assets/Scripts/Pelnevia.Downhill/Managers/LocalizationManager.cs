@@ -1,7 +1,7 @@
 using Pelnevia.Framework.EventSystem;
 using System.Collections.Generic;
 
-using SettingsPersistent = Pelnevia.Downhill.SaveGame.SaveManager.Settings;
+using SettingsPersistent = Pelnevia.Downhill.SaveGame.SaveManager;
 
 namespace Pelnevia.Downhill
 {
@@ -32,7 +32,7 @@ namespace Pelnevia.Downhill
 
         protected override void Initialize()
         {
-            ChangeLanguage((Language)SettingsPersistent.Current.language);
+            ChangeLanguage((Language)SettingsPersistent.Settings.Current.language);
         }
 
         void LoadLanguage(Language lang)

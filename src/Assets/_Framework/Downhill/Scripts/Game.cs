@@ -7,7 +7,7 @@ using Pelnevia.Downhill.Managers;
 using Pelnevia.Downhill.Input;
 using Pelnevia.Downhill.UI;
 using Pelnevia.Downhill.UI.Screens;
-using Pelnevia.Downhill.Degbugging;
+using Pelnevia.Downhill.Debugging;
 using UnityEngine;
 
 namespace Pelnevia.Downhill 
@@ -53,7 +53,7 @@ namespace Pelnevia.Downhill
 
             LoadGameState();
 
-            ScreenBase.CreateOrShow<SplashScreen>(immediateClose: true);
+            ScreenBase.CreateOrShow<SplashScreen>(onTop: true);
 
             KSDemo.TimeUp();
         }

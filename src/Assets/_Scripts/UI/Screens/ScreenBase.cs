@@ -45,7 +45,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_setSelectionKey = 0;
         }
 
-        public static T CreateOrShow<T>(bool onTop)
+        public static T CreateOrShow<T>(bool onTop = true)
             where T : ScreenBase
         {
             ScreenBase showScreen = null;

@@ -10,6 +10,7 @@ using Pelnevia.Downhill.UI.Screens.Helper;
 using System;
 using Pelnevia.Framework.Social;
 using TMPro;
+using Constants = Pelnevia.Framework.Constants;
 
 namespace Pelnevia.Downhill.UI.Screens
 {

@@ -61,6 +61,16 @@ namespace Pelnevia.Downhill.Players
             TryToActivateBoost();
             m_usedThisFrameRegular = true;
         }
+
+        public void AddStamina(float staminaValueToAdd)
+        {
+            m_stamina = Mathf.Clamp(m_stamina + staminaValueToAdd, 0, m_maxStamina);
+        }
+
+        public void RemoveStamina(float staminaValueToRemove)
+        {
+            m_stamina = Mathf.Clamp(m_stamina - staminaValueToRemove, 0, m_maxStamina);
+        }
         #endregion
 
         void TryToActivateBoost()

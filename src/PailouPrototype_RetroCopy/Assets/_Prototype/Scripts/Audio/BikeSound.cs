@@ -1,6 +1,7 @@
 using UnityEngine;
 using Pelnevia.Downhill.Vehicle;
 using Pelnevia.Downhill.Vehicle.Controller;
+using Pelnevia.Framework;
 using Pelnevia.Framework.EventSystem;
 using System.Collections;
 using Pelnevia.Framework.Audio;

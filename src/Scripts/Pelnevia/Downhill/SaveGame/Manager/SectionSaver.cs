@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using Pelnevia.Downhill.SaveGame.Parameter;
 using Pelnevia.Downhill.Tracks;
+using TrackParameter = Pelnevia.Downhill.SaveGame.Parameter.TrackParameter;
 
 namespace Pelnevia.Downhill.SaveGame
 {

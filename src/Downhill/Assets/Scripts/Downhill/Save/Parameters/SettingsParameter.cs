@@ -38,7 +38,7 @@ namespace Pelnevia.Downhill.SaveGame.Parameter
             if (applyDefaultValues)
             {
                 SetDefaultInput();
-                inUIMode = (int)Input.InputMethod_Touch.UIControlMode.Digital;
+                inUIMode = (int)Input.InputMethod_Touch.UIControlMode.Constant;
                 inHaptic = true;
                 inJoySM = 0; // input_joystick steer mode
                 inAdaptGP = 0;
@@ -192,7 +192,7 @@ namespace Pelnevia.Downhill.SaveGame.Parameter
 
         private void SetDefaultInput()
         {
-            inMode = (int)InputManager.InputType.Touch;
+            inMode = (int)InputManager.InputType.TouchOrMouse;
         }
 
         public override void Initialize()

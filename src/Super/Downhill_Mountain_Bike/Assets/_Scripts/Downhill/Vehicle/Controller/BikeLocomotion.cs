@@ -10,6 +10,7 @@ using Pelnevia.Framework.Character;
 using UnityEngine;
 using Pelnevia.Framework.EventSystem;
 using Pelnevia.Framework.Helper;
+using Constants = Pelnevia.Framework.Constants;
 
 using Console = Pelnevia.Framework.Console;
 

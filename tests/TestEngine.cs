@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Downhill.Tests
+{
+    /// <summary>Starts the stand-in engine with an empty scene 0 and fresh saved data.</summary>
+    public static class TestEngine
+    {
+        public static void Boot(Action buildScene0 = null)
+        {
+            string data = Path.Combine(Path.GetTempPath(), "downhill-tests", Guid.NewGuid().ToString("N"));
+            System.Environment.SetEnvironmentVariable("DOWNHILL_DATA_PATH", data);
+            Devices.Reset();
+            EngineLoop.Boot(buildScene0 ?? (() => { }));
+        }
+    }
+}
