@@ -70,11 +70,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
         m_hits.Add(new Hit { hitType = "start" });
     }
 
-    public void StopSession()
-    {
-        m_hits.Add(new Hit { hitType = "end" });
-    }
-
     public void LogScreen(string title)
     {
         LogScreen(new AppViewHitBuilder().SetScreenName(title));
@@ -112,18 +107,6 @@ public abstract class HitBuilder<T> where T : HitBuilder<T>
 {
     private readonly Dictionary<int, string> m_customDimensions = new Dictionary<int, string>();
     private readonly Dictionary<int, string> m_customMetrics = new Dictionary<int, string>();
-
-    public T SetCustomDimension(int dimensionNumber, string value)
-    {
-        m_customDimensions[dimensionNumber] = value;
-        return (T)this;
-    }
-
-    public T SetCustomMetric(int metricNumber, string value)
-    {
-        m_customMetrics[metricNumber] = value;
-        return (T)this;
-    }
 
     internal void CopyCustomTo(GoogleAnalyticsV4.Hit hit)
     {

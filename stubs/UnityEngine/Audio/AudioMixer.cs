@@ -33,19 +33,6 @@ namespace UnityEngine.Audio
             get { return m_currentSnapshot; }
         }
 
-        public AudioMixerSnapshot FindSnapshot(string name)
-        {
-            foreach (AudioMixerSnapshot snapshot in m_snapshots)
-            {
-                if (snapshot != null && snapshot.name == name)
-                {
-                    snapshot.m_audioMixer = this;
-                    return snapshot;
-                }
-            }
-            return null;
-        }
-
         /// <summary>Blends to the given snapshots; the one with the greatest weight becomes the current snapshot.</summary>
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
         {
@@ -103,13 +90,5 @@ namespace UnityEngine.Audio
     {
         [SerializeField] internal AudioMixer m_audioMixer;
 
-        /// <summary>Sends the snapshot's mixer to this snapshot (a snapshot that knows no mixer yet has none to send).</summary>
-        public void TransitionTo(float timeToReach)
-        {
-            if (m_audioMixer != null)
-            {
-                m_audioMixer.TransitionToSnapshots(new[] { this }, new[] { 1f }, timeToReach);
-            }
-        }
     }
 }

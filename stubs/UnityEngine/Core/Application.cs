@@ -130,7 +130,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            Write(LogType.Exception, exception.ToString(), exception.StackTrace ?? "");
         }
 
         public static void LogException(Exception exception, Object context)
@@ -178,12 +178,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         public static void SetString(string key, string value)

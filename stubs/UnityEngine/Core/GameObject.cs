@@ -282,14 +282,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_transform.GetComponentsInChildren<Transform>())
-            {
-                Lifecycle.SendMessage(t.gameObject, methodName, value);
-            }
-        }
-
         #endregion
 
         #region find
@@ -321,16 +313,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return SceneRegistry.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneRegistry.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
 
         #endregion

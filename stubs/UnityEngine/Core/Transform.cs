@@ -322,11 +322,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
@@ -345,14 +340,6 @@ namespace UnityEngine
                 }
             }
             return current;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-            {
-                child.SetParent(null);
-            }
         }
 
         public IEnumerator GetEnumerator()

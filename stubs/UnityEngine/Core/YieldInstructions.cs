@@ -82,6 +82,5 @@ namespace UnityEngine
             get { return m_done ? 1f : 0f; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

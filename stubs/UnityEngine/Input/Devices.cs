@@ -139,12 +139,6 @@ namespace UnityEngine.StandIn
             m_keys.Release(key);
         }
 
-        /// <summary>Whether the key is pressed right now (not latched).</summary>
-        public bool IsPressed(KeyCode key)
-        {
-            return m_keys.IsPhysicallyDown(key);
-        }
-
         public bool GetKey(KeyCode key)
         {
             return m_keys.Held(key);
@@ -153,11 +147,6 @@ namespace UnityEngine.StandIn
         public bool GetKeyDown(KeyCode key)
         {
             return m_keys.Down(key);
-        }
-
-        public bool GetKeyUp(KeyCode key)
-        {
-            return m_keys.Up(key);
         }
 
         public bool anyKey
@@ -215,11 +204,6 @@ namespace UnityEngine.StandIn
         public void MoveTo(float x, float y)
         {
             m_position = new Vector2(x, y);
-        }
-
-        public void MoveBy(float dx, float dy)
-        {
-            m_position = new Vector2(m_position.x + dx, m_position.y + dy);
         }
 
         public void Press(int button)
@@ -333,12 +317,6 @@ namespace UnityEngine.StandIn
         /// <summary>The motor levels the game set last (0 when stopped).</summary>
         public float leftMotor { get; private set; }
         public float rightMotor { get; private set; }
-
-        /// <summary>Every vibration the game set, in order (a stop is recorded as 0, 0).</summary>
-        public IReadOnlyList<GamepadVibration> vibrationLog
-        {
-            get { return m_vibrationLog; }
-        }
 
         public void Connect()
         {
@@ -479,15 +457,6 @@ namespace UnityEngine.StandIn
             }
             point.position = position;
             point.down = true;
-        }
-
-        public void Move(int fingerId, Vector2 position)
-        {
-            Point point = Find(fingerId);
-            if (point != null)
-            {
-                point.position = position;
-            }
         }
 
         public void End(int fingerId)

@@ -63,11 +63,6 @@ namespace UnityEngine
             return Devices.Mouse.GetButtonDown(button) || (button == 0 && SimulatedMouseDown);
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return Devices.Mouse.GetButtonUp(button) || (button == 0 && touchCount > 0 && IsFinished(Devices.Touchscreen.touches[0].phase));
-        }
-
         /// <summary>The pointer position in pixels (z is 0).</summary>
         public static Vector3 mousePosition
         {

@@ -98,12 +98,6 @@ namespace UnityEngine
                 Mathf.Clamp(point.z, lo.z, hi.z));
         }
 
-        /// <summary>The squared distance from point to the box (0 inside).</summary>
-        public float SqrDistance(Vector3 point)
-        {
-            return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
         /// <summary>True when the boxes overlap or touch.</summary>
         public bool Intersects(Bounds bounds)
         {

@@ -70,12 +70,6 @@ namespace UnityEngine
             mode = GradientMode.Blend;
         }
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
-
         /// <summary>The colour at time (clamped to the keys' range).</summary>
         public Color Evaluate(float time)
         {

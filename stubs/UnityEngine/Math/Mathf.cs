@@ -174,16 +174,6 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        /// <summary>Where value lies between a and b, as 0..1.</summary>
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a != b)
-            {
-                return Clamp01((value - a) / (b - a));
-            }
-            return 0f;
-        }
-
         /// <summary>Hermite interpolation from 'from' to 'to' (3t^2 - 2t^3 on the clamped t).</summary>
         public static float SmoothStep(float from, float to, float t)
         {
@@ -198,10 +188,5 @@ namespace UnityEngine
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         }
 
-        /// <summary>True when a and b differ by less than a relative millionth (or a few float epsilons).</summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 }

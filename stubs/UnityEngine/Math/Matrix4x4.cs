@@ -117,22 +117,6 @@ namespace UnityEngine
             return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
         }
 
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
         public Matrix4x4 transpose
         {
             get

@@ -1,14 +1,7 @@
-// Stand-in for Unity's UnityEngine.Profiling.Profiler (the real engine cannot be had here): there is no profiler to record samples.
+// Stand-in for Unity's UnityEngine.Profiling (the real engine cannot be had here): the game only imports the namespace.
 namespace UnityEngine.Profiling
 {
     public static class Profiler
     {
-        public static void BeginSample(string name)
-        {
-        }
-
-        public static void EndSample()
-        {
-        }
     }
 }

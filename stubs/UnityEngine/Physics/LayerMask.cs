@@ -66,12 +66,6 @@ namespace UnityEngine
             return Array.IndexOf(s_layerNames, layerName);
         }
 
-        /// <summary>The name of a layer index, or "" when the index is out of range or unnamed.</summary>
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_layerNames.Length ? s_layerNames[layer] : "";
-        }
-
         /// <summary>The mask of the named layers; unknown names add nothing.</summary>
         public static int GetMask(params string[] layerNames)
         {

@@ -33,18 +33,6 @@ namespace UnityEngine
             set { m_fieldOfView = Mathf.Clamp(value, 0.00001f, 179f); }
         }
 
-        public float nearClipPlane
-        {
-            get { return m_nearClipPlane; }
-            set { m_nearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_farClipPlane; }
-            set { m_farClipPlane = value; }
-        }
-
         public CameraClearFlags clearFlags
         {
             get { return m_clearFlags; }
@@ -83,12 +71,6 @@ namespace UnityEngine
         public static Camera main
         {
             get { return Cameras().FirstOrDefault(c => c.CompareTag("MainCamera")); }
-        }
-
-        /// <summary>Every enabled camera on an active object of a loaded scene.</summary>
-        public static Camera[] allCameras
-        {
-            get { return Cameras().ToArray(); }
         }
 
         private static IEnumerable<Camera> Cameras()
@@ -156,14 +138,6 @@ namespace UnityEngine
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        }
-
-        /// <summary>A ray from the near plane through a screen point.</summary>
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 viewport = ScreenToViewportPoint(position);
-            Vector3 origin = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, m_nearClipPlane));
-            return new Ray(origin, origin - transform.position);
         }
 
         #endregion

@@ -20,16 +20,6 @@ namespace UnityEngine
             set { m_enabled = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_sharedMaterial; }
-            set
-            {
-                m_sharedMaterial = value;
-                m_instanceMaterial = null;
-            }
-        }
-
         /// <summary>The renderer's own copy of its material, made on first use, so that changes touch no other renderer.</summary>
         public Material material
         {

@@ -83,11 +83,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(SceneRegistry.Find(name));
         }
 
-        public static Scene GetActiveScene()
-        {
-            return new Scene(SceneRegistry.ActiveSceneData);
-        }
-
         /// <summary>Only build index 0 ("gameplay") is in the build: loading it starts the game anew.</summary>
         public static void LoadScene(int sceneBuildIndex)
         {
