@@ -47,13 +47,32 @@ namespace Downhill.Host
             return go.AddComponent(type);
         }
 
-        /// <summary>What a renderer would show, as text: the active camera and the active UI.</summary>
+        /// <summary>What a renderer would show, as text: the active camera, the object nearest its line of sight, and the active UI.</summary>
         public static string Screen()
         {
             Camera cam = Camera.main ?? UnityEngine.Object.FindObjectOfType<Camera>();
-            string camera = cam == null ? "camera: none" : string.Format(CultureInfo.InvariantCulture, "camera {0} at {1} looking {2}",
-                cam.name, cam.transform.position, cam.transform.forward);
+            string camera = cam == null ? "camera: none" : string.Format(CultureInfo.InvariantCulture, "camera {0} at {1} looking at {2}",
+                cam.name, cam.transform.position, LookedAt(cam.transform)?.name ?? "nothing");
             return camera + System.Environment.NewLine + UIStandIn.Describe();
+        }
+
+        /// <summary>The drawn root object (one with a renderer) in front of the camera that lies nearest to its line of sight.</summary>
+        private static GameObject LookedAt(Transform cam)
+        {
+            GameObject best = null;
+            float bestDistance = float.MaxValue;
+            foreach (GameObject go in SceneRegistry.LiveObjects())
+            {
+                Vector3 offset = go.transform.position - cam.position;
+                float along = Vector3.Dot(offset, cam.forward);
+                float distance = (offset - cam.forward * along).magnitude;
+                if (go.transform.parent == null && go.activeInHierarchy && along > 0f && distance < bestDistance && go.GetComponentInChildren<Renderer>() != null)
+                {
+                    best = go;
+                    bestDistance = distance;
+                }
+            }
+            return best;
         }
 
         private static float Seconds(string[] args, int index, float fallback)

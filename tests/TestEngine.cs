@@ -17,5 +17,18 @@ namespace Downhill.Tests
             Devices.Reset();
             EngineLoop.Boot(buildScene0 ?? (() => { }));
         }
+
+        /// <summary>Starts the game as the host does and runs its commands; returns what the host printed.</summary>
+        public static string Play(params string[] commands)
+        {
+            Boot(Downhill.Host.Host.BuildScene0);
+            EngineLoop.Frame();
+            StringWriter output = new StringWriter();
+            foreach (string command in commands)
+            {
+                Downhill.Host.Host.Execute(command, output);
+            }
+            return output.ToString();
+        }
     }
 }
