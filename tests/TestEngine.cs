@@ -1,5 +1,11 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using Pelnevia.Framework.EventSystem;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -7,7 +13,10 @@ using Xunit;
 
 namespace Downhill.Tests
 {
-    /// <summary>Starts the stand-in engine with an empty scene 0 and fresh saved data.</summary>
+    /// <summary>
+    /// Starts the stand-in engine with an empty scene 0 and fresh saved data, as a new process would: nothing kept from
+    /// another test (objects kept across loads, event listeners, the screens' cache that the game's own reboot clears).
+    /// </summary>
     public static class TestEngine
     {
         public static void Boot(Action buildScene0 = null)
@@ -15,6 +24,12 @@ namespace Downhill.Tests
             string data = Path.Combine(Path.GetTempPath(), "downhill-tests", Guid.NewGuid().ToString("N"));
             System.Environment.SetEnvironmentVariable("DOWNHILL_DATA_PATH", data);
             Devices.Reset();
+            foreach (GameObject root in SceneRegistry.LiveObjects().Where(go => go.transform.parent == null).ToList())
+            {
+                UnityEngine.Object.DestroyImmediate(root);
+            }
+            ScreenBase.Reboot();
+            ((IDictionary)typeof(EventManager).GetField("s_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             EngineLoop.Boot(buildScene0 ?? (() => { }));
         }
 

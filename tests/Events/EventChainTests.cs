@@ -10,6 +10,15 @@ namespace Downhill.Tests.Events
     public class EventChainTests
     {
         [Fact]
+        public void RouteChangeReachesTheMainMenuWhichScrollsTheCameraToThePreview()
+        {
+            string output = TestEngine.Play("wait 1", "key Return", "wait 2", "click NextRouteButton", "wait 2", "screen");
+
+            Assert.Equal(1, RouteManager.currentRoute);
+            Assert.Contains("looking at Route2(Clone)", output);
+        }
+
+        [Fact]
         public void LanguageChangeReachesTheLocalizedTexts()
         {
             TestEngine.Boot();

@@ -24,6 +24,7 @@ namespace Downhill.Tests.GameStates
         [Fact]
         public void NormalStartupGoesFromTheSplashThroughTheMenuToPlayAndBackToTheRoutes()
         {
+            TestEngine.Boot();
             using (EventLog log = new EventLog(Enter, Exit, Start, Finish))
             {
                 Animator animator = StartGameStates(false);
@@ -57,6 +58,7 @@ namespace Downhill.Tests.GameStates
         [Fact]
         public void SingleRouteModeGoesStraightToPlayAndBackToTheSingleRoute()
         {
+            TestEngine.Boot();
             using (EventLog log = new EventLog(Enter, Exit, Start, Finish))
             {
                 Animator animator = StartGameStates(true);
@@ -73,7 +75,6 @@ namespace Downhill.Tests.GameStates
         /// <summary>What Game.LoadGameState does outside the editor's test mode.</summary>
         private static Animator StartGameStates(bool singleRouteMode)
         {
-            TestEngine.Boot();
             GameTime.Play();
             Animator animator = new GameObject("GameStateMachine").AddComponent<Animator>();
             animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(ResourceCollection.StateMachine.GameStates);
