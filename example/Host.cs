@@ -94,10 +94,17 @@ namespace Downhill.Host
                     EngineLoop.Run(Seconds(args, 1, EngineLoop.FrameTime));
                     break;
                 case "key":
-                    KeyCode key = Enum.Parse<KeyCode>(args[1], true);
-                    Devices.Keyboard.Press(key);
+                    // several keys held together: "key LeftControl+I"
+                    KeyCode[] keys = args[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
+                    foreach (KeyCode key in keys)
+                    {
+                        Devices.Keyboard.Press(key);
+                    }
                     EngineLoop.Run(Seconds(args, 2, EngineLoop.FrameTime));
-                    Devices.Keyboard.Release(key);
+                    foreach (KeyCode key in keys)
+                    {
+                        Devices.Keyboard.Release(key);
+                    }
                     EngineLoop.Frame();
                     break;
                 case "click":
@@ -115,6 +122,20 @@ namespace Downhill.Host
                     Devices.Touchscreen.Begin(0, new Vector2(Seconds(args, 1, 0f), Seconds(args, 2, 0f)));
                     EngineLoop.Run(Seconds(args, 3, EngineLoop.FrameTime));
                     Devices.Touchscreen.End(0);
+                    EngineLoop.Frame();
+                    break;
+                case "type":
+                    // what typing does to the selected text field (the stand-in field takes no keys): its text becomes TEXT
+                    GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+                    TMPro.TMP_InputField field = selected != null ? selected.GetComponent<TMPro.TMP_InputField>() : null;
+                    if (field == null)
+                    {
+                        output.WriteLine("no text field selected");
+                    }
+                    else
+                    {
+                        field.text = line.Length > 5 ? line.Substring(5) : string.Empty;
+                    }
                     EngineLoop.Frame();
                     break;
                 case "screen":

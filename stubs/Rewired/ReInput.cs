@@ -174,6 +174,11 @@ namespace Rewired
                 }
             }
 
+            public void RemoveLastActiveControllerChangedDelegate(ActiveControllerChangedDelegate callback)
+            {
+                m_lastActiveChanged.Remove(callback);
+            }
+
             internal Controller Get(ControllerType type)
             {
                 switch (type)

@@ -34,7 +34,7 @@ namespace Downhill.Tests.Framework
         }
 
         [Fact]
-        public void DelayedCallsAndTheSectionClockStopWhilePaused()
+        public void TheSectionClockStopsWhilePausedAndDelayedCallsGoOn()
         {
             TestEngine.Boot();
             GameTime.Play();
@@ -45,13 +45,12 @@ namespace Downhill.Tests.Framework
 
             EngineLoop.Run(0.5f);
             GameTime.Pause();
-            EngineLoop.Run(2f);
-            Assert.False(called);
+            EngineLoop.Run(0.6f);
+            Assert.True(called);
             Assert.Equal(0.5f, GameTime.timerTime, 2);
 
             GameTime.Play();
             EngineLoop.Run(0.6f);
-            Assert.True(called);
             GameTime.TimeTrackingStop();
             EngineLoop.Run(1f);
             Assert.Equal(1.1f, GameTime.timerTime, 2);

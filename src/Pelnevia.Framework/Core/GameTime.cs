@@ -8,7 +8,8 @@ namespace Pelnevia.Framework
     /// The game's clock. Game time runs with Unity's time while the game is playing and stands still while it is paused;
     /// the game starts playing. Next to it runs the timer (<see cref="timerTime"/>): the clock of a section run, which counts
     /// game time only between <see cref="TimeTrackingStart"/> and <see cref="TimeTrackingStop"/>.
-    /// <see cref="CallDelayed"/> calls back after a span of game time, so a pause holds delayed calls back as well.
+    /// <see cref="CallDelayed"/> calls back after a span of Unity's time, paused or not: the screens shown over a paused run
+    /// (pause menu, highscore) and the menus after a run (the game stays paused there) go on with their delayed calls.
     /// </summary>
     public static class GameTime
     {
@@ -110,13 +111,13 @@ namespace Pelnevia.Framework
         #region delayed calls
 
         /// <summary>
-        /// Calls <paramref name="call"/> once <paramref name="seconds"/> of game time have passed, in a later frame's update
+        /// Calls <paramref name="call"/> once <paramref name="seconds"/> of Unity's time have passed, in a later frame's update
         /// (never within this call). Calls due in the same frame run in the order of their due times, then in the order they were made.
         /// </summary>
         public static void CallDelayed(Action call, float seconds)
         {
             Advance();
-            s_delayedCalls.Add(new DelayedCall { dueTime = s_time + seconds, order = s_nextOrder++, call = call });
+            s_delayedCalls.Add(new DelayedCall { dueTime = Time.time + seconds, order = s_nextOrder++, call = call });
             if (s_driver == null)
             {
                 s_driver = GameTimeDriver.Create();
@@ -130,12 +131,13 @@ namespace Pelnevia.Framework
         internal static void RunDueCalls()
         {
             Advance();
-            List<DelayedCall> due = s_delayedCalls.FindAll(c => c.dueTime <= s_time + DUE_TOLERANCE);
+            float now = Time.time;
+            List<DelayedCall> due = s_delayedCalls.FindAll(c => c.dueTime <= now + DUE_TOLERANCE);
             if (due.Count == 0)
             {
                 return;
             }
-            s_delayedCalls.RemoveAll(c => c.dueTime <= s_time + DUE_TOLERANCE);
+            s_delayedCalls.RemoveAll(c => c.dueTime <= now + DUE_TOLERANCE);
             due.Sort((a, b) => a.dueTime != b.dueTime ? a.dueTime.CompareTo(b.dueTime) : a.order.CompareTo(b.order));
 
             for (int i = 0; i < due.Count; i++)

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Pelnevia.Framework.Tween
 {
     /// <summary>
-    /// Hidden frame driver of <see cref="TweenController"/>: advances the running tweens on game time each frame.
+    /// Hidden frame driver of <see cref="TweenController"/>: advances the running tweens on Unity's time each frame.
     /// Tweens started during an update run from the next frame on; stopped ones are removed after the update.
     /// </summary>
     internal class TweenDriver : MonoBehaviour
@@ -65,7 +65,7 @@ namespace Pelnevia.Framework.Tween
 
         private void Update()
         {
-            float deltaTime = GameTime.deltaTime;
+            float deltaTime = Time.deltaTime;
             int count = m_tweens.Count;
             for (int i = 0; i < count; i++)
             {

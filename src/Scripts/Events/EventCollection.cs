@@ -54,10 +54,13 @@ namespace Pelnevia.Framework.EventSystem
         /// <summary>Alias of <see cref="RouteSelected"/> (MainMenuScreen).</summary>
         public const string ROUTE_CHANGED = RouteSelected;
 
+        /// <summary>A player's vehicle was (re)made (PlayerInstance).</summary>
+        public const string OnPlayerSpawned = "OnPlayerSpawned";
+
         /// <summary>The settings screen was shown.</summary>
         public const string OPTIONS_OPENED = "OPTIONS_OPENED";
-        /// <summary>The workshop was opened (nothing raises it).</summary>
-        public const string WORKSHOP_OPENED = "WORKSHOP_OPENED";
+        /// <summary>Alias of <see cref="OnPlayerSpawned"/> (WorkshopScreen: puts the remade bike back on its workshop spot).</summary>
+        public const string WORKSHOP_OPENED = OnPlayerSpawned;
         /// <summary>The credits were shown or hidden (nothing raises it).</summary>
         public const string CREDITS_TOGGLE = "CREDITS_TOGGLE";
         /// <summary>An overlay was shown (nothing raises it).</summary>
@@ -400,8 +403,6 @@ namespace Pelnevia.Framework.EventSystem
 
         #region raised, heard by no file
 
-        /// <summary>A player's vehicle was (re)made (PlayerInstance).</summary>
-        public const string OnPlayerSpawned = "OnPlayerSpawned";
         /// <summary>The story line moves on (PlayScreen, on the route's last section).</summary>
         public const string Meta_StoryLineUpdate = "Meta_StoryLineUpdate";
 

@@ -15,6 +15,7 @@ namespace Pelnevia.Downhill.GameStates
                 EventManager.TriggerEvent(EventCollection.ENTER_MENU_STATE);
             }
             Pelnevia.Framework.GameTime.CallDelayed(OnPlaySection, 1);
+            RouteManager.SelectRouteSection(0);
             Console.LogDebug("Enter SingleRouteMode state", ConsoleCategory.StateMachine);
         }
 

@@ -99,7 +99,6 @@ namespace Pelnevia.Downhill.UI
         {
             m_globalDisable = !m_globalDisable;
 
-            EventManager.AddListener(EventCollection.ON_CHATTER_TOGGLE_ARROW, OnToggleArrow);
 
             LogState();
         }
@@ -134,6 +133,7 @@ namespace Pelnevia.Downhill.UI
                         m_softTurn = m_currentInput.InputSteer * m_steerScale;
                         m_softSpeed = m_currentInput.InputAccelerate * m_accelerationScale;
                         m_active = true;
+                        oldGlobalDisable = false;
                     }
 
                     m_softSpeed = Mathf.Lerp(m_softSpeed, m_currentInput.InputAccelerate * m_accelerationScale, Time.deltaTime * m_responsiveness);

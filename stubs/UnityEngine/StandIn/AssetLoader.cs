@@ -13,7 +13,8 @@ namespace UnityEngine.StandIn
     /// <summary>
     /// Reads assets: one JSON file an asset under Assets/Resources. A game object has `name`, optional `active`,
     /// `layer`, `tag`, `components` (each `type` and its members by C# name) and `children`; any other asset has
-    /// `type` and its members. "#A/B" references an object of the same prefab by path, "@Path" another asset.
+    /// `type` and its members. "#A/B" references an object of the same prefab by path ("#A/B:TypeName" its component of
+    /// that type), "@Path" another asset.
     /// </summary>
     public static class AssetLoader
     {
@@ -253,7 +254,16 @@ namespace UnityEngine.StandIn
                 }
                 if (s[0] == '#')
                 {
-                    ctx.deferred.Add(() => set(Cast(Resolve(ctx.root, s.Substring(1)), type)));
+                    // "#A/B:TypeName" picks that component of the object, for a member of a base type (such as Component)
+                    string path = s.Substring(1);
+                    Type component = type;
+                    int colon = path.IndexOf(':');
+                    if (colon >= 0)
+                    {
+                        component = ResolveType(path.Substring(colon + 1));
+                        path = path.Substring(0, colon);
+                    }
+                    ctx.deferred.Add(() => set(Cast(Resolve(ctx.root, path), component)));
                     return;
                 }
             }

@@ -8,7 +8,7 @@ namespace UnityEngine.StandIn
     /// <summary>
     /// The frame loop of the stand-in engine. Each frame advances simulated time by 1/60 s:
     /// Start, FixedUpdate and physics (as many fixed steps as the time allows), Update, coroutines,
-    /// the engine's own components, LateUpdate, end of frame, then destruction.
+    /// the engine's own components, LateUpdate, OnGUI, end of frame, then destruction.
     /// </summary>
     public static partial class EngineLoop
     {
@@ -56,6 +56,9 @@ namespace UnityEngine.StandIn
             Coroutines.Resume(Coroutines.Phase.Update);
             ForEachBehaviour(b => b.EngineUpdate(), true);
             ForEachBehaviour(b => Lifecycle.Call(b, "LateUpdate"), true);
+            GUILayout.BeginPass();
+            ForEachBehaviour(b => Lifecycle.Call(b, "OnGUI"), true);
+            GUILayout.EndPass();
             SceneRegistry.ProcessLoads();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             ProcessDestroyQueue();

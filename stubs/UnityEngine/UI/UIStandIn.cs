@@ -17,7 +17,8 @@ namespace UnityEngine.StandIn
         #region click
 
         /// <summary>
-        /// Taps the active UI object with that name (or path ending, "Panel/Button") as a pointer would:
+        /// Taps the active UI object with that name (or path ending, "Panel/Button") as a pointer would
+        /// (if there is none, presses the immediate-mode GUI button of that text):
         /// enter, down, up, click, exit. Of several matches the last in hierarchy order (drawn on top) is taken.
         /// False without an EventSystem, or if no such object can take a click (no click handler on it or above it, under no enabled canvas,
         /// behind a CanvasGroup that does not block raycasts, or a selectable that is not interactable).
@@ -26,6 +27,10 @@ namespace UnityEngine.StandIn
         {
             EventSystem es = EventSystem.current;
             GameObject target = SceneRegistry.LiveObjects().LastOrDefault(go => go.activeInHierarchy && NameMatches(go, objectName) && CanBeClicked(go));
+            if (target == null && GUILayout.Press(objectName))
+            {
+                return true;
+            }
             if (es == null || target == null)
             {
                 return false;
@@ -127,12 +132,42 @@ namespace UnityEngine.StandIn
 
         #endregion
 
+        #region hit test
+
+        /// <summary>
+        /// What Unity's graphic raycaster finds under a screen point (pixels, origin bottom left): the active, enabled
+        /// Graphic drawn on top (last in hierarchy order) whose rect holds the point, under an enabled canvas and not
+        /// behind a CanvasGroup that lets the pointer through; null if none.
+        /// </summary>
+        public static GameObject Raycast(Vector2 screenPosition)
+        {
+            return SceneRegistry.LiveObjects().LastOrDefault(go => go.activeInHierarchy && go.GetComponents<Graphic>().Any(g => g.enabled)
+                && UnderEnabledCanvas(go) && CanvasGroup.GroupsAllow(go, true) && Contains(go.transform as RectTransform, screenPosition));
+        }
+
+        /// <summary>Whether the rect holds the screen point: the root canvas spans the screen, scaled by its scale factor.</summary>
+        private static bool Contains(RectTransform rt, Vector2 screenPosition)
+        {
+            Canvas root = rt != null ? rt.GetComponentsInParent<Canvas>().LastOrDefault(c => c.enabled) : null;
+            RectTransform canvasRect = root != null ? root.transform as RectTransform : null;
+            if (canvasRect == null)
+            {
+                return false;
+            }
+            Vector2 canvasPoint = canvasRect.rect.min + screenPosition / root.scaleFactor;
+            Vector3 world = canvasRect.TransformPoint(canvasPoint);
+            return rt.rect.Contains((Vector2)rt.InverseTransformPoint(world));
+        }
+
+        #endregion
+
         #region describe
 
         /// <summary>
-        /// The visible UI as text: for each active root canvas, in hierarchy order, its texts ("...") and
-        /// selectables ([name], "(disabled)" when not interactable, "&gt;" before the selected one). Elements that
-        /// are disabled or fully transparent (colour or CanvasGroup alpha) are left out.
+        /// The visible UI as text: for each active root canvas, in hierarchy order, its texts ("..."), images
+        /// (&lt;name WIDTHxHEIGHT&gt;, the size they are drawn at) and selectables ([name], "(disabled)" when not
+        /// interactable, "&gt;" before the selected one). Elements that are disabled or fully transparent (colour or
+        /// CanvasGroup alpha) are left out. Then the immediate-mode GUI of the last OnGUI pass ("gui": [buttons], "labels").
         /// </summary>
         public static string Describe()
         {
@@ -145,6 +180,14 @@ namespace UnityEngine.StandIn
                 {
                     sb.Append("canvas ").Append(PathOf(go)).Append('\n');
                     DescribeTree(go, selected, sb);
+                }
+            }
+            if (GUILayout.lastPass.Count > 0)
+            {
+                sb.Append("gui\n");
+                foreach (string control in GUILayout.lastPass)
+                {
+                    sb.Append("  ").Append(control).Append('\n');
                 }
             }
             return sb.ToString();
@@ -194,6 +237,11 @@ namespace UnityEngine.StandIn
             {
                 text = Plain(text);
                 return text.Length > 0 ? "\"" + text + "\"" : null;
+            }
+            if (c is Image image && image.isActiveAndEnabled && image.color.a * alpha > 0.001f)
+            {
+                Rect rect = image.rectTransform.rect;
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "<{0} {1:0}x{2:0}>", c.name, rect.width, rect.height);
             }
             if (c is Selectable s && s.isActiveAndEnabled)
             {

@@ -563,7 +563,7 @@ namespace Pelnevia.Downhill
 
         private void FinishSection()
         {
-            HighscoreManager.CurrentRun.SubmitTimeForSection(PlayManager.track.name, GameTime.timerTime);
+            if(!RouteManager.IsLastSection()) HighscoreManager.CurrentRun.SubmitTimeForSection(PlayManager.track.name, GameTime.timerTime);
             var vehicleStatistics = PlayerManager.player.instance.vehicleController as IVehicleStatistics;
             m_sectionRunStatistics.Finish(GameTime.timerTime, vehicleStatistics.TravelDistance, vehicleStatistics.BoostPercentage);
             m_lastTransition = track.trackFinishLine.TransitionTime;
@@ -644,7 +644,8 @@ namespace Pelnevia.Downhill
         {
             if(RouteManager.IsLastSection())
             {
-
+                EventManager.RemoveListener(Events.Application.OpenMainMenuAndHighscore, OnShowHighscore);
+                EventManager.AddListener(Events.Application.OpenMainMenuAndHighscore, OnShowHighscore);
             }
             else
             {

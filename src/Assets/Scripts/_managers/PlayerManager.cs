@@ -48,14 +48,13 @@ namespace Pelnevia.Downhill
 
         public static void EndPlayMode()
         {
+            HidePlayers();
             Instance.SetPlayersActive(new List<int>());
 
             Instance.DoForAllPlayers((IPlayer p) =>
             {
                 p.CreateOrUpdateInstance(false);
             }, false);
-
-            HidePlayers();
         }
 
         public static void ShowPlayers()

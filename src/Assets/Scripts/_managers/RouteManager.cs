@@ -154,6 +154,7 @@ namespace Pelnevia.Downhill
             m_previewPrefabs = new Dictionary<int, GameObject>(m_routes.Count);
 
             m_currentRoute = 0;
+            m_currentSection = 0;
         }
 
         private void LoadRoutes()

@@ -27,7 +27,7 @@ namespace Pelnevia.Downhill.UI
         {
             RectTransform row = GameObject.Instantiate<RectTransform>(m_rowPrefab);
             row.gameObject.name = titleLocaKey + "_meter";
-            row.GetComponentInChildren<TextLocalized>().SetID(titleLocaKey);
+            row.GetComponentInChildren<TextLocalized>(true).SetID(titleLocaKey);
             row.SetParent(m_rowPrefab.transform.parent, false);
             row.gameObject.SetActive(true);
             return row.GetComponent<ProgressBar>();

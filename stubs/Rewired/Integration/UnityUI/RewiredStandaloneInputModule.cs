@@ -1,7 +1,10 @@
 // Stand-in for Rewired's Rewired.Integration.UnityUI.RewiredStandaloneInputModule (the plug-in cannot be had here):
-// turns player 0's UI actions into navigation events (move, submit, cancel) for the selected UI object.
+// turns player 0's UI actions into navigation events (move, submit, cancel) for the selected UI object, and touches into
+// pointer events (enter, down, up, click, exit) on the UI object under each finger.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
 
 namespace Rewired.Integration.UnityUI
 {
@@ -19,6 +22,7 @@ namespace Rewired.Integration.UnityUI
         [System.NonSerialized] private MoveDirection m_lastMoveDir = MoveDirection.None;
         [System.NonSerialized] private int m_consecutiveMoves;
         [System.NonSerialized] private float m_nextMoveTime;
+        [System.NonSerialized] private readonly Dictionary<int, PointerEventData> m_touchPointers = new Dictionary<int, PointerEventData>();
 
         /// <summary>Action name that submits the selected object.</summary>
         public string submitButton
@@ -70,6 +74,7 @@ namespace Rewired.Integration.UnityUI
                 ExecuteEvents.Execute(selected, update, ExecuteEvents.updateSelectedHandler);
                 used = update.used;
             }
+            ProcessTouches(system);
             if (!system.sendNavigationEvents || used)
             {
                 return;
@@ -113,6 +118,68 @@ namespace Rewired.Integration.UnityUI
             }
             ExecuteEvents.Execute(selected, data, ExecuteEvents.moveHandler);
             return data.used;
+        }
+
+        /// <summary>A finger that touches down presses the UI object under it; when it lifts, that object gets up (and a click if still under it).</summary>
+        private void ProcessTouches(EventSystem system)
+        {
+            for (int i = 0; i < UnityEngine.Input.touchCount; i++)
+            {
+                Touch touch = UnityEngine.Input.GetTouch(i);
+                PointerEventData data;
+                if (!m_touchPointers.TryGetValue(touch.fingerId, out data))
+                {
+                    data = new PointerEventData(system);
+                    data.pointerId = touch.fingerId;
+                    m_touchPointers[touch.fingerId] = data;
+                }
+                data.position = touch.position;
+                if (touch.phase == TouchPhase.Began)
+                {
+                    TouchPress(system, data);
+                }
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                {
+                    TouchRelease(data);
+                    m_touchPointers.Remove(touch.fingerId);
+                }
+            }
+        }
+
+        private static void TouchPress(EventSystem system, PointerEventData data)
+        {
+            GameObject target = UIStandIn.Raycast(data.position);
+            data.pressPosition = data.position;
+            data.eligibleForClick = true;
+            data.pointerEnter = target;
+            for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+            {
+                ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
+            }
+            if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != system.currentSelectedGameObject)
+            {
+                system.SetSelectedGameObject(null, data);
+            }
+            GameObject pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            data.pointerPress = pressed != null ? pressed : ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.clickCount = 1;
+        }
+
+        private static void TouchRelease(PointerEventData data)
+        {
+            ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+            GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(UIStandIn.Raycast(data.position));
+            if (data.pointerPress != null && data.pointerPress == clickHandler && data.eligibleForClick)
+            {
+                ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+            }
+            for (Transform t = data.pointerEnter != null ? data.pointerEnter.transform : null; t != null; t = t.parent)
+            {
+                ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
+            }
+            data.pointerPress = null;
+            data.pointerEnter = null;
+            data.eligibleForClick = false;
         }
 
         private void SendSubmitOrCancel(Player player, EventSystem system)

@@ -190,6 +190,7 @@ namespace Pelnevia.Downhill.Input
 
         void OnDisable()
         {
+            ReInput.controllers.RemoveLastActiveControllerChangedDelegate(OnActiveControllerChanged);
             EventManager.RemoveListener(EventCollection.ENTER_TEXT_INPUT_MODE, EnterTextMode);
             EventManager.RemoveListener(EventCollection.EXIT_TEXT_INPUT_MODE, ExitTextMode);
         }

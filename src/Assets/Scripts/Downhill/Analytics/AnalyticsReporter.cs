@@ -121,7 +121,7 @@ namespace Pelnevia.Downhill.Analytics
 
 		private void GetPlayer()
 		{
-			if(m_vehicleController == null)
+			if(m_vehicleController != PlayerManager.player.instance.vehicleController)
 			{
 				m_vehicleController = PlayerManager.player.instance.vehicleController;
 			}

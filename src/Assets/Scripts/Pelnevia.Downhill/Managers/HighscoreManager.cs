@@ -47,10 +47,10 @@ namespace Pelnevia.Downhill
             CurrentRun.InitializeNewRun(routeName, sections);
             for (int i = 0; i < sections.Length; ++i)
             {
-                SocialManager.AllPlatforms.LoadLeaderboard(EncodeLeaderboardID(routeName, sections[i]), LeaderboardSorting.BestHighestScore, ScoreFilter.All, CurrentRun.SetLeaderboard);
+                SocialManager.AllPlatforms.LoadLeaderboard(EncodeLeaderboardID(routeName, sections[i]), LeaderboardSorting.LowerIsBetter, ScoreFilter.All, CurrentRun.SetLeaderboard);
             }
 
-            SocialManager.AllPlatforms.LoadLeaderboard(EncodeLeaderboardID(routeName, null), LeaderboardSorting.BestHighestScore, ScoreFilter.All, CurrentRun.SetRouteLeaderboard);
+            SocialManager.AllPlatforms.LoadLeaderboard(EncodeLeaderboardID(routeName, null), LeaderboardSorting.LowerIsBetter, ScoreFilter.All, CurrentRun.SetRouteLeaderboard);
         }
 
         public static void EndRun()
@@ -77,7 +77,7 @@ namespace Pelnevia.Downhill
         {
             SocialManager.AllPlatforms.LoadLeaderboard(
                 EncodeLeaderboardID(routeName, sectionName),
-                LeaderboardSorting.BestHighestScore,
+                LeaderboardSorting.LowerIsBetter,
                 filter,
                 (ILeaderboard leaderboard) => { rankCallback(GetRankFromLeaderboard(leaderboard)); });
         }
@@ -117,7 +117,7 @@ namespace Pelnevia.Downhill
         {
             SocialManager.AllPlatforms.LoadLeaderboard(
             EncodeLeaderboardID(routeName, sectionName),
-            LeaderboardSorting.BestHighestScore,
+            LeaderboardSorting.LowerIsBetter,
             filter,
             (ILeaderboard leaderboard) =>
             {
@@ -151,7 +151,7 @@ namespace Pelnevia.Downhill
         {
             SocialManager.AllPlatforms.LoadLeaderboard(
             EncodeLeaderboardID(routeName, sectionName),
-            LeaderboardSorting.BestHighestScore,
+            LeaderboardSorting.LowerIsBetter,
             filter,
             (ILeaderboard leaderboard) =>
             {

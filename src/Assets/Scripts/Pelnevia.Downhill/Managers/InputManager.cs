@@ -28,7 +28,7 @@ namespace Pelnevia.Downhill
 
         public static InputMethod input
         {
-            get { return Instance.m_inputMethod[0]; }
+            get { return Instance.GetOrCreateInput(0); }
         }
 
         public static InputType inputType
@@ -200,6 +200,7 @@ namespace Pelnevia.Downhill
         {
             switch (m_currentInputType)
             {
+                case InputType.Adaptive:
                 case InputType.Controller:
                     m_currentInputType = InputType.TouchOrMouse;
                     break;

@@ -14,6 +14,5 @@ public class TestEvent : MonoBehaviour
     private void onOK()
     {
         Console.LogMessage("On on triggered...");
-        EventManager.TriggerEvent(EventCollection.KS_OK);
     }
 }

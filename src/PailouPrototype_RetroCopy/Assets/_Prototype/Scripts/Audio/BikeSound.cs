@@ -80,6 +80,8 @@ namespace Pelnevia.Downhill.Audio
         {
             EventManager.RemoveListener(EventCollection.EVENT_PLAYING_STARTS, StartSound);
             EventManager.RemoveListener(EventCollection.GAME_STATE_PAUSED, EndSound);
+            EventManager.RemoveListener(EventCollection.CRASH, OnCrash);
+            EventManager.RemoveListener(EventCollection.EVENT_LOST_CONTROL, OnLoseControl);
         }
 
         public void StartSound()

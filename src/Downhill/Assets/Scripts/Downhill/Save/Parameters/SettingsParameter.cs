@@ -159,7 +159,7 @@ namespace Pelnevia.Downhill.SaveGame.Parameter
 
         public int qualityLevel
         {
-            get { return QualityManager.defaultLevel; }
+            get { return qLevel; }
             set
             {
                 qLevel = value;

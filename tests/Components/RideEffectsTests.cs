@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.Linq;
+using Pelnevia.Downhill;
+using Pelnevia.Downhill.Cameras;
+using Pelnevia.Downhill.Vehicle.Controller;
+using UnityEngine;
+using Xunit;
+
+namespace Downhill.Tests.Components
+{
+    public class RideEffectsTests
+    {
+        private const string RideSectionOne = "wait 1|key Return|wait 2|click RouteButton|wait 2|key RightArrow|key Return|wait 3";
+
+        private static string Play(string commands)
+        {
+            return TestEngine.Play(commands.Split('|'));
+        }
+
+        private static void Run(string command)
+        {
+            Downhill.Host.Host.Execute(command, new System.IO.StringWriter());
+        }
+
+        /// <summary>The sources BikeSound made last (wind, then two for the roll and two for the slide, each a pair).</summary>
+        private static AudioSource[] WindSources(Transform bike)
+        {
+            Transform sound = bike.Find("Sound");
+            return sound.GetChild(sound.childCount - 5).GetComponents<AudioSource>();
+        }
+
+        /// <summary>The one-shot sounds (not the bike's own loops) playing within half a metre of a point.</summary>
+        private static AudioSource[] SoundsPlayingNear(Vector3 position)
+        {
+            return Object.FindObjectsOfType<AudioSource>()
+                .Where(s => s.isPlaying && s.name != "BlendedAudioSource" && (s.transform.position - position).magnitude < 0.5f).ToArray();
+        }
+
+        private static float SpeedRatio(Transform bike)
+        {
+            IVehicleMovement movement = bike.GetComponent<BikeLocomotion>();
+            return movement.CurrentSpeedMagnitude3D / movement.MaxSpeedMagnitude2D;
+        }
+
+        [Fact]
+        public void OnSectionOneTheWindFollowsTheSpeedAndTheTrackEventsAndToolsDoTheirWork()
+        {
+            List<string> messages = new List<string>();
+            Application.LogCallback collect = (message, stack, type) => messages.Add(message);
+            Application.logMessageReceived += collect;
+            GameConfig.ActiveConfig.uiConfigShortkeysEnabled = true;
+            try
+            {
+                Play(RideSectionOne);
+                Transform bike = PlayerManager.player.instance.playerTransform;
+                Assert.All(WindSources(bike), s => Assert.False(s.isPlaying));
+
+                Run("key UpArrow 4");
+                Run("key T");
+                float ratio = SpeedRatio(bike);
+                Assert.InRange(ratio, 0.3f, 1f);
+                Assert.InRange(WindSources(bike).Sum(s => s.volume), ratio - 0.05f, ratio + 0.05f);
+                Assert.Single(messages, m => m.Contains("Collected 'TrackCollectible'"));
+                Assert.Contains("UI [T]: Input arrow enabled", messages);
+
+                Run("key UpArrow 4");
+                GameObject arch = GameObject.Find("Route1_Section1/EventArch");
+                Assert.Equal(20, arch.transform.Find("Stars").GetComponent<ParticleSystem>().emittedCount);
+                Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.transform.position == arch.transform.Find("Cheer").position);
+                GameObject arrow = GameObject.Find("HudArrow");
+                Assert.True(arrow.GetComponentInChildren<Renderer>().enabled);
+                Assert.Equal(bike.position, arrow.transform.position);
+                Run("key T");
+                Assert.False(arrow.GetComponentInChildren<Renderer>().enabled);
+                Camera camera = CameraManager.playCamera.camera;
+                Assert.Equal(camera.GetComponent<DynamicCamera>().CurrentDistance - 5f, camera.transform.Find("AudioListener").localPosition.z, 3);
+                Assert.Equal(1f, GameObject.Find("GlobalPostProcessingVolume/PostProcessingVolume_Route1")
+                    .GetComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>().weight);
+
+                Run("add Capture/Turntable Pelnevia.Downhill.CaptureHelper.TurntableSetup");
+                Run("wait 2.1");
+                Assert.Equal(Vector3.zero, camera.transform.position);
+            }
+            finally
+            {
+                GameConfig.ActiveConfig.uiConfigShortkeysEnabled = false;
+                Application.logMessageReceived -= collect;
+            }
+        }
+
+        [Fact]
+        public void SteeringRightRollsOntoGrassIntoTheRocksDustAndOffTheTrackIntoACrash()
+        {
+            Play(RideSectionOne + "|key UpArrow 2");
+            Transform bike = PlayerManager.player.instance.playerTransform;
+            GroundInfo ground = bike.GetComponent<BikeLocomotion>().GroundInfo;
+            Assert.Equal(0.8f, ground.Grip);
+            Assert.Same(Resources.Load<GroundAudioGroup>("Audio/Grounds/Dirt"), ground.GroundAudioGroup);
+
+            Run("key RightArrow 2.5");
+            Run("key UpArrow 3");
+            Assert.InRange(ground.Grip, 0.6f, 0.66f);
+            Assert.Same(Resources.Load<GroundAudioGroup>("Audio/Grounds/Grass"), ground.GroundAudioGroup);
+            ParticleSystem dust = GameObject.Find("Route1_Section1/Rock").GetComponentInChildren<ParticleSystem>();
+            Assert.InRange(dust.emittedCount, 10, 20);
+            Assert.Equal(13.5f, dust.forceOverLifetime.x.constantMin, 3);
+            Assert.Equal(16.5f, dust.forceOverLifetime.x.constantMax, 3);
+
+            Run("key UpArrow 1.3");
+            Transform ragdoll = PlayerManager.player.instance.ragDollTransform;
+            Assert.True(bike.GetComponent<BikeLocomotion>().IsCrashed);
+            Assert.True(ragdoll.gameObject.activeSelf);
+            Assert.Equal(2, SoundsPlayingNear(bike.position).Length);
+
+            Run("wait 0.3");
+            Assert.Single(SoundsPlayingNear(ragdoll.Find("Rider/Pelvis").position));
+            Assert.True(ragdoll.Find("Blood").GetComponent<ParticleSystem>().emittedCount > 0);
+        }
+    }
+}
