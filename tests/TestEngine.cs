@@ -17,7 +17,7 @@ namespace Downhill.Tests
     /// <summary>
     /// Starts the stand-in engine with an empty scene 0 and fresh saved data, as a new process would: nothing kept from
     /// another test (objects kept across loads, event listeners, the screens' cache that the game's own reboot clears,
-    /// the save game read at the first use, the update check's answer, the engine's quality level, the game's clock
+    /// the save game read at the first use, the update check's answer, the engine's quality level and random numbers, the game's clock
     /// playing with the section clock stopped and no delayed calls).
     /// </summary>
     public static class TestEngine
@@ -36,6 +36,7 @@ namespace Downhill.Tests
             typeof(SaveManager).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(Pelnevia.Framework.Version).GetField("s_versionStatus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Pelnevia.Framework.VersionDifference.Unknown);
             QualitySettings.SetQualityLevel(QualitySettings.names.Length - 1, true);
+            UnityEngine.Random.InitState(0);
             Devices.Reset();
             foreach (GameObject root in SceneRegistry.LiveObjects().Where(go => go.transform.parent == null).ToList())
             {
@@ -66,6 +67,12 @@ namespace Downhill.Tests
         {
             Boot(Downhill.Host.Host.BuildScene0, keepData);
             EngineLoop.Frame();
+            return Continue(commands);
+        }
+
+        /// <summary>Runs more of the host's commands in the game that runs; returns what the host printed.</summary>
+        public static string Continue(params string[] commands)
+        {
             StringWriter output = new StringWriter();
             foreach (string command in commands)
             {

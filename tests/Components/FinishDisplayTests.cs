@@ -13,12 +13,7 @@ namespace Downhill.Tests.Components
 
         private static string Run(string commands)
         {
-            StringWriter output = new StringWriter();
-            foreach (string command in commands.Split('|'))
-            {
-                Downhill.Host.Host.Execute(command, output);
-            }
-            return output.ToString();
+            return TestEngine.Continue(commands.Split('|'));
         }
 
         [Fact]

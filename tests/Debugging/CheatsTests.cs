@@ -17,11 +17,7 @@ namespace Downhill.Tests.Debugging
                 TestEngine.Play(s_firstSectionThenPageUp);
 
                 Assert.Equal(1, RouteManager.currentSection);
-                System.IO.StringWriter output = new System.IO.StringWriter();
-                Downhill.Host.Host.Execute("key PageUp", output);
-                Downhill.Host.Host.Execute("wait 3", output);
-                Downhill.Host.Host.Execute("screen", output);
-                Assert.Contains("\"Finish\"", output.ToString());
+                Assert.Contains("\"Finish\"", TestEngine.Continue("key PageUp", "wait 3", "screen"));
             }
             finally
             {

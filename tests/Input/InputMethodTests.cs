@@ -16,10 +16,7 @@ namespace Downhill.Tests.Input
             TestEngine.Play("wait 1", "key Return", "wait 2", menuKey, "key Return", "wait 2", "key RightArrow", "key Return", "wait 5");
             Assert.Equal(0, RouteManager.currentSection);
             float startX = PlayerManager.player.instance.playerTransform.position.x;
-            foreach (string command in ride)
-            {
-                Downhill.Host.Host.Execute(command, new System.IO.StringWriter());
-            }
+            TestEngine.Continue(ride);
             return PlayerManager.player.instance.playerTransform.position.x - startX;
         }
 
@@ -53,7 +50,7 @@ namespace Downhill.Tests.Input
 
                 Assert.IsType<InputMethod_Touch>(InputManager.input);
 
-                Downhill.Host.Host.Execute("key LeftControl+I", new System.IO.StringWriter());
+                TestEngine.Continue("key LeftControl+I");
 
                 Assert.IsType<InputMethod_Peripheral>(InputManager.input);
                 Assert.Equal(InputManager.InputType.Controller, SaveManager.Settings.Current.input_Mode);

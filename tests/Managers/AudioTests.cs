@@ -26,10 +26,7 @@ namespace Downhill.Tests.Managers
         /// <summary>Goes on with more of the host's commands in the running game.</summary>
         private static void Then(params string[] commands)
         {
-            foreach (string command in commands)
-            {
-                Downhill.Host.Host.Execute(command, TextWriter.Null);
-            }
+            TestEngine.Continue(commands);
         }
     }
 }

@@ -109,12 +109,7 @@ namespace Downhill.Tests.Play
 
         private static string[] Continue(params string[] commands)
         {
-            System.IO.StringWriter output = new System.IO.StringWriter();
-            foreach (string command in commands)
-            {
-                Downhill.Host.Host.Execute(command, output);
-            }
-            return output.ToString().Split("camera ");
+            return TestEngine.Continue(commands).Split("camera ");
         }
     }
 }

@@ -87,11 +87,12 @@ namespace Pelnevia.Framework
 
         #region time tracking
 
-        /// <summary>Sets the section clock back to zero; it keeps running if it ran.</summary>
+        /// <summary>Sets the section clock back to zero and stops it, until <see cref="TimeTrackingStart"/> starts it again.</summary>
         public static void ResetTimeTracking()
         {
             Advance();
             s_timerTime = 0f;
+            s_tracking = false;
         }
 
         public static void TimeTrackingStart()

@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
         /// <summary>Builds scene 0 ("gameplay") with the given builder and runs nothing yet.</summary>
         public static void Boot(Action buildScene0)
         {
+            s_fixedAccumulator = 0f;
             SceneRegistry.Reset(buildScene0);
         }
 

@@ -1061,6 +1061,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			if (m_ragdollTransform == null || m_ragdollController == null) {
 
 				m_ragdollTransform = PlayerManager.GetPlayerByID(m_playerID).instance.ragDollTransform;
+				m_ragdollTransform.gameObject.SetActive(true);
 				m_ragdollController = m_ragdollTransform.GetComponentsInChildren<RagdollControll>();
 				PhysicsImpact[] impacts = m_ragdollTransform.GetComponentsInChildren<PhysicsImpact>();
 				for (int i=0, max=impacts.Length; i<max; ++i) {
