@@ -16,19 +16,13 @@ namespace UnityEngine
 
         [NonSerialized] private bool m_playing;
         [NonSerialized] private float m_time;
-        [NonSerialized] private int m_lastUpdateFrame;
-        [NonSerialized] private bool m_clipSetByScript;
 
         #region settings
 
         public AudioClip clip
         {
             get { return m_clip; }
-            set
-            {
-                m_clip = value;
-                m_clipSetByScript = true;
-            }
+            set { m_clip = value; }
         }
 
         public AudioMixerGroup outputAudioMixerGroup
@@ -88,29 +82,22 @@ namespace UnityEngine
 
         #region engine
 
-        /// <summary>
-        /// The engine's components get no OnEnable/OnDisable here, so a gap in the frames updated stands for them:
-        /// a source that was disabled or inactive has stopped; with playOnAwake it starts again when it comes back.
-        /// A source first seen without a clip (the clip was set by a script after it was made) does not start by itself.
-        /// </summary>
-        private void CheckActivation()
+        /// <summary>With playOnAwake the clip starts as the source is enabled (a clip set later by a script does not).</summary>
+        internal override void EngineEnable()
         {
-            bool first = m_lastUpdateFrame == 0;
-            bool wasOff = !first && Time.frameCount - m_lastUpdateFrame > 1;
-            m_lastUpdateFrame = Time.frameCount;
-            if (wasOff)
-            {
-                Stop();
-            }
-            if (((first && !m_clipSetByScript) || wasOff) && m_playOnAwake && !m_playing)
+            if (m_playOnAwake)
             {
                 Play();
             }
         }
 
+        internal override void EngineDisable()
+        {
+            Stop();
+        }
+
         internal override void EngineUpdate()
         {
-            CheckActivation();
             if (!m_playing)
             {
                 return;

@@ -119,6 +119,16 @@ namespace UnityEngine
             get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy && m_awoken; }
         }
 
+        /// <summary>What the engine's own components do when they become enabled and active; MonoBehaviours get OnEnable.</summary>
+        internal virtual void EngineEnable()
+        {
+        }
+
+        /// <summary>What the engine's own components do when they become disabled or inactive; MonoBehaviours get OnDisable.</summary>
+        internal virtual void EngineDisable()
+        {
+        }
+
         /// <summary>Per-frame work of the engine's own components (Animator, particles...); MonoBehaviours use messages.</summary>
         internal virtual void EngineUpdate()
         {

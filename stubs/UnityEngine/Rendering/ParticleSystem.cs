@@ -227,7 +227,6 @@ namespace UnityEngine
         [NonSerialized] private float m_rateRemainder;
         [NonSerialized] private int m_emittedCount;
         [NonSerialized] private List<float> m_particleAges = new List<float>();
-        [NonSerialized] private int m_lastUpdateFrame;
 
         #region settings
 
@@ -343,29 +342,24 @@ namespace UnityEngine
 
         #region engine
 
-        /// <summary>
-        /// The engine's components get no OnEnable/OnDisable here, so a gap in the frames updated stands for them:
-        /// a system that was inactive has stopped and lost its particles; with playOnAwake it starts again when it comes back.
-        /// </summary>
-        private void CheckActivation()
+        /// <summary>With playOnAwake the system starts as it is enabled.</summary>
+        internal override void EngineEnable()
         {
-            bool first = m_lastUpdateFrame == 0;
-            bool wasOff = !first && Time.frameCount - m_lastUpdateFrame > 1;
-            m_lastUpdateFrame = Time.frameCount;
-            if (wasOff)
-            {
-                Stop();
-                Clear();
-            }
-            if ((first || wasOff) && m_playOnAwake && !m_playing)
+            if (m_playOnAwake)
             {
                 Play();
             }
         }
 
+        /// <summary>A system that is disabled or inactive stops and loses its particles.</summary>
+        internal override void EngineDisable()
+        {
+            Stop();
+            Clear();
+        }
+
         internal override void EngineUpdate()
         {
-            CheckActivation();
             if (m_paused)
             {
                 return;

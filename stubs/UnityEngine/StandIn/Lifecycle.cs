@@ -110,6 +110,7 @@ namespace UnityEngine.StandIn
             if (b.enabled && !b.m_onEnableCalled && !b.m_destroyed && b.gameObject.activeInHierarchy)
             {
                 b.m_onEnableCalled = true;
+                b.EngineEnable();
                 Call(b, "OnEnable");
             }
         }
@@ -119,6 +120,7 @@ namespace UnityEngine.StandIn
             if (b.m_onEnableCalled)
             {
                 b.m_onEnableCalled = false;
+                b.EngineDisable();
                 Call(b, "OnDisable");
             }
         }
