@@ -75,11 +75,6 @@ namespace UnityEngine.StandIn
             m_physical.Remove(button);
         }
 
-        public bool IsPhysicallyDown(T button)
-        {
-            return m_physical.Contains(button);
-        }
-
         public bool Held(T button)
         {
             return m_held.Contains(button);
@@ -88,11 +83,6 @@ namespace UnityEngine.StandIn
         public bool Down(T button)
         {
             return m_held.Contains(button) && !m_heldLastFrame.Contains(button);
-        }
-
-        public bool Up(T button)
-        {
-            return !m_held.Contains(button) && m_heldLastFrame.Contains(button);
         }
 
         public bool AnyHeld
@@ -201,11 +191,6 @@ namespace UnityEngine.StandIn
             get { return m_framePosition - m_lastFramePosition; }
         }
 
-        public void MoveTo(float x, float y)
-        {
-            m_position = new Vector2(x, y);
-        }
-
         public void Press(int button)
         {
             m_buttons.Press(button);
@@ -224,11 +209,6 @@ namespace UnityEngine.StandIn
         public bool GetButtonDown(int button)
         {
             return m_buttons.Down(button);
-        }
-
-        public bool GetButtonUp(int button)
-        {
-            return m_buttons.Up(button);
         }
 
         public bool anyButton

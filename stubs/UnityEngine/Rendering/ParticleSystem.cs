@@ -279,12 +279,6 @@ namespace UnityEngine
             get { return m_playing && !m_paused && isActiveAndEnabled; }
         }
 
-        /// <summary>Particles alive now.</summary>
-        public int particleCount
-        {
-            get { return m_particleAges.Count; }
-        }
-
         /// <summary>Stand-in only: every particle emitted since the system was made (by Emit, bursts and rate), for the host and tests.</summary>
         public int emittedCount
         {
