@@ -25,7 +25,8 @@ namespace Downhill.Host
         }
 
         /// <summary>What the editor's Add Component does: puts a component on an object, creating the object if it is missing.</summary>
-        public static Component Add(string objectPath, string typeName)
+        /// <param name="members">the inspector's values as JSON (the asset format; "#A/B" a scene object), or null</param>
+        public static Component Add(string objectPath, string typeName, string members = null)
         {
             Type type = AssetLoader.ResolveType(typeName);
             GameObject go = GameObject.Find(objectPath);
@@ -44,7 +45,7 @@ namespace Downhill.Host
                 }
                 go = parent.gameObject;
             }
-            return go.AddComponent(type);
+            return members == null ? go.AddComponent(type) : AssetLoader.AddComponent(go, type, members);
         }
 
         /// <summary>What a renderer would show, as text: the active camera, the object nearest its line of sight, and the active UI.</summary>
@@ -142,7 +143,7 @@ namespace Downhill.Host
                     output.WriteLine(Screen());
                     break;
                 case "add":
-                    Add(args[1], args[2]);
+                    Add(args[1], args[2], args.Length > 3 ? string.Join(" ", args.Skip(3)) : null);
                     break;
                 case "quit":
                     return false;
@@ -167,7 +168,7 @@ namespace Downhill.Host
                         break;
                     }
                 }
-                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidDataException)
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidDataException || e is System.Text.Json.JsonException)
                 {
                     System.Console.Out.WriteLine("bad command: " + line + " (" + e.Message + ")");
                 }

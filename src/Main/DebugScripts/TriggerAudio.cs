@@ -10,6 +10,7 @@ public class TriggerAudio : MonoBehaviour
     [SerializeField]
     private AudioClip[] m_loopSources;
     private int m_loopIndex = 0;
+    [SerializeField]
     private AudioClipGroup m_triggeredGroup;
     private LoopAudioSource m_loopedSource;
 

@@ -130,6 +130,12 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            return AddComponent(componentType, null);
+        }
+
+        /// <summary>Adds a component whose members <paramref name="fill"/> sets before its Awake, as the editor's inspector does.</summary>
+        internal Component AddComponent(Type componentType, Action<Component> fill)
+        {
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
@@ -152,6 +158,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
+            fill?.Invoke(c);
             Lifecycle.ComponentAdded(c);
             return c;
         }

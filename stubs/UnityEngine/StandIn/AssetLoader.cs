@@ -87,6 +87,23 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>
+        /// The editor's Add Component with its inspector filled: members from JSON are set before Awake; "#A/B" is a
+        /// scene object by path.
+        /// </summary>
+        public static Component AddComponent(GameObject go, Type type, string members)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(members))
+            {
+                Context ctx = new Context();
+                return go.AddComponent(type, c =>
+                {
+                    ReadMembers(doc.RootElement, c, ctx);
+                    Finish(ctx);
+                });
+            }
+        }
+
         private static void Finish(Context ctx)
         {
             foreach (Action action in ctx.deferred)
@@ -397,10 +414,10 @@ namespace UnityEngine.StandIn
             {
                 return root;
             }
-            Transform t = root.transform.Find(path);
+            Transform t = root == null ? GameObject.Find(path)?.transform : root.transform.Find(path);
             if (t == null)
             {
-                throw new InvalidDataException("No object " + path + " in " + root.name);
+                throw new InvalidDataException("No object " + path + " in " + (root == null ? "the scene" : root.name));
             }
             return t.gameObject;
         }
