@@ -84,18 +84,22 @@ namespace Downhill.Tests.Components
         }
 
         [Fact]
-        public void SteeringRightRollsOntoGrassIntoTheRocksDustAndOffTheTrackIntoACrash()
+        public void SteeringRightRollsOntoGrassWithItsColouredWheelDustIntoTheRocksDustAndOffTheTrackIntoACrash()
         {
             Play(RideSectionOne + "|key UpArrow 2");
             Transform bike = PlayerManager.player.instance.playerTransform;
             GroundInfo ground = bike.GetComponent<BikeLocomotion>().GroundInfo;
             Assert.Equal(0.8f, ground.Grip);
             Assert.Same(Resources.Load<GroundAudioGroup>("Audio/Grounds/Dirt"), ground.GroundAudioGroup);
+            ParticleSystem wheelDust = bike.Find("GroundParticles(Clone)/Dust").GetComponent<ParticleSystem>();
+            Assert.InRange(wheelDust.emittedCount, 1, 100);
+            Assert.Equal(wheelDust.startColor.r, wheelDust.startColor.b, 1);
 
             TestEngine.Continue("key RightArrow 2.5");
             TestEngine.Continue("key UpArrow 3");
             Assert.InRange(ground.Grip, 0.6f, 0.66f);
             Assert.Same(Resources.Load<GroundAudioGroup>("Audio/Grounds/Grass"), ground.GroundAudioGroup);
+            Assert.True(wheelDust.startColor.g > wheelDust.startColor.r && wheelDust.startColor.g > wheelDust.startColor.b);
             ParticleSystem dust = GameObject.Find("Route1_Section1/Rock").GetComponentInChildren<ParticleSystem>();
             Assert.InRange(dust.emittedCount, 10, 20);
             Assert.Equal(13.5f, dust.forceOverLifetime.x.constantMin, 3);

@@ -107,6 +107,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 		private IVehicleAnimation m_vehicleAnimation;
 		private IStaminaProvider m_staminaProvider;
 		private ImpactEffects m_impactEffect;
+		private IGroundParticles m_groundParticles;
 
 		private Transform m_ragdollTransform;
 		private RagdollControll[] m_ragdollController;
@@ -430,6 +431,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			EventManager.AddListener(EventCollection.DebugEventCrashTest, OnDemoCrash);
 
 			m_impactEffect = new ImpactEffects(this, m_playerID);
+			m_groundParticles = Instantiate(Resources.Load<GameObject>(ResourceCollection.FX.GroundParticles), m_transform).GetComponent<IGroundParticles>();
 		}
 
 		public void PrepareToRun ()
@@ -735,6 +737,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 
 			m_impactFront.Push(Mathf.Max(0f, m_wheelContactFront-wheelContactFrontOld));
 			m_impactRear.Push(Mathf.Max(0f, Mathf.Min(-m_velocityY, m_wheelContactRear-wheelContactRearOld)));
+			m_groundParticles.Emit(m_currentGroundInfo, m_hitRear.point, m_transform.rotation, m_wheelContactRear, m_velocityXZMagnitude, m_velocityXZ, m_impactRear.Average);
 			
 			float accelerationValue = m_accelerationByTurn.Evaluate(Mathf.Abs(m_inputSteer)) * m_accelerationByTurnScaleBySpeed.Evaluate((m_inputAccelerate < 0f ? 0f : m_velocityXZMagnitude));
 			float accelerate = m_inputScaleAcceleration.Evaluate(m_velocityXZMagnitude*(m_staminaProvider.IsBoostActive ? m_boostInverseSpeedFactor : 1f)) * m_inputAccelerate;
