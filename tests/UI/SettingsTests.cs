@@ -15,14 +15,16 @@ namespace Downhill.Tests.UI
         }
 
         [Fact]
-        public void GamepadSteeringModeIsKeptAfterARestart()
+        public void GamepadSteeringAndKeyboardMouseModesAreKeptAfterARestart()
         {
             string before = TestEngine.Play("wait 1", "key Return", "wait 2", "click SettingsButton", "wait 2", "screen",
-                "click NextGamepadControlsButton");
+                "click NextGamepadControlsButton", "click NextKeyboardMouseControlsButton");
             string after = TestEngine.PlayAgain("wait 1", "key Return", "wait 2", "click SettingsButton", "wait 2", "screen");
 
             Assert.Contains("\"Screen-based Controls\"", before);
+            Assert.Contains("\"Keyboard or Mouse Controls\"", before);
             Assert.Contains("\"Left/Right Controls\"", after);
+            Assert.Contains("\"Keyboard and Mouse Controls\"", after);
         }
     }
 }

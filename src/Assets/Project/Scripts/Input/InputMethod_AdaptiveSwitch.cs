@@ -328,6 +328,7 @@ namespace Pelnevia.Downhill.Input
             m_gamepadConfiguration = SaveManager.Settings.Current.input_adaptiveGamepad;
             m_mouseConfiguration = SaveManager.Settings.Current.input_adaptiveMouse;
             m_keyboardConfiguration = SaveManager.Settings.Current.input_adaptiveKeyboard;
+            m_mouseKeyboardMode = m_mouseConfiguration == MouseConfigurations.WithKeyboard ? MouseKeyboardMode.Combined : MouseKeyboardMode.Individual;
             UpdateDeviceConfigurations();
         }
         #endregion
