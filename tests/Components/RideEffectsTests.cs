@@ -110,6 +110,8 @@ namespace Downhill.Tests.Components
             Assert.True(bike.GetComponent<BikeLocomotion>().IsCrashed);
             Assert.True(ragdoll.gameObject.activeSelf);
             Assert.Equal(2, SoundsPlayingNear(bike.position).Length);
+            // the rider's parts hitting the ground bleed (GameConfig useBlood)
+            Assert.InRange(ragdoll.Find("Blood").GetComponent<ParticleSystem>().emittedCount, 1, 200);
         }
     }
 }
