@@ -21,6 +21,7 @@ namespace UnityEngine.StandIn
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         private static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
         private static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+        private static readonly JsonDocumentOptions s_jsonOptions = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 
         public static string ResourcesFolder
         {
@@ -49,7 +50,7 @@ namespace UnityEngine.StandIn
             {
                 return null;
             }
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), s_jsonOptions))
             {
                 Context ctx = new Context();
                 Object asset = ReadAsset(doc.RootElement, ctx);
@@ -74,7 +75,7 @@ namespace UnityEngine.StandIn
         /// <summary>Reads a scene file: a list of root objects, not yet live.</summary>
         internal static List<GameObject> LoadSceneObjects(string file)
         {
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), s_jsonOptions))
             {
                 List<GameObject> roots = new List<GameObject>();
                 foreach (JsonElement e in doc.RootElement.EnumerateArray())
@@ -93,7 +94,7 @@ namespace UnityEngine.StandIn
         /// </summary>
         public static Component AddComponent(GameObject go, Type type, string members)
         {
-            using (JsonDocument doc = JsonDocument.Parse(members))
+            using (JsonDocument doc = JsonDocument.Parse(members, s_jsonOptions))
             {
                 Context ctx = new Context();
                 return go.AddComponent(type, c =>
