@@ -85,6 +85,29 @@ namespace Downhill.Tests.Play
         }
 
         [Fact]
+        public void AfterACrashTheGamepadsAOrAKeyRestartsTheSection()
+        {
+            Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1");
+            Assert.Equal(0f, Clock(Continue("pad ButtonA 1|pad ButtonA 0|wait 3|screen")[1]));
+            Assert.InRange(DistanceToStart(), 0f, 0.2f);
+
+            Continue(BoostIntoTheTrunk + "|wait 1");
+            Assert.True(Bike.IsCrashed);
+            Assert.Equal(0f, Clock(Continue("key Return|wait 3|screen")[1]));
+            Assert.False(Bike.IsCrashed);
+        }
+
+        [Fact]
+        public void AfterACrashPauseAndResumeShowTheTapPanelAgainAndItsClickRestarts()
+        {
+            Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1|key Escape|wait 1");
+            string resumed = Continue("click ResumeButton|wait 3|screen")[1];
+            Assert.Contains("[TapPanel]\n  \"A to restart\"", resumed);
+            Assert.Equal(0f, Clock(Continue("click TapPanel|wait 3|screen")[1]));
+            Assert.False(Bike.IsCrashed);
+        }
+
+        [Fact]
         public void ThePauseKeyStopsTheClockAndTheRiderUntilResumeAndQuitToMenuLeadsToTheRouteOverview()
         {
             Play(RideSectionOne + "|key W 2");

@@ -274,10 +274,10 @@ namespace Pelnevia.Framework.EventSystem
 
         /// <summary>The A button (PlayScreen; nothing raises it).</summary>
         public const string Input_A = "Input_A";
-        /// <summary>Button (PlayScreen's tap panel): any button, to go on.</summary>
+        /// <summary>Button (PlayScreen's tap panel), or any key or button going down in play mode (InputMethod_AdaptiveSwitch): to go on.</summary>
         public const string Input_AnyButton = "Input_AnyButton";
-        /// <summary>The start button (PlayScreen; nothing raises it).</summary>
-        public const string Input_Start = "Input_Start";
+        /// <summary>The run resumes with the play screen shown again (PlayScreen): alias of <see cref="Events.UI.HideMobilePlayScreenBottomContent"/>, raised by PlayManager.OnResumeFromPause.</summary>
+        public const string Input_Start = Events.UI.HideMobilePlayScreenBottomContent;
 
         // Raised by InputMethod_AdaptiveSwitch; no file listens.
         public const string INTERACTION_ICONS_CHANGED = "INTERACTION_ICONS_CHANGED";

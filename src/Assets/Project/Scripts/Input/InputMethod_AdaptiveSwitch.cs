@@ -429,6 +429,8 @@ namespace Pelnevia.Downhill.Input
                 }
                 if (m_rewiredPlayer.GetButtonDown(RewiredConsts.Action.SCREENSHOT))
                     Application.CaptureScreenshot(Application.dataPath + "/Screenshot_" + System.DateTime.Now.ToString("MM_dd-HH_mm_ss") + ".png", 2);
+                if (UnityEngine.Input.anyKeyDown)
+                    EventManager.TriggerEvent(EventCollection.Input_AnyButton);
             }
         }
 
