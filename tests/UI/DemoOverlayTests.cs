@@ -30,13 +30,19 @@ namespace Downhill.Tests.UI
         }
 
         [Fact]
-        public void RestartingTheDemoStartsTheGameAgainFromTheSplash()
+        public void RestartingTheDemoStartsTheGameAgainFromTheSplashWhichTheOldGamesListenersLeaveClean()
         {
             string log;
-            string[] screens = Logged(out log, "click RestartButton", "wait 2", "screen").Split("camera ");
+            string[] screens = Logged(out log, "click RestartButton", "wait 2", "screen", "wait 10", "screen", "key Return", "wait 2",
+                "click RouteButton", "wait 2", "click SectionPoint(Clone)", "wait 5", "key W 2", "screen").Split("camera ");
 
             Assert.Contains("\"Press any key\"", screens[3]);
             Assert.DoesNotContain("The demo time is up.", screens[3]);
+            Assert.Contains("\"Press any key\"", screens[4]);
+            Assert.DoesNotContain("The demo time is up.", screens[4]);
+            Assert.Contains("looking at Bike(Clone)", screens[5]);
+            Assert.Contains("[MenuButton]", screens[5]);
+            Assert.DoesNotContain("The demo time is up.", screens[5]);
             Assert.Contains("event restart//High/0", GoogleAnalyticsV4.instance.hits.Select(h => h.ToString()));
         }
 

@@ -10,7 +10,8 @@ namespace Pelnevia.Framework.EventSystem
     /// <remarks>
     /// A listener may add or remove listeners while an event is dispatched: the dispatch runs over the listeners as they were
     /// when it started, so a listener added meanwhile is first called by the next trigger, and one removed meanwhile is still
-    /// called this time. As with a UnityEvent, a listener added twice is called twice, and removing it removes every copy.
+    /// called this time. As with a UnityEvent, a listener added twice is called twice, removing it removes every copy, and a
+    /// listener whose object was destroyed (with its scene, say) is not called.
     /// </remarks>
     public static class EventManager
     {
@@ -47,7 +48,11 @@ namespace Pelnevia.Framework.EventSystem
             UnityAction[] snapshot = listeners.ToArray();
             for (int i = 0; i < snapshot.Length; i++)
             {
-                snapshot[i]();
+                UnityEngine.Object target = snapshot[i].Target as UnityEngine.Object;
+                if (ReferenceEquals(target, null) || target != null)
+                {
+                    snapshot[i]();
+                }
             }
         }
     }
