@@ -1,6 +1,6 @@
 // Stand-in for the Google Analytics plug-in GoogleAnalyticsV4: the service cannot be reached here; this records what the game sends.
 //
-// Each hit the game logs is kept, in order, in GoogleAnalyticsV4.hits (never sent, never printed).
+// Each hit the game logs is kept, in order, in GoogleAnalyticsV4.hits and written to the log, one line a hit (never sent).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -67,7 +67,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     public void StartSession()
     {
-        m_hits.Add(new Hit { hitType = "start" });
+        Record(new Hit { hitType = "start" });
     }
 
     public void LogScreen(string title)
@@ -79,7 +79,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
     {
         Hit hit = new Hit { hitType = "screenview", screenName = builder.GetScreenName() };
         builder.CopyCustomTo(hit);
-        m_hits.Add(hit);
+        Record(hit);
     }
 
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
@@ -98,7 +98,13 @@ public class GoogleAnalyticsV4 : MonoBehaviour
             value = builder.GetEventValue()
         };
         builder.CopyCustomTo(hit);
+        Record(hit);
+    }
+
+    private void Record(Hit hit)
+    {
         m_hits.Add(hit);
+        Debug.Log(hit);
     }
 }
 
