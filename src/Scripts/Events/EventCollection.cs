@@ -272,7 +272,7 @@ namespace Pelnevia.Framework.EventSystem
         /// <summary>The reference crosshair is to be shown again, after an input switch (InputManager).</summary>
         public const string ReferenceCrosshair = "ReferenceCrosshair";
 
-        /// <summary>The A button (PlayScreen; nothing raises it).</summary>
+        /// <summary>The A button (PlayScreen hears it all through a ride, where the gamepad's A accelerates; nothing raises it: the A button reaches the tap panel as <see cref="Input_AnyButton"/>).</summary>
         public const string Input_A = "Input_A";
         /// <summary>Button (PlayScreen's tap panel), or any key or button going down in play mode (InputMethod_AdaptiveSwitch): to go on.</summary>
         public const string Input_AnyButton = "Input_AnyButton";
