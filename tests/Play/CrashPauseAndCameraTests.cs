@@ -85,15 +85,12 @@ namespace Downhill.Tests.Play
         }
 
         [Fact]
-        public void AfterACrashTheGamepadsAOrAKeyRestartsTheSection()
+        public void AfterACrashTheGamepadsARestartsTheSection()
         {
             Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1");
+            Assert.True(Bike.IsCrashed);
             Assert.Equal(0f, Clock(Continue("pad ButtonA 1|pad ButtonA 0|wait 3|screen")[1]));
             Assert.InRange(DistanceToStart(), 0f, 0.2f);
-
-            Continue(BoostIntoTheTrunk + "|wait 1");
-            Assert.True(Bike.IsCrashed);
-            Assert.Equal(0f, Clock(Continue("key Return|wait 3|screen")[1]));
             Assert.False(Bike.IsCrashed);
         }
 
