@@ -28,7 +28,8 @@ namespace Downhill.Tests.Components
 
                 string first = Run("key UpArrow 18|screen");
                 Assert.Contains("\"new alltime best | 00:23 | daily rank: 1 | alltime rank: 1\"", first);
-                Assert.Equal("<#D4C606D2>new personal best</color>\n", fakeTime.text);
+                // the fake timer stops at the finish and shows its time under the new best
+                Assert.Matches(@"^<#D4C606D2>new personal best</color>\n\d\d\.\d$", fakeTime.text);
 
                 string second = Run("click TapPanel|wait 3|" + RideRouteOne + "|key UpArrow 10|key DownArrow 3|key UpArrow 30|screen");
                 Assert.Contains("\"00:26 | daily rank: 2 | alltime rank: 2\"", second);

@@ -38,13 +38,18 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
         col.isTrigger = true;
     }
 
+    void OnDestroy()
+    {
+        Pelnevia.Framework.EventSystem.EventManager.RemoveListener(Pelnevia.Framework.EventSystem.RuntimeEvent.ReadyToRun, Reset);
+    }
+
     void Reset()
     {
         if (m_renderOnlyBike)
         {
             // restore default rendering
             var cam = CameraManager.playCamera.camera;
-            cam.cullingMask = int.MaxValue;
+            cam.cullingMask = -1;
             cam.clearFlags = CameraClearFlags.Skybox;
             RenderSettings.fog = true;
         }
@@ -98,13 +103,13 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
             switch (m_bestTimeMode)
             {
                 case BestTime.alltime:
-                    m_text.text = NEW_BEST_ALLTIME_PREFIX;
+                    m_text.text = NEW_BEST_ALLTIME_PREFIX + TimeString();
                     break;
                 case BestTime.daily:
-                    m_text.text = NEW_BEST_DAILY_PREFIX;
+                    m_text.text = NEW_BEST_DAILY_PREFIX + TimeString();
                     break;
                 case BestTime.personal:
-                    m_text.text = NEW_BEST_PERSONAL_PREFIX;
+                    m_text.text = NEW_BEST_PERSONAL_PREFIX + TimeString();
                     break;
                 default:
                     break;
@@ -118,8 +123,8 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
         {
             var distance = GetDistance();
 
-            m_percent = m_startPercent +
-                (1.0f - distance / m_startDistance) * (m_endPercent - m_startPercent);
+            m_percent = m_startDistance > 0f ? m_startPercent +
+                (1.0f - distance / m_startDistance) * (m_endPercent - m_startPercent) : m_startPercent;
 
             m_text.text = PercentString();
         }
