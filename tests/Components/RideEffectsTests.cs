@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Cameras;
+using Pelnevia.Downhill.Cameras.Modifier;
+using Pelnevia.Downhill.Tracks;
 using Pelnevia.Downhill.Vehicle.Controller;
 using UnityEngine;
 using Xunit;
@@ -75,6 +77,11 @@ namespace Downhill.Tests.Components
                 TestEngine.Continue("add Capture/Turntable Pelnevia.Downhill.CaptureHelper.TurntableSetup");
                 TestEngine.Continue("wait 2.1");
                 Assert.Equal(Vector3.zero, camera.transform.position);
+
+                // a camera modifier's vertical shift, tuned in the inspector, stays as tuned in play
+                TestEngine.Continue("add CameraZone Pelnevia.Downhill.Tracks.TrackCameraModifier {\"m_parameters\": {\"verticalShiftMin\": -0.4, \"verticalShiftMax\": 0.6}}");
+                CameraModifierParameters tuned = GameObject.Find("CameraZone").GetComponent<TrackCameraModifier>().Parameter;
+                Assert.Equal((-0.4f, 0.6f), (tuned.verticalShiftMin, tuned.verticalShiftMax));
             }
             finally
             {

@@ -69,7 +69,7 @@ namespace Pelnevia.Downhill.Tracks
 
         private void OnEnable()
         {
-            if (Application.isPlaying)
+            if (!Application.isPlaying)
             {
                 APIUpdate();
             }
