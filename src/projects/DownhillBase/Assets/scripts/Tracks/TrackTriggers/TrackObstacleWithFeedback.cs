@@ -84,6 +84,10 @@ namespace Pelnevia.Downhill.Tracks
 					{
 						m_shakeTransform.localRotation = Quaternion.identity;
 					}
+					else
+					{
+						m_renderer.SetPropertyBlock(null);
+					}
 					StopCoroutine("Shake");
 				}
 
