@@ -402,13 +402,13 @@ namespace Pelnevia.Downhill.Tracks
                         m_sun.transform.rotation = Quaternion.Slerp(m_previousSunRotation, targetSunRotation, softBlendEnvironment);
                     }
 
-                    overallLight = (RenderSettings.ambientSkyColor + RenderSettings.ambientEquatorColor + RenderSettings.ambientGroundColor) * 0.333f + sunColor * sunIntensity * 0.9f;
+                    overallLight = (RenderSettings.ambientSkyColor + RenderSettings.ambientEquatorColor + RenderSettings.ambientGroundColor) * 0.333f + (m_hasPreviousSunParameter ? m_sun.color * m_sun.intensity : sunColor * sunIntensity) * 0.9f;
                     overallLight.a = 1.0f;
 
                     Shader.SetGlobalColor("_OverallLight", overallLight);
 
                     RenderSettings.fogColor = Color.Lerp(oldFogColor, m_fogColor, softBlendCamera);
-                    RenderSettings.fogStartDistance = Mathf.Exp(Mathf.Lerp(Mathf.Log(oldFogStart), Mathf.Log(m_fogStart), softBlendCamera));
+                    RenderSettings.fogStartDistance = Mathf.Exp(Mathf.Lerp(Mathf.Log(Mathf.Max(oldFogStart, 1.0f)), Mathf.Log(m_fogStart), softBlendCamera));
                     RenderSettings.fogEndDistance = Mathf.Exp(Mathf.Lerp(Mathf.Log(oldFogEnd), Mathf.Log(m_fogEnd), softBlendCamera));
 
                     // Note: This should not disrupt the view (that might cause motion sickness)! Even if it follows exponential like the fog.
