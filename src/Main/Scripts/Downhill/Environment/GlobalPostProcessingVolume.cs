@@ -128,7 +128,7 @@ namespace Pelnevia.Downhill.Effects
             for (int i = m_volumes.Count - 1; i >= 0; i--)
             {
                 currentVolume = m_volumes[i];
-                currentVolume.volume.priority = 2;
+                currentVolume.volume.priority = PRIORITY_TOP - (m_volumes.Count - 1 - i);
 
                 if(i < m_volumes.Count-1)
                 {
