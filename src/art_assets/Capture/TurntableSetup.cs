@@ -12,7 +12,11 @@ namespace Pelnevia.Downhill.CaptureHelper
         {
             yield return new WaitForSeconds(2f);
 
-            var camGO = GameObject.Find("PlayCamera(Clone)");
+            GameObject camGO;
+            while ((camGO = GameObject.Find("PlayCamera(Clone)")) == null)
+            {
+                yield return null;
+            }
             camGO.GetComponent<PlayCamera>().enabled = false;
             camGO.GetComponent<DynamicCamera>().enabled = false;
             camGO.transform.SetParent(transform);
