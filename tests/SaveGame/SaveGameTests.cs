@@ -1,3 +1,4 @@
+using System.Globalization;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Input;
 using Pelnevia.Downhill.Input.Devices;
@@ -45,6 +46,49 @@ namespace Downhill.Tests.SaveGame
             Assert.Null(SaveManager.Vehicles.Load(0, 2));
             Assert.True(SaveManager.Sections.GetTrackParameter("Section1").unlocked);
             Assert.False(SaveManager.Sections.GetTrackParameter("Section2").unlocked);
+        }
+
+        [Fact]
+        public void ColoursAndVectorsComeBackAsSavedWhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                TestEngine.Boot();
+                SaveManager.Settings.Current.position = new Vector3(1.5f, -2f, 0.25f);
+                SaveManager.Driver.Save(0, new DriverParameter(true) { skinColor = new Color(0.5f, 0.25f, 0.125f, 1f) });
+
+                TestEngine.Boot(keepData: true);
+
+                Assert.Equal(new Vector3(1.5f, -2f, 0.25f), SaveManager.Settings.Current.position);
+                Assert.Equal(new Color(0.5f, 0.25f, 0.125f, 1f), SaveManager.Driver.Load(0).skinColor);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void EachPlayerKeepsItsOwnVehiclesWhenAnotherPlayerSavesOrLoadsFirst()
+        {
+            TestEngine.Boot();
+            VehicleParameter first = new VehicleParameter(0);
+            first.SetPart(0, "FR_RACE");
+            VehicleParameter second = new VehicleParameter(0);
+            second.SetPart(1, "WH_SPIKES");
+            SaveManager.Vehicles.Save(0, first);
+            SaveManager.Vehicles.Save(1, second);
+
+            TestEngine.Boot(keepData: true);
+            Assert.Equal("FR_RACE", SaveManager.Vehicles.Load(0, 0).GetPart(0));
+            SaveManager.Vehicles.Save(1, new VehicleParameter(1));
+
+            TestEngine.Boot(keepData: true);
+            Assert.Equal("FR_RACE", SaveManager.Vehicles.Load(0, 0).GetPart(0));
+            Assert.Equal("WH_SPIKES", SaveManager.Vehicles.Load(1, 0)?.GetPart(1));
+            Assert.NotNull(SaveManager.Vehicles.Load(1, 1));
         }
 
         [Fact]

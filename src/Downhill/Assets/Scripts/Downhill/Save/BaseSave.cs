@@ -4,6 +4,7 @@ using Pelnevia.Framework.Extensions;
 using Pelnevia.Framework.Helper;
 using Pelnevia.Framework.ToolView.InfoWindowEditor;
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -96,14 +97,14 @@ namespace Pelnevia.Downhill.SaveGame
                                 case "Color":
                                     {
                                         string[] _components = _value.Split(',');
-                                        Color _color = new Color(float.Parse(_components[0]), float.Parse(_components[1]), float.Parse(_components[2]), float.Parse(_components[3]));
+                                        Color _color = new Color(float.Parse(_components[0], CultureInfo.InvariantCulture), float.Parse(_components[1], CultureInfo.InvariantCulture), float.Parse(_components[2], CultureInfo.InvariantCulture), float.Parse(_components[3], CultureInfo.InvariantCulture));
                                         _fields[_ifield].SetValue(parameter, _color);
                                     }
                                     break;
                                 case "Vector3":
                                     {
                                         string[] _components = _value.Split(',');
-                                        Vector3 _vector = new Vector3(float.Parse(_components[0]), float.Parse(_components[1]), float.Parse(_components[2]));
+                                        Vector3 _vector = new Vector3(float.Parse(_components[0], CultureInfo.InvariantCulture), float.Parse(_components[1], CultureInfo.InvariantCulture), float.Parse(_components[2], CultureInfo.InvariantCulture));
                                         _fields[_ifield].SetValue(parameter, _vector);
                                     }
                                     break;
@@ -145,13 +146,13 @@ namespace Pelnevia.Downhill.SaveGame
                         case "Color":
                             {
                                 Color _parameter = (Color)_fields[_ifield].GetValue(parameter);
-                                _result = _parameter.r.ToString("0.000") + "," + _parameter.g.ToString("0.000") + "," + _parameter.b.ToString("0.000") + "," + _parameter.a.ToString("0.000");
+                                _result = _parameter.r.ToString("0.000", CultureInfo.InvariantCulture) + "," + _parameter.g.ToString("0.000", CultureInfo.InvariantCulture) + "," + _parameter.b.ToString("0.000", CultureInfo.InvariantCulture) + "," + _parameter.a.ToString("0.000", CultureInfo.InvariantCulture);
                             }
                             break;
                         case "Vector3":
                             {
                                 Vector3 _parameter = (Vector3)_fields[_ifield].GetValue(parameter);
-                                _result = _parameter.x + "," + _parameter.y + "," + _parameter.z;
+                                _result = _parameter.x.ToString(CultureInfo.InvariantCulture) + "," + _parameter.y.ToString(CultureInfo.InvariantCulture) + "," + _parameter.z.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         default:

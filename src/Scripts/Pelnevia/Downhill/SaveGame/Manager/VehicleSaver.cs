@@ -8,6 +8,7 @@ namespace Pelnevia.Downhill.SaveGame
     {
         const string c_vehicleKey = "usr_vehicles";
         private bool m_initialized = false;
+        private int m_restoredPlayerID = -1;
 
         /// <summary>
         /// Maximum number of cars per playerID
@@ -29,10 +30,11 @@ namespace Pelnevia.Downhill.SaveGame
 
         void Initialize(int playerID)
         {
-            if (!m_initialized)
+            if (!m_initialized || m_restoredPlayerID != playerID)
             {
                 RestoreVehicles(playerID);
                 m_initialized = true;
+                m_restoredPlayerID = playerID;
             }
         }
 
