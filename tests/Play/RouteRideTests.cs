@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Pelnevia.Downhill;
+using Pelnevia.Downhill.Scoring;
 using Pelnevia.Framework.Social;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -100,6 +101,39 @@ namespace Downhill.Tests.Play
             // a route not ridden from its start has no route time; the section has its time
             Assert.Contains("\"Route\"\n  [SectionNextButton]\n  \"No times yet\"", screens[1]);
             Assert.Matches("\"Section 2\"[^\"]*\"1\"\n  \"Player\"\n  \"[0-9.]+\"", screens[2]);
+        }
+
+        [Fact]
+        public void ScoresPagesBestTimesAndRouteTimesHoldWhateverTheOrderOfLoadingAndTheRoutesBefore()
+        {
+            TestEngine.Play("wait 1");
+            ISocial social = SocialManager.AllPlatforms;
+            string[] sections = RouteManager.GetRoute("Route2").GetSectionNames(false);
+            social.UpdateLeaderboard("Route2_route", 25000, LeaderboardSorting.LowerIsBetter, ok => { });
+            social.UpdateLeaderboard(HighscoreManager.EncodeLeaderboardID("Route2", sections[1]), 12000, LeaderboardSorting.LowerIsBetter, ok => { });
+
+            // a page past the last score is empty
+            IScore[] page = null;
+            HighscoreManager.GetScores("Route2", 10, 10, (board, scores) => page = scores);
+            Assert.Empty(page);
+
+            // the second section's best time, asked for before the leaderboards arrive, the first section's first
+            RouteRun run = new RouteRun();
+            run.InitializeNewRun("Route2", sections);
+            float best = -1f;
+            run.GetBestTimeForSection(sections[1], time => best = time);
+            social.LoadLeaderboard(HighscoreManager.EncodeLeaderboardID("Route2", sections[0]), LeaderboardSorting.LowerIsBetter, ScoreFilter.All, run.SetLeaderboard);
+            social.LoadLeaderboard(HighscoreManager.EncodeLeaderboardID("Route2", sections[1]), LeaderboardSorting.LowerIsBetter, ScoreFilter.All, run.SetLeaderboard);
+            Assert.Equal(12f, best, 3);
+
+            // a route of one section after one of two counts its own time only; a cancelled run has none
+            run.SubmitTimeForSection(sections[0], 10f);
+            run.SubmitTimeForSection(sections[1], 12f);
+            run.InitializeNewRun("Route1", new[] { "Route1_Section1" });
+            run.SubmitTimeForSection("Route1_Section1", 5f);
+            Assert.Equal(5f, run.GetCurrentRunRouteTime(), 3);
+            run.Cancel();
+            Assert.Equal(0L, run.GetCurrentRunRouteScore());
         }
 
         private static string[] LoadedScenes()

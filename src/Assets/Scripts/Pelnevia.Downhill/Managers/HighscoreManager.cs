@@ -155,8 +155,14 @@ namespace Pelnevia.Downhill
             filter,
             (ILeaderboard leaderboard) =>
             {
-                int si = Mathf.Max(0, Mathf.Min(startIndex, leaderboard.Scores.Length - 1));
-                int c = Mathf.Clamp(count, 0, leaderboard.Scores.Length - startIndex);
+                if (leaderboard == null || leaderboard.Scores == null)
+                {
+                    scoreCallback(leaderboard, new IScore[0]);
+                    return;
+                }
+
+                int si = Mathf.Max(0, Mathf.Min(startIndex, leaderboard.Scores.Length));
+                int c = Mathf.Clamp(count, 0, leaderboard.Scores.Length - si);
                 IScore[] outputScores = new IScore[c];
                 Array.Copy(leaderboard.Scores, si, outputScores, 0, c);
 

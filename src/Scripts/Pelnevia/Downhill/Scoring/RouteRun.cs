@@ -54,6 +54,7 @@ namespace Pelnevia.Downhill.Scoring
 
             m_sectionLeaderboardIDs.Clear();
             m_leaderboards.Clear();
+            m_currentRunHighscore.Clear();
 
             long defaultTime = ScoreConverter.Time2Highscore(999999.0f);
 
@@ -110,6 +111,11 @@ namespace Pelnevia.Downhill.Scoring
 
         public void SetLeaderboard(ILeaderboard leaderboard)
         {
+            if (leaderboard == null || leaderboard.Scores == null)
+            {
+                return;
+            }
+
             int sectionIndex = m_sectionLeaderboardIDs[leaderboard.ID];
             m_leaderboards[sectionIndex] = leaderboard;
 
@@ -119,8 +125,10 @@ namespace Pelnevia.Downhill.Scoring
 
             if(m_setLeaderboardCallback != null)
             {
-                m_setLeaderboardCallback();
+                // Callbacks still waiting for another section register again
+                Action setLeaderboardCallback = m_setLeaderboardCallback;
                 m_setLeaderboardCallback = null;
+                setLeaderboardCallback();
             }
 
             m_active = true;
@@ -129,6 +137,11 @@ namespace Pelnevia.Downhill.Scoring
         public void SetRouteLeaderboard(ILeaderboard leaderboard)
         {
             m_routeLeaderboard = leaderboard;
+            if (leaderboard == null || leaderboard.Scores == null)
+            {
+                return;
+            }
+
             m_existingAllTimeRouteHighscore = GetAlltimeBesttime(leaderboard.Scores);
             m_existingDailyRouteHighscore = GetDailyBesttime(leaderboard.Scores);
             m_existingPersonalRouteHighscore = GetPersonalBesttime(leaderboard.Scores);
@@ -142,7 +155,12 @@ namespace Pelnevia.Downhill.Scoring
                 m_finishCallback = successCallback;
                 SocialManager.AllPlatforms.LoadLeaderboard(m_routeLeaderboard.ID, LeaderboardSorting.LowerIsBetter, ScoreFilter.All, (leaderboardResult) =>
                 {
-                    m_finishCallback(true);
+                    bool success = leaderboardResult != null && leaderboardResult.Scores != null;
+                    if (success)
+                    {
+                        SetRouteLeaderboard(leaderboardResult);
+                    }
+                    m_finishCallback(success);
                     m_finishCallback = null;
                 });
             }
