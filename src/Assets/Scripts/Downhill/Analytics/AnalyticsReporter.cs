@@ -80,6 +80,7 @@ namespace Pelnevia.Downhill.Analytics
 			s_instance = this;
 
 			m_playerPositionMinSqrDistance = m_playerPositionMinDistance * m_playerPositionMinDistance;
+			m_playerPositionMaxSqrDistance = m_playerPositionMaxDistance * m_playerPositionMaxDistance;
 
 			m_analyticsTargets = new System.Collections.Generic.List<AnalyticsTarget>();
 			m_analyticsTargets.Add(new AnalyticsTarget(new GoogleAnalytics(), new UnityRemoteProfileProvider("Google")));

@@ -42,6 +42,7 @@ namespace Pelnevia.Downhill.Analytics
 			ProfileMode = (TrackingProfileMode)RemoteSettings.GetInt("analyticsTrackingProfile_" + m_serviceName, 0);
 			//will do a loop for each section in the remote settings
 			string[] keys = RemoteSettings.GetKeys();
+			Profile.DisabledSections.Clear();
 			for(int keyIndex = 0; keyIndex < keys.Length; keyIndex++)
 			{
 				if(keys[keyIndex].StartsWith("sectionAnalytics_"))
