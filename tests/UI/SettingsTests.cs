@@ -26,5 +26,27 @@ namespace Downhill.Tests.UI
             Assert.Contains("\"Left/Right Controls\"", after);
             Assert.Contains("\"Keyboard and Mouse Controls\"", after);
         }
+
+        [Fact]
+        public void TheControlsButtonsDoNothingWhenCtrlIChoseAnotherInputThanTheAdaptiveOne()
+        {
+            Pelnevia.Downhill.GameConfig.ActiveConfig.uiConfigShortkeysEnabled = true;
+            System.IO.TextWriter console = System.Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                TestEngine.Play("wait 1", "key Return", "wait 2", "key LeftControl+I", "wait 1", "click SettingsButton", "wait 2",
+                    "click NextGamepadControlsButton", "click PreviousGamepadControlsButton", "click NextKeyboardMouseControlsButton");
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+                Pelnevia.Downhill.GameConfig.ActiveConfig.uiConfigShortkeysEnabled = false;
+            }
+
+            Assert.Contains("ControlsSelection currently only works with new InputMethod_AdaptiveSwitch", log.ToString());
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
     }
 }

@@ -64,6 +64,11 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnNextGamepadControls()
         {
+            if (m_adaptiveInput == null)
+            {
+                return;
+            }
+
             if (m_adaptiveInput.GamepadConfig == GamepadConfigurations.Absolute)
             {
                 m_adaptiveInput.GamepadConfig = GamepadConfigurations.Relative;
@@ -77,6 +82,11 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnPreviousGamepadControls()
         {
+            if (m_adaptiveInput == null)
+            {
+                return;
+            }
+
             if (m_adaptiveInput.GamepadConfig == GamepadConfigurations.Absolute)
             {
                 m_adaptiveInput.GamepadConfig = GamepadConfigurations.Relative;
@@ -90,6 +100,11 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnNextKeyboardMouseControls()
         {
+            if (m_adaptiveInput == null)
+            {
+                return;
+            }
+
             if (m_adaptiveInput.KeyboardMouseConfig == MouseKeyboardMode.Combined)
             {
                 m_adaptiveInput.KeyboardMouseConfig = MouseKeyboardMode.Individual;
@@ -103,6 +118,11 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnPreviousKeyboardMouseControls()
         {
+            if (m_adaptiveInput == null)
+            {
+                return;
+            }
+
             if (m_adaptiveInput.KeyboardMouseConfig == MouseKeyboardMode.Combined)
             {
                 m_adaptiveInput.KeyboardMouseConfig = MouseKeyboardMode.Individual;
@@ -190,7 +210,7 @@ namespace Pelnevia.Downhill.UI.Screens
             if (currentControls.GetType().Equals(typeof(InputMethod_AdaptiveSwitch)))
             {
                 m_adaptiveInput = (InputMethod_AdaptiveSwitch)currentControls;
-                m_controllerConfigSupported = true;
+                m_controllerConfigSupported = GameConfig.ActiveConfig.showGamepadConfig || GameConfig.ActiveConfig.showKeyboardMouseConfig;
             }
             else
             {
