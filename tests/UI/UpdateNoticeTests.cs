@@ -1,5 +1,11 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Downhill.Tests.UI
@@ -37,6 +43,53 @@ namespace Downhill.Tests.UI
             Assert.Equal(Pelnevia.Framework.VersionDifference.Unknown, Pelnevia.Framework.Version.VersionStatus);
             Assert.Contains("Version check failed", log);
             Assert.DoesNotContain(Notice, output);
+        }
+
+        [Fact]
+        public void AnAnswerComingAfterTheNoticesDelayShowsTheNoticeOnlyForANewerVersion()
+        {
+            Assert.DoesNotContain(Notice, AnswerLate("{ \"majorRelease\": 1, \"patchLevel\": 0, \"buildNumber\": 1 }"));
+            Assert.Contains(Notice, AnswerLate("{ \"majorRelease\": 1, \"patchLevel\": 1, \"buildNumber\": 0 }"));
+        }
+
+        /// <summary>
+        /// Plays until the notice has waited its delay while the update server (on this machine) holds its answer back,
+        /// then lets the server answer; returns the screen a second after the answer came.
+        /// </summary>
+        private static string AnswerLate(string answer)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add(address);
+                server.Start();
+                Task<HttpListenerContext> request = server.GetContextAsync();
+                Environment.SetEnvironmentVariable("DOWNHILL_UPDATE_URL", address + "version.json");
+                try
+                {
+                    TestEngine.Play("wait 1", "key Return", "wait 11");
+                    Assert.Equal(Pelnevia.Framework.VersionDifference.Unknown, Pelnevia.Framework.Version.VersionStatus);
+
+                    HttpListenerContext context = request.Result;
+                    byte[] body = Encoding.UTF8.GetBytes(answer);
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                    Stopwatch waited = Stopwatch.StartNew();
+                    while (Pelnevia.Framework.Version.VersionStatus == Pelnevia.Framework.VersionDifference.Unknown && waited.Elapsed.TotalSeconds < 10)
+                    {
+                        TestEngine.Continue("wait 0.02");
+                        Thread.Sleep(10);
+                    }
+                    return TestEngine.Continue("wait 1", "screen");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("DOWNHILL_UPDATE_URL", null);
+                }
+            }
         }
 
         /// <summary>

@@ -49,9 +49,17 @@ namespace Pelnevia.Downhill.UI
 
             if (Version.VersionStatus == VersionDifference.Unknown)
             {
-                EventManager.AddListener(EventCollection.VERSION_CHECK_FINISHED, OnShow);
+                EventManager.AddListener(EventCollection.VERSION_CHECK_FINISHED, OnVersionCheckFinished);
             }
             else if (Version.UpdateAvailable)
+            {
+                OnShow();
+            }
+        }
+
+        private void OnVersionCheckFinished()
+        {
+            if (Version.UpdateAvailable)
             {
                 OnShow();
             }
@@ -61,7 +69,7 @@ namespace Pelnevia.Downhill.UI
         {
             IsActive = true;
             m_hasBeenVisible = true;
-            EventManager.RemoveListener(EventCollection.VERSION_CHECK_FINISHED, OnShow);
+            EventManager.RemoveListener(EventCollection.VERSION_CHECK_FINISHED, OnVersionCheckFinished);
 
             m_canvasGroup.gameObject.SetActive(true);
             m_animator.ResetTrigger("FadeOut");
