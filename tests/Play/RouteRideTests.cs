@@ -102,6 +102,29 @@ namespace Downhill.Tests.Play
             Assert.Matches("\"Section 2\"[^\"]*\"1\"\n  \"Player\"\n  \"[0-9.]+\"", screens[2]);
         }
 
+        [Fact]
+        public void AfterARouteWithoutTimesTheListShowsTheFirstPageOfASectionWithOnlyARivalsTimeAndBackEmpty()
+        {
+            TestEngine.Play("wait 1");
+            // another player of this device has the only time of the first section
+            ISocial social = SocialManager.AllPlatforms;
+            social.NewUser(ok => { });
+            social.UpdateProfile("Rival", ok => { });
+            social.UpdateLeaderboard(HighscoreManager.EncodeLeaderboardID("Route2", "Route2_Section1"), 20000, LeaderboardSorting.LowerIsBetter, ok => { });
+            social.NewUser(ok => { });
+
+            string[] screens = TestEngine.PlayAgain(s_toSecondRoute.Concat(new[]
+            {
+                "click SectionPoint(Clone)", "wait 4", "key W 14", "wait 1", "click HighscoreButton", "wait 2",
+                "click SectionNextButton", "wait 1", "screen", "click SectionPreviousButton", "wait 1", "screen"
+            }).ToArray()).Split("camera ");
+
+            Assert.Matches("\"Section 1\"[^\"]*\"1\"\n  \"Rival\"\n  \"20.00\"", screens[1]);
+            Assert.Contains("\"Page 1 / 1\"", screens[1]);
+            Assert.Contains("\"Route\"\n  [SectionNextButton]\n  \"No times yet\"", screens[2]);
+            Assert.DoesNotContain("Rival", screens[2]);
+        }
+
         private static string[] LoadedScenes()
         {
             return Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).OrderBy(n => n, System.StringComparer.Ordinal).ToArray();

@@ -247,7 +247,7 @@ namespace Pelnevia.Downhill.UI.Screens
             if (String.IsNullOrEmpty(emailaddress))
                 return false;
 
-            System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+            System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
             System.Text.RegularExpressions.Match match = regx.Match(emailaddress);
             return match.Success;
         }
@@ -318,9 +318,13 @@ namespace Pelnevia.Downhill.UI.Screens
             m_errorMessageText.enabled = count < 1;
             m_pageCount = Mathf.CeilToInt((float)count / m_maxPerPage);
 
-            m_page = Mathf.Min(m_page, m_pageCount - 1);
+            m_page = Mathf.Max(0, Mathf.Min(m_page, m_pageCount - 1));
 
-            if (count < 1) return;
+            if (count < 1)
+            {
+                FadeOutHighscoreEntries();
+                return;
+            }
 
             HighscoreManager.GetRank(m_routeName, m_sectionNames[m_section], OnGetRank);
         }
@@ -338,7 +342,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             if (m_firstTimeOpened)
             {
-                GameTime.CallDelayed(() => EventManager.TriggerEvent(EventCollection.UI_PLATFORM_ICON), 5);
+                GameTime.CallDelayed(() => { if (!m_nameInputGroup.gameObject.activeSelf) EventManager.TriggerEvent(EventCollection.UI_PLATFORM_ICON); }, 5);
                 m_firstTimeOpened = false;
             }
         }
