@@ -48,6 +48,12 @@ namespace Downhill.Tests.Play
             return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The scale of the play screen's live time panel (0: popped out, 1: shown).</summary>
+        private static float LiveTimePanelScale()
+        {
+            return GameObject.Find("LiveTimePanel").transform.localScale.x;
+        }
+
         private static float DistanceToStart()
         {
             return (PlayerManager.player.instance.playerTransform.position - PlayManager.track.StartTransform.position).magnitude;
@@ -100,14 +106,19 @@ namespace Downhill.Tests.Play
             Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1|key Escape|wait 1");
             string resumed = Continue("click ResumeButton|wait 3|screen")[1];
             Assert.Contains("[TapPanel]\n  \"A to restart\"", resumed);
+            int restarts = 0;
+            Pelnevia.Framework.EventSystem.EventManager.AddListener(Pelnevia.Downhill.Events.Input.RestartLevel, () => restarts++);
             Assert.Equal(0f, Clock(Continue("click TapPanel|wait 3|screen")[1]));
             Assert.False(Bike.IsCrashed);
+            // one click, one restart
+            Assert.Equal(1, restarts);
         }
 
         [Fact]
         public void ThePauseKeyStopsTheClockAndTheRiderUntilResumeAndQuitToMenuLeadsToTheRouteOverview()
         {
             Play(RideSectionOne + "|key W 2");
+            Assert.Equal(1f, LiveTimePanelScale(), 2);
             string paused = Continue("key P|wait 1|screen")[1];
             float clock = GameTime.timerTime;
             Vector3 position = PlayerManager.player.instance.playerTransform.position;
@@ -121,6 +132,7 @@ namespace Downhill.Tests.Play
             string resumed = Continue("key P|wait 2.5|key W 1|screen")[1];
             Assert.DoesNotContain("\"Paused\"", resumed);
             Assert.InRange(Clock(resumed) - clock, 3.4f, 3.7f);
+            Assert.Equal(1f, LiveTimePanelScale(), 2);
             Assert.True(PlayerManager.player.instance.playerTransform.position.z > position.z + 5f);
 
             string overview = Continue("key Escape|wait 1|click QuitToMenuButton|wait 4|screen")[1];

@@ -186,6 +186,7 @@ namespace Pelnevia.Downhill.UI.Screens
             EventManager.RemoveListener(EventCollection.Input_Start, OnResumePaused);
 
             EventManager.RemoveListener(EventCollection.Debug_ToggleStaminaBar, OnToggleStaminaBar);
+            EventManager.RemoveListener(EventCollection.Debug_ToggleRemainingUI, OnToggleRemainingUI);
             EventManager.RemoveListener(EventCollection.Debug_ToggleSpecialOverlay, OnToggleSpecialOverlay);
 
             EventManager.RemoveListener(EventCollection.General_ShowResetWarning, OnShowWarning);
@@ -210,6 +211,8 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void OnRun()
         {
+            EventManager.RemoveListener(EventCollection.General_ReadyToRun, OnRun);
+
             if (!RouteManager.IsLastSection())
             {
                 OnShowTimeDisplay();
@@ -288,7 +291,10 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void UpdateTimeDisplay()
         {
-            m_liveTimePanel_Slider.PopOut(0);
+            if (m_timerPanelActive && m_playUIEnabled)
+                m_liveTimePanel_Slider.PopIn(0.5f);
+            else
+                m_liveTimePanel_Slider.PopOut(0);
         }
 
         private void OnShowTimeDisplay()
@@ -306,7 +312,7 @@ namespace Pelnevia.Downhill.UI.Screens
         private void OnToggleStaminaBar()
         {
             m_globalStaminaBarEnabled = !m_globalStaminaBarEnabled;
-            SetStaminaBar(m_staminaBarEnabled, 0.01f);
+            SetStaminaBar(m_staminaBarActive, 0.01f);
         }
 
         private void OnToggleRemainingUI()
@@ -369,6 +375,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_tapPanelText.text = m_playUIEnabled ? message : string.Empty;
             TweenController.StartTween(0f, 1f, 0.25f, SetTapPanelAlpha);
             m_tapPanelVisible = true;
+            EventManager.RemoveListener(EventCollection.Input_AnyButton, OnTapPanel);
             EventManager.AddListener(EventCollection.Input_AnyButton, OnTapPanel);
         }
 
