@@ -10,6 +10,10 @@ namespace UnityEngine.EventSystems
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         /// <summary>True while the component is enabled on an active object.</summary>
         public virtual bool IsActive()
         {

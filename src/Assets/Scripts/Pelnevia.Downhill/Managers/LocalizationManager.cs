@@ -74,7 +74,7 @@ namespace Pelnevia.Downhill
 
         string LocalizedString(string key)
         {
-            key = key.ToUpper();
+            key = key.ToUpperInvariant();
             if (m_dictionary.ContainsKey(key))
             {
                 return m_dictionary[key];

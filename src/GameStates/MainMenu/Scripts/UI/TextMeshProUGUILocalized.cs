@@ -17,7 +17,7 @@ namespace Pelnevia.Downhill.UI
 
         public void SetID(string locaKey)
         {
-            m_locaKeyString = locaKey.ToUpper();
+            m_locaKeyString = locaKey.ToUpperInvariant();
             UpdateLanguage();
         }
 
@@ -31,6 +31,13 @@ namespace Pelnevia.Downhill.UI
             }
 
             base.Start();
+        }
+
+        protected override void OnDestroy()
+        {
+            EventManager.RemoveListener(EventCollection.LOCALIZATION_CHANGED, UpdateLanguage);
+
+            base.OnDestroy();
         }
 
         /// <summary>
