@@ -52,6 +52,11 @@ namespace Pelnevia.Downhill.UI
             UpdateVisualization(false, Vector2Constant.zero, true, true, true);
         }
 
+        private void OnDestroy()
+        {
+            EventManager.RemoveListener(EventCollection.ON_ORIENTATION_CHANGE, OnOrientationChange);
+        }
+
         private void OnOrientationChange()
         {
             StartCoroutine("UpdateScreenLayoutParameter");

@@ -21,6 +21,8 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private List<GameObject> m_sectionPointsPool = new List<GameObject>();
 
+        private int m_showCount = 0;
+
         protected override void OnInitialize()
         {
             m_closeButton.Initialize();
@@ -30,7 +32,8 @@ namespace Pelnevia.Downhill.UI.Screens
 
         protected override float OnShow()
         {
-            GameTime.CallDelayed(CreateSectionPoints, 0.7f);
+            int showCount = ++m_showCount;
+            GameTime.CallDelayed(() => { if (showCount == m_showCount) CreateSectionPoints(); }, 0.7f);
 
             m_closeButton.PopIn(0.5f);
 
@@ -59,6 +62,7 @@ namespace Pelnevia.Downhill.UI.Screens
             GameObject routePreviewObject = RoutePreview.CurrentPreview;
             List<PreviewSectionPoint> points = new List<PreviewSectionPoint>(routePreviewObject.GetComponentsInChildren<PreviewSectionPoint>());
             points.Sort((x, y) => x.route_index.CompareTo(y.route_index));
+            int showCount = m_showCount;
 
             for (int i = 0; i < points.Count; i++)
             {
@@ -66,7 +70,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
                 GameTime.CallDelayed(() =>
                 {
-                    CreatePoint(psp);
+                    if (showCount == m_showCount) CreatePoint(psp);
                 },
 
                 i * 0.1f);

@@ -85,7 +85,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private static void SetSelection(ScreenBase screen, int key)
         {
-            if(key == m_setSelectionKey)
+            if(key == m_setSelectionKey && screen != null)
             {
                 screen.SelectDefaultSelection();
             }
@@ -255,7 +255,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void DisableWhenInactive()
         {
-            if (!isActive)
+            if (this != null && !isActive)
                 gameObject.SetActive(false);
         }
 
