@@ -40,5 +40,25 @@ namespace Downhill.Tests.Components
             ground.SetSamplePosition(new Vector2(0.6f, 0.5f));
             Assert.Equal(0.6f, ground.Grip);
         }
+
+        [Fact]
+        public void WhereTheStrongestChannelHasNoGroundTheStrongestGroundThereGivesTheSound()
+        {
+            TestEngine.Boot();
+            SceneManager.LoadSceneAsync("Route1_Section1", LoadSceneMode.Additive);
+            EngineLoop.Run(0.1f);
+            Track track = Object.FindObjectOfType<Track>();
+            GroundAudioGroup dirt = Resources.Load<GroundAudioGroup>("Audio/Grounds/Dirt");
+
+            // the grass channel (three quarters here) without its ground: a track with fewer grounds, or an empty slot
+            foreach (Ground[] grounds in new[] { new[] { track.grounds[0] }, new[] { track.grounds[0], null } })
+            {
+                GroundInfo ground = new GroundInfo();
+                ground.SetNewTrack(track.terrainMaterial, grounds);
+                ground.SetSamplePosition(new Vector2(0.55f, 0.5f));
+                Assert.Equal(0.25f * 0.8f, ground.Grip, 4);
+                Assert.Same(dirt, ground.GroundAudioGroup);
+            }
+        }
     }
 }

@@ -210,7 +210,10 @@ public class GroundInfo
                 }
             }
 
-            m_groundAudioGroup = m_grounds[m_primaryGround].GroundAudio;
+            if (m_primaryGround < m_grounds.Length && m_groundAvailable[m_primaryGround])
+            {
+                m_groundAudioGroup = m_grounds[m_primaryGround].GroundAudio;
+            }
 
             m_lastFrame = Time.frameCount;
             m_forceRefresh = false;
@@ -257,7 +260,7 @@ public class GroundInfo
         float checkLargest = 0f;
         for (int i = 0; i < available; i++)
         {
-            if (checkLargest < m_groundWeights[i])
+            if (checkLargest < m_groundWeights[i] && i < m_grounds.Length && m_groundAvailable[i])
             {
                 checkLargest = m_groundWeights[i];
                 m_primaryGround = i;
