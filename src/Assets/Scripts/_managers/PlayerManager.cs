@@ -49,12 +49,12 @@ namespace Pelnevia.Downhill
         public static void EndPlayMode()
         {
             HidePlayers();
-            Instance.SetPlayersActive(new List<int>());
 
             Instance.DoForAllPlayers((IPlayer p) =>
             {
                 p.CreateOrUpdateInstance(false);
             }, false);
+            Instance.SetPlayersActive(new List<int>());
         }
 
         public static void ShowPlayers()

@@ -57,6 +57,7 @@ namespace Pelnevia.Downhill.Players {
 
                 m_ragdollDirty = true;
                 CleanPlayerInstance();
+                m_cameraTarget = null;
                 CreatePlayerInstance(driverParams, vehicleParams);
 
                 // notify others that vehicleInstance and PlayerInstance has changed
