@@ -4,6 +4,7 @@ using Pelnevia.Downhill;
 using Pelnevia.Downhill.Cameras;
 using Pelnevia.Downhill.Vehicle.Controller;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Downhill.Tests.Components
@@ -84,6 +85,24 @@ namespace Downhill.Tests.Components
         }
 
         [Fact]
+        public void SettingOffWithTheTriggerTheFreewheelClicksSlowly()
+        {
+            Play(RideSectionOne + "|pad RightTrigger 1");
+            // the freewheel's clicks are the only clips of 0.05 s; while the pedalling is not yet full they click at
+            // most once a second (each click lasts three frames)
+            int clickingFrames = 0;
+            for (int i = 0; i < 120; i++)
+            {
+                EngineLoop.Frame();
+                if (Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.length == 0.05f))
+                {
+                    clickingFrames++;
+                }
+            }
+            Assert.InRange(clickingFrames, 1, 8);
+        }
+
+        [Fact]
         public void SteeringRightRollsOntoGrassWithItsColouredWheelDustIntoTheRocksDustAndOffTheTrackIntoACrash()
         {
             Play(RideSectionOne + "|key UpArrow 2");
@@ -93,7 +112,8 @@ namespace Downhill.Tests.Components
             Assert.Same(Resources.Load<GroundAudioGroup>("Audio/Grounds/Dirt"), ground.GroundAudioGroup);
             ParticleSystem wheelDust = bike.Find("GroundParticles(Clone)/Dust").GetComponent<ParticleSystem>();
             Assert.InRange(wheelDust.emittedCount, 1, 100);
-            Assert.Equal(wheelDust.startColor.r, wheelDust.startColor.b, 1);
+            // the dirt's grey, give or take the dust's colour variance (a tenth in saturation)
+            Assert.InRange(wheelDust.startColor.r - wheelDust.startColor.b, -0.1f, 0.1f);
 
             TestEngine.Continue("key RightArrow 2.5");
             TestEngine.Continue("key UpArrow 3");

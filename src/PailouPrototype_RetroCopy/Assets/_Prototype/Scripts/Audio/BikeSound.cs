@@ -166,7 +166,7 @@ namespace Pelnevia.Downhill.Audio
                 if (m_groundImpactTimeout < GameTime.time)
                 {
                     m_groundImpactTimeout = GameTime.time + m_mindGroundImpactTimeout;
-                    SoundFXPlayer.PlayOnce(soundGroup.impactAudio, m_vehicleGroundContact.ImpactRear, m_transform, m_vehicleGroundContact.ImpactRear + m_vehicleGroundContact.ImpactFront);
+                    SoundFXPlayer.PlayOnce(soundGroup.impactAudio, m_vehicleGroundContact.ImpactRear + m_vehicleGroundContact.ImpactFront, m_transform, m_vehicleGroundContact.ImpactRear + m_vehicleGroundContact.ImpactFront);
                 }
             }
 
@@ -208,7 +208,7 @@ namespace Pelnevia.Downhill.Audio
                     }
                 }
 
-                var clickTimeout = Mathf.Clamp(1 / (m_clickFrequency * m_speed3D * 1 - Mathf.Clamp01(m_acceleration * 1.5f)), 0.02f, 1.0f);
+                var clickTimeout = Mathf.Clamp(1 / (m_clickFrequency * m_speed3D * (1 - Mathf.Clamp01(m_acceleration * 1.5f))), 0.02f, 1.0f);
                 yield return new WaitForSeconds(clickTimeout);
             }
         }

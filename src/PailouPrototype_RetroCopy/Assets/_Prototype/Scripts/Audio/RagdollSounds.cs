@@ -42,13 +42,12 @@ namespace Pelnevia.Downhill.Audio
         {
             if (m_newSoundTimeOut < GameTime.time)
             {
-                //Play sound
-                m_newSoundTimeOut = GameTime.time + m_minTimeBetweenSounds;
-
                 var impact = (c.relativeVelocity.magnitude - m_minVelocity) * 0.1f;
 
                 if (impact > 0)
                 {
+                    //Play sound
+                    m_newSoundTimeOut = GameTime.time + m_minTimeBetweenSounds;
                     SoundFXPlayer.PlayOnce(m_ragdollSounds, m_volume * Mathf.Clamp01(impact), m_audioPosition);
                 }
             }
