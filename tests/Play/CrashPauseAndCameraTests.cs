@@ -95,6 +95,13 @@ namespace Downhill.Tests.Play
         }
 
         [Fact]
+        public void QuittingToTheMenuAfterACrashPutsTheRiderBackOnTheBike()
+        {
+            Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1|key Escape|wait 1|click QuitToMenuButton|wait 4");
+            Assert.False(Bike.IsCrashed);
+        }
+
+        [Fact]
         public void AfterACrashPauseAndResumeShowTheTapPanelAgainAndItsClickRestarts()
         {
             Play(RideSectionOne + "|" + BoostIntoTheTrunk + "|wait 1|key Escape|wait 1");
@@ -216,15 +223,39 @@ namespace Downhill.Tests.Play
             Assert.Contains("looking at Bike(Clone)", onRider);
         }
 
-        /// <summary>A medium-priority camera target where it stands, as a track's point of interest is.</summary>
+        [Fact]
+        public void TheCameraDrawsBackToKeepASecondMainTargetInViewAndStaysWhereItIsWhenTheLastLeaves()
+        {
+            Play(RideSectionOne);
+            Transform bike = PlayerManager.player.instance.playerTransform;
+            Camera camera = CameraManager.playCamera.camera;
+            Marker marker = new GameObject("Marker").AddComponent<Marker>();
+            marker.priority = CameraTargetPriority.High;
+            marker.transform.position = bike.position + new Vector3(-16f, 0f, 0f);
+            CameraManager.playCamera.AddTarget(marker);
+            Continue("wait 1");
+
+            // both keep within the middle 60 % of the view
+            Assert.InRange(camera.WorldToViewportPoint(marker.transform.position).x, 0.19f, 0.81f);
+            Assert.InRange(camera.WorldToViewportPoint(bike.position).x, 0.19f, 0.81f);
+
+            Vector3 position = camera.transform.position;
+            CameraManager.playCamera.RemoveTarget(marker);
+            CameraManager.playCamera.RemoveTarget(bike.GetComponent<PlayerCameraTarget>());
+            Continue("wait 0.5");
+            Assert.Equal(position, camera.transform.position);
+        }
+
+        /// <summary>A camera target where it stands, as a track's point of interest is (medium priority unless set).</summary>
         private class Marker : MonoBehaviour, ICameraTarget
         {
+            public CameraTargetPriority priority = CameraTargetPriority.Medium;
             public Vector3 position { get { return transform.position; } }
             public Vector3 lookAt { get { return transform.position; } }
             public Vector3 forward { get { return Vector3.zero; } }
             public Vector3 dofPosition { get { return transform.position; } }
             public float velocity { get { return 0f; } }
-            public CameraTargetPriority cameraTargetPriority { get { return CameraTargetPriority.Medium; } }
+            public CameraTargetPriority cameraTargetPriority { get { return priority; } }
             public float cameraLockOnDistance { get { return 30f; } }
             public float cameraIgnoreDistance { get { return 40f; } }
         }

@@ -47,6 +47,11 @@ namespace Pelnevia.Downhill.Cameras
             UpdateRotationX(0f);
         }
 
+        void OnDestroy()
+        {
+            EventManager.RemoveListener(RuntimeEvent.CanvasOrientationChange, OnOrientationChange);
+        }
+
         public void ScrollToPreview(int index, bool softScrolling)
         {
             var newX = (float) index * ParameterCollection.MENU_ROUTE_PREVIEW_DISTANCE;

@@ -104,12 +104,12 @@ namespace Pelnevia.Downhill
 			for (int i = 0; i < m_quadPostEffects.Count; i++)
 			{
 				m_quadPostEffects[i].SetActive(m_postFXEnabled);
-				if (m_menuCamera != null)
-					m_menuCamera.SetPostFX(m_postFXEnabled);
-
-				if (m_playCamera != null)
-					m_playCamera.SetPostFX(m_postFXEnabled);
 			}
+			if (m_menuCamera != null)
+				m_menuCamera.SetPostFX(m_postFXEnabled);
+
+			if (m_playCamera != null)
+				m_playCamera.SetPostFX(m_postFXEnabled);
 		}
 	}
 }

@@ -47,6 +47,7 @@ namespace Pelnevia.Downhill.Cameras
         private Vector3 m_offset;
         private float m_groundOffset;
         private float m_lineOfSightOffset;
+        private float m_focusDistance;
 
         // Cached components.
         private Transform m_transform;
@@ -144,6 +145,7 @@ namespace Pelnevia.Downhill.Cameras
             if (m_modifierSampler != null) m_modifierSampler.ClearModifierList();
             m_lineOfSightOffset = 0;
             m_groundOffset = 0;
+            m_focusDistance = 0;
         }
 
         public void Initialize(System.Action<float> targetDistanceUpdateCallback)
@@ -199,7 +201,7 @@ namespace Pelnevia.Downhill.Cameras
 
         public void UpdateCamera()
         {
-            if (!m_initialized) return;
+            if (!m_initialized || m_targetHighPriority.Count < 1) return;
 
             m_dynamicCameraParameters.Update(GameTime.deltaTime);
 
@@ -272,7 +274,7 @@ namespace Pelnevia.Downhill.Cameras
             float distance = m_distanceCurve.Evaluate(m_distanceBlend.Average);
             float vertical = m_verticalShiftCurve.Evaluate(m_verticalShiftBlend.Average);
 
-            m_distance = (distance * (m_currentParameter.distanceMax - m_currentParameter.distanceMin)) + m_currentParameter.distanceMin;
+            m_distance = (distance * (m_currentParameter.distanceMax - m_currentParameter.distanceMin)) + m_currentParameter.distanceMin + m_focusDistance;
             m_pitch = (pitch * (m_currentParameter.pitchMax - m_currentParameter.pitchMin)) + m_currentParameter.pitchMin;
 
             float vertDelta = ((vertical * (m_currentParameter.verticalShiftMax - m_currentParameter.verticalShiftMin)) + m_currentParameter.verticalShiftMin);
@@ -312,8 +314,8 @@ namespace Pelnevia.Downhill.Cameras
                 k_focus = Mathf.Max(k_focus, Mathf.Abs(vpPos.x - 0.5f) - 0.3f);
                 k_focus = Mathf.Max(k_focus, Mathf.Abs(vpPos.y - 0.5f) - 0.3f);
             }
-            float goalDistance = m_distance + k_focus * 10;
-            m_distance = Mathf.Lerp(m_distance, Mathf.Max(goalDistance, m_distance), GameTime.deltaTime * 20);
+            float goalDistance = m_focusDistance + k_focus * 10;
+            m_focusDistance = Mathf.Lerp(m_focusDistance, Mathf.Max(goalDistance, 0), GameTime.deltaTime * 20);
 
             focalCenter = dofBB.center;
             center = charBB.center;
