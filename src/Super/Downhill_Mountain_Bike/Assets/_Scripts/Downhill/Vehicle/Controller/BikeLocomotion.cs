@@ -449,6 +449,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			m_playerInput = InputState.Brake;
 			GameTime.CallDelayed(OnPlay, 1);
 
+			EventManager.RemoveListener(EventCollection.GameRun, OnRun);
 			EventManager.AddListener(EventCollection.GameRun, OnRun);
 		}
 
@@ -518,8 +519,11 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			EventManager.RemoveListener(EventCollection.InputControllerFound, UpdateInput);
 			EventManager.RemoveListener(EventCollection.RunFinishEvent, OnFinish);
 			EventManager.RemoveListener(EventCollection.DebugEventCrashTest, OnDemoCrash);
+			EventManager.RemoveListener(EventCollection.GameRun, OnRun);
 
-			Destroy(m_ragdollTransform);
+			if (m_ragdollTransform != null) {
+				Destroy(m_ragdollTransform.gameObject);
+			}
 			Destroy(m_collisionRigidbody.gameObject);
 			Destroy(gameObject);
 		}
@@ -538,7 +542,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 
 		public float BoostPercentage {
 			get {
-				return m_statisticBoostTime/(m_statisticBoostTime+m_statisticNonBoostTime);
+				return m_statisticBoostTime > 0f ? m_statisticBoostTime/(m_statisticBoostTime+m_statisticNonBoostTime) : 0f;
 			}
 		}
 
@@ -791,7 +795,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 					if (!m_playerLostControl) { 
 						LoseControl(CrashReason.BackwardMovement);
 					}
-					if (forwardSpeed > maxBackwardSpeed*2f) {
+					if (forwardSpeed < maxBackwardSpeed*2f) {
 						Crash(CrashReason.BackwardMovement);
 					}
 				}
@@ -804,7 +808,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				float oldY = m_position.y;
 				float wheelCenterY = (raycastPositionFront.y + raycastPositionRear.y) * 0.5f - m_wheelRadius;
 
-				if (newY > wheelCenterY + m_wheelRadius) {
+				if (!IsCrashed && newY > wheelCenterY + m_wheelRadius) {
 					Crash(CrashReason.BottomOut);
 				}
 
@@ -973,7 +977,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			if (m_falling) {
 				m_statisticFallDistance += (m_freeFallStartHeight - m_position.y);
 			}
-			if (impact > m_impact2Crash) {
+			if (!IsCrashed && impact > m_impact2Crash) {
 				if (m_falling) {
 					m_statisticLastFallDistance = (m_freeFallStartHeight - m_position.y);
 				}
