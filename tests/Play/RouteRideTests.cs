@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Pelnevia.Downhill;
+using Pelnevia.Downhill.Vehicle.Controller;
 using Pelnevia.Framework.Social;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -100,6 +101,23 @@ namespace Downhill.Tests.Play
             // a route not ridden from its start has no route time; the section has its time
             Assert.Contains("\"Route\"\n  [SectionNextButton]\n  \"No times yet\"", screens[1]);
             Assert.Matches("\"Section 2\"[^\"]*\"1\"\n  \"Player\"\n  \"[0-9.]+\"", screens[2]);
+        }
+
+        [Fact]
+        public void AfterLeavingTheFinishedRouteByThePauseMenuATapAfterACrashRestartsTheSection()
+        {
+            // the second route's last section and its finish area's line, left by the pause menu; then the first route's first section,
+            // boosting into its trunk
+            TestEngine.Play(s_toSecondRoute.Concat(new[] { "click SectionPoint(Clone)", "wait 4", "key W 14", "wait 1", "key W 8", "wait 3",
+                "click MenuButton", "wait 1", "click QuitToMenuButton", "wait 3", "click CloseButton", "wait 2",
+                "click PreviousRouteButton", "wait 1", "click RouteButton", "wait 3", "key RightArrow", "key Return", "wait 4",
+                "key W+A 2", "key W+LeftShift 3", "wait 1" }).ToArray());
+            Assert.True(PlayerManager.player.instance.playerTransform.GetComponent<BikeLocomotion>().IsCrashed);
+
+            string restarted = Continue("click TapPanel", "wait 3", "screen")[1];
+
+            Assert.Contains("[MenuButton]\n  \"0.0\"", restarted);
+            Assert.False(PlayerManager.player.instance.playerTransform.GetComponent<BikeLocomotion>().IsCrashed);
         }
 
         private static string[] LoadedScenes()

@@ -164,6 +164,7 @@ namespace Pelnevia.Downhill
             EventManager.RemoveListener(Events.Application.OpenMainMenu, OnPause);
             EventManager.RemoveListener(Events.Application.CloseMainMenu, OnResumeFromPause);
             EventManager.RemoveListener(Events.Input.RestartSection, ManualRestartSection);
+            EventManager.RemoveListener(Events.Input.RestartLevel, OnEndLastSection);
             EventManager.RemoveListener(Events.Play.Start, Run);
             EventManager.RemoveListener(Events.Play.Crash, Crash);
             EventManager.RemoveListener(Events.Race.FinishSection, FinishSection);
