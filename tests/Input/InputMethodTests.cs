@@ -1,6 +1,8 @@
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Input;
 using Pelnevia.Downhill.SaveGame;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Downhill.Tests.Input
@@ -38,6 +40,37 @@ namespace Downhill.Tests.Input
             {
                 GameConfig.ActiveConfig.uiConfigShortkeysEnabled = false;
             }
+        }
+
+        [Fact]
+        public void TheDistanceBasedMouseBoostsOnlyWhileItsRightButtonIsHeld()
+        {
+            SidewaysAfter("wait 0");
+            Devices.Mouse.position = new Vector2(960f, 80f); // ahead of the bike on the screen
+            Devices.Mouse.Press(1);
+            TestEngine.Continue("wait 0.5");
+            Assert.Equal("Mouse DistanceBased", InputManager.input.ModeDescription);
+            Assert.True(InputManager.input.BoostActive);
+
+            Devices.Mouse.Release(1);
+            TestEngine.Continue("wait 0.5");
+            Assert.False(InputManager.input.BoostActive);
+        }
+
+        [Fact]
+        public void PausingWithTheGamepadWhileTheNameEntryIsOpenGivesTheKeyboardItsMenuKeysBack()
+        {
+            // the second route from its second section into the finish area, then its highscore's name entry
+            TestEngine.Play("wait 1", "key Return", "wait 2", "click NextRouteButton", "wait 1", "click RouteButton", "wait 3",
+                "click SectionPoint(Clone)", "wait 4", "key W 14", "wait 1", "click HighscoreButton", "wait 2", "click NameButton", "wait 1");
+            Assert.True(InputManager.input.IsUserActive);
+
+            TestEngine.Continue("pad Start 1", "pad Start 0", "wait 1");
+
+            // the pause leaves the text mode: the keyboard's menu map is on, its text field map off
+            Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
+            Assert.Contains(player.controllers.maps.GetAllMapsInCategory(0, Rewired.ControllerType.Keyboard), map => map.layoutId == 0 && map.enabled);
+            Assert.DoesNotContain(player.controllers.maps.GetAllMapsInCategory(0, Rewired.ControllerType.Keyboard), map => map.layoutId == 3 && map.enabled);
         }
 
         [Fact]

@@ -243,10 +243,10 @@ namespace Pelnevia.Downhill.Input
 
         protected override void OnActivePlayModeChange()
         {
+            m_textInputMode = false;
             UpdateDeviceConfigurations();
             m_boostActive = false;
             m_modeChanged = true;
-            m_textInputMode = false;
         }
 
         private void UpdateDeviceConfigurations()

@@ -140,6 +140,7 @@ namespace Pelnevia.Downhill.Input.Devices
         private void Calculate2DDragInput(bool touchCentered)
         {
             m_buttonInputActive = false;
+            m_boost = false;
 
             // Default values
             float acceleration = 0f;
