@@ -293,7 +293,7 @@ namespace Pelnevia.Framework.EventSystem
         public const string POPUP_CANCEL = "POPUP_CANCEL";
         public const string OPEN_CROSS_SETTINGS = "OPEN_CROSS_SETTINGS";
 
-        // Raised by InputMethod_Peripheral and InputMethod_Touch for menus this game does not have; no file listens.
+        // Raised by InputMethod_Peripheral and InputMethod_Touch for menus and actions this game does not have; no file listens.
         public const string PauseMenu_TryLeave = "PauseMenu_TryLeave";
         public const string PauseMenu_Restart = "PauseMenu_Restart";
         public const string CreatorMenu_NextCard = "CreatorMenu_NextCard";
@@ -307,6 +307,7 @@ namespace Pelnevia.Framework.EventSystem
         public const string MainMenu_ClickedButton_Exit = "MainMenu_ClickedButton_Exit";
         public const string PlayMenu_TryLoadLevel = "PlayMenu_TryLoadLevel";
         public const string GeneralInput_ToggleCamera = "GeneralInput_ToggleCamera";
+        public const string GeneralInput_LotusTurn = "GeneralInput_LotusTurn";
 
         #endregion
 

@@ -231,7 +231,7 @@ namespace Pelnevia.Downhill.Input
 
 				// we want the normal for m_playerForward2D to the right.
 				// to do so, we find out the vertical angle from our forward.
-				float vertAngle = (playerFwdInCmrCoords.y == 0f) ? ((playerFwdInCmrCoords.x > 0f) ? 0f : Mathf.PI) : Mathf.Atan(playerFwdInCmrCoords.y / playerFwdInCmrCoords.z);
+				float vertAngle = (playerFwdInCmrCoords.y == 0f) ? 0f : Mathf.Atan(playerFwdInCmrCoords.y / playerFwdInCmrCoords.z);
 				// cosin is the ratio between real values and the values projected onto a plane,
 				// so we dicide the z-axis value with the cos with the vertical angle to move our 2D plane onto the right plane.
 				m_playerForward2D.z = playerFwdInCmrCoords.z / Mathf.Cos(vertAngle);
@@ -321,7 +321,7 @@ namespace Pelnevia.Downhill.Input
 					EventManager.TriggerEvent(EventCollection.GeneralInput_ToggleCamera);
 
 				if (m_rewiredPlayer.GetButtonDown((int)Actions.Lotus)) // lotus turn
-					EventManager.TriggerEvent(EventCollection.GeneralInput_ToggleCamera);
+					EventManager.TriggerEvent(EventCollection.GeneralInput_LotusTurn);
 
 				if (m_rewiredPlayer.GetButtonDown((int)Actions.NextCard))
 					EventManager.TriggerEvent(EventCollection.CreatorMenu_NextCard);

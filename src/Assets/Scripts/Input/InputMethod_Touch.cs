@@ -204,6 +204,7 @@ namespace Pelnevia.Downhill.Input
 					m_controlMode = UIControlMode.DragTouchCentered;
 				else
 					m_controlMode = UIControlMode.DragPlayerCentered;
+				UpdateGUIForCurrentControlMode();
 			}
 		}
 

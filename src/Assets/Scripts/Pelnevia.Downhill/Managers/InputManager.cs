@@ -89,6 +89,13 @@ namespace Pelnevia.Downhill
             Destroy(m_rewiredInputManager);
         }
 
+        void OnDestroy()
+        {
+            EventManager.RemoveListener(EventCollection.Setting_ButtonLayout, SwitchToNextInputMethod);
+            EventManager.RemoveListener(EventCollection.RequestEnterTextMode, EnterTextMode);
+            EventManager.RemoveListener(EventCollection.RequestExitTextMode, ExitTextMode);
+        }
+
         protected override void Initialize()
         {
             m_inputMethod = new System.Collections.Generic.List<InputMethod>();
