@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Pelnevia.Framework;
 using Pelnevia.Framework.EventSystem;
+using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.StandIn;
 using Xunit;
@@ -31,6 +32,33 @@ namespace Downhill.Tests.Framework
 
             Assert.Equal(new[] { "first", "second", "third" }, calls);
             EventManager.RemoveListener("test.dispatch", third);
+        }
+
+        [Fact]
+        public void ADelayedCallOfZeroSecondsMadeBeforeTheTimeDriversUpdateRunsInALaterFrame()
+        {
+            TestEngine.Boot();
+            ZeroDelayCaller caller = new GameObject("Caller").AddComponent<ZeroDelayCaller>();
+            GameTime.CallDelayed(() => { }, 0f); // the driver comes after the caller, so updates after it
+            EngineLoop.Run(0.1f);
+
+            Assert.True(caller.madeIn > 0);
+            Assert.True(caller.ranIn > caller.madeIn);
+        }
+
+        private class ZeroDelayCaller : MonoBehaviour
+        {
+            public int madeIn = -1;
+            public int ranIn = -1;
+
+            private void Update()
+            {
+                if (madeIn < 0)
+                {
+                    madeIn = Time.frameCount;
+                    GameTime.CallDelayed(() => ranIn = Time.frameCount, 0f);
+                }
+            }
         }
 
         [Fact]

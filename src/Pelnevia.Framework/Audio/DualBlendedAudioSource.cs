@@ -31,6 +31,10 @@ namespace Pelnevia.Framework.Audio
         /// </summary>
         public void Play(AudioClipGroup group)
         {
+            if (m_fade[m_current] <= 0f)
+            {
+                m_sources[m_current].Stop();
+            }
             m_current = 1 - m_current;
             m_sources[m_current].Play(group);
         }

@@ -19,6 +19,7 @@ namespace Pelnevia.Framework
         private struct DelayedCall
         {
             public float dueTime;
+            public int frame;
             public int order;
             public Action call;
         }
@@ -118,7 +119,7 @@ namespace Pelnevia.Framework
         public static void CallDelayed(Action call, float seconds)
         {
             Advance();
-            s_delayedCalls.Add(new DelayedCall { dueTime = Time.time + seconds, order = s_nextOrder++, call = call });
+            s_delayedCalls.Add(new DelayedCall { dueTime = Time.time + seconds, frame = Time.frameCount, order = s_nextOrder++, call = call });
             if (s_driver == null)
             {
                 s_driver = GameTimeDriver.Create();
@@ -133,12 +134,13 @@ namespace Pelnevia.Framework
         {
             Advance();
             float now = Time.time;
-            List<DelayedCall> due = s_delayedCalls.FindAll(c => c.dueTime <= now + DUE_TOLERANCE);
+            int frame = Time.frameCount;
+            List<DelayedCall> due = s_delayedCalls.FindAll(c => c.dueTime <= now + DUE_TOLERANCE && c.frame < frame);
             if (due.Count == 0)
             {
                 return;
             }
-            s_delayedCalls.RemoveAll(c => c.dueTime <= now + DUE_TOLERANCE);
+            s_delayedCalls.RemoveAll(c => c.dueTime <= now + DUE_TOLERANCE && c.frame < frame);
             due.Sort((a, b) => a.dueTime != b.dueTime ? a.dueTime.CompareTo(b.dueTime) : a.order.CompareTo(b.order));
 
             for (int i = 0; i < due.Count; i++)

@@ -3,7 +3,7 @@ using System;
 namespace Pelnevia.Framework.Tween
 {
     /// <summary>
-    /// Tweens a float from one value to another over a duration on Unity's time (<see cref="UnityEngine.Time.deltaTime"/>, so that
+    /// Tweens a float from one value to another over a duration on Unity's unscaled time (<see cref="UnityEngine.Time.unscaledDeltaTime"/>, so that
     /// screens animate while the game is paused),
     /// handing each new value to an update callback once per frame, and calling an optional done callback at the end.
     /// A tween started with a duration of zero (or less) jumps to its end value at once.

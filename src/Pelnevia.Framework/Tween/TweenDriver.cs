@@ -65,7 +65,7 @@ namespace Pelnevia.Framework.Tween
 
         private void Update()
         {
-            float deltaTime = Time.deltaTime;
+            float deltaTime = Time.unscaledDeltaTime;
             int count = m_tweens.Count;
             for (int i = 0; i < count; i++)
             {

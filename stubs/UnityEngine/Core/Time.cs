@@ -19,6 +19,12 @@ namespace UnityEngine
             get { return s_inFixedStep ? s_fixedDeltaTime : s_deltaTime; }
         }
 
+        /// <summary>The frame's time, not scaled (the stand-in keeps no time scale).</summary>
+        public static float unscaledDeltaTime
+        {
+            get { return s_deltaTime; }
+        }
+
         public static float fixedDeltaTime
         {
             get { return s_fixedDeltaTime; }
