@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Scoring;
+using Pelnevia.Downhill.Vehicle.Controller;
 using Pelnevia.Framework.Social;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -157,6 +158,23 @@ namespace Downhill.Tests.Play
             Assert.Contains("\"Page 1 / 1\"", screens[1]);
             Assert.Contains("\"Route\"\n  [SectionNextButton]\n  \"No times yet\"", screens[2]);
             Assert.DoesNotContain("Rival", screens[2]);
+        }
+
+        [Fact]
+        public void AfterLeavingTheFinishedRouteByThePauseMenuATapAfterACrashRestartsTheSection()
+        {
+            // the second route's last section and its finish area's line, left by the pause menu; then the first route's first section,
+            // boosting into its trunk
+            TestEngine.Play(s_toSecondRoute.Concat(new[] { "click SectionPoint(Clone)", "wait 4", "key W 14", "wait 1", "key W 8", "wait 3",
+                "click MenuButton", "wait 1", "click QuitToMenuButton", "wait 3", "click CloseButton", "wait 2",
+                "click PreviousRouteButton", "wait 1", "click RouteButton", "wait 3", "key RightArrow", "key Return", "wait 4",
+                "key W+A 2", "key W+LeftShift 3", "wait 1" }).ToArray());
+            Assert.True(PlayerManager.player.instance.playerTransform.GetComponent<BikeLocomotion>().IsCrashed);
+
+            string restarted = Continue("click TapPanel", "wait 3", "screen")[1];
+
+            Assert.Contains("[MenuButton]\n  \"0.0\"", restarted);
+            Assert.False(PlayerManager.player.instance.playerTransform.GetComponent<BikeLocomotion>().IsCrashed);
         }
 
         private static string[] LoadedScenes()
