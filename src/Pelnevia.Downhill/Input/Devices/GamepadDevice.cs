@@ -3,7 +3,6 @@ using Pelnevia.Framework.Constants;
 using System;
 using UnityEngine;
 using Rewired;
-using System.Collections.Generic;
 
 namespace Pelnevia.Downhill.Input.Devices
 {
@@ -196,7 +195,7 @@ namespace Pelnevia.Downhill.Input.Devices
 
         public void SetRumble(float strength, float duration)
         {
-            foreach (Joystick joystick in (IEnumerable<Joystick>)m_player.controllers.Joysticks)
+            foreach (Joystick joystick in m_player.controllers.Joysticks)
             {
                 if (joystick.supportsVibration && joystick.vibrationMotorCount > 0)
                 {
@@ -211,7 +210,7 @@ namespace Pelnevia.Downhill.Input.Devices
         {
             if (m_overlappingRumble < 2)
             {
-                foreach (Joystick joystick in (IEnumerable<Joystick>)m_player.controllers.Joysticks)
+                foreach (Joystick joystick in m_player.controllers.Joysticks)
                 {
                     if (joystick.supportsVibration && joystick.vibrationMotorCount > 0)
                     {
