@@ -10,7 +10,7 @@ namespace Pelnevia.Downhill.Input.Devices
     {
         // Rewired ids
         private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_DEFAULT = 2;
+        private const int CATEGORY_GAMEPLAY = 2;
         private const int ACTION_ABSOLUTE_STEERING_X = 0;
         private const int ACTION_ABSOLUTE_STEERING_Y = 1;
         private const int ACTION_ACCELERATION = 3;
@@ -169,7 +169,7 @@ namespace Pelnevia.Downhill.Input.Devices
             }
 
             // enable / disable gameplay layouts
-            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_DEFAULT, ControllerType.Joystick))
+            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_GAMEPLAY, ControllerType.Joystick))
             {
                 bool toggle = !menuMode && Config2RewiredLayoutID(m_currentConfiguration) == map.layoutId;
                 map.enabled = toggle;

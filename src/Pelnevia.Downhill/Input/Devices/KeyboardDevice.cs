@@ -9,7 +9,7 @@ namespace Pelnevia.Downhill.Input.Devices
     {
         // Rewired ids
         private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_DEFAULT = 2;
+        private const int CATEGORY_GAMEPLAY = 2;
         private const int ACTION_ACCELERATION = 3;
         private const int ACTION_RELATIVE_STEERING = 14;
         private const int LAYOUT_KEYBOARD_DEFAULT = 0;
@@ -83,7 +83,7 @@ namespace Pelnevia.Downhill.Input.Devices
             }
 
             // toggle gameplay maps
-            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_DEFAULT, ControllerType.Keyboard))
+            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_GAMEPLAY, ControllerType.Keyboard))
             {
                 bool toggle = gameplayMap && (Config2RewiredLayoutID(m_currentConfiguration) == map.layoutId);
                 map.enabled = toggle;

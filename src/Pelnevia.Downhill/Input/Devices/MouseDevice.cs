@@ -15,7 +15,7 @@ namespace Pelnevia.Downhill.Input.Devices
 
         // Rewired ids
         private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_DEFAULT = 2;
+        private const int CATEGORY_GAMEPLAY = 2;
         private const int ACTION_BOOST = 15;
         private const int ACTION_JUMP_DOWN = 29;
         private const int ACTION_JUMP_UP = 30;
@@ -282,7 +282,7 @@ namespace Pelnevia.Downhill.Input.Devices
             }
 
             // enable / disable gameplay layouts
-            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_DEFAULT, ControllerType.Mouse))
+            foreach (ControllerMap map in m_player.controllers.maps.GetAllMapsInCategory(CATEGORY_GAMEPLAY, ControllerType.Mouse))
             {
                 bool toggle = !menuMode && Config2RewiredLayoutID(m_currentConfiguration) == map.layoutId;
                 map.enabled = toggle;
