@@ -17,10 +17,10 @@ namespace Pelnevia.Downhill.Input.Devices
         private const int CATEGORY_USER_LAYOUTS = 0;
         private const int CATEGORY_GAMEPLAY = 2;
         private const int ACTION_BOOST = 15;
-        private const int ACTION_JUMP_DOWN = 29;
-        private const int ACTION_JUMP_UP = 30;
-        private const int MOUSE_BUTTON_JUMP_DOWN = 29;
-        private const int MOUSE_BUTTON_JUMP_UP = 30;
+        private const int ACTION_MOUSE_ACCELERATE = 29;
+        private const int ACTION_MOUSE_BRAKE = 30;
+        private const int MOUSE_BUTTON_ACCELERATE = 29;
+        private const int MOUSE_BUTTON_BRAKE = 30;
 
         // Player as reference to rewired
         private Player m_player;
@@ -154,22 +154,22 @@ namespace Pelnevia.Downhill.Input.Devices
                 return;
             }
 
-            bool jumpDown = m_player.GetButton(ACTION_JUMP_DOWN);
-            bool jumpUp = m_player.GetButton(ACTION_JUMP_UP);
+            bool accelerateButton = m_player.GetButton(ACTION_MOUSE_ACCELERATE);
+            bool brakeButton = m_player.GetButton(ACTION_MOUSE_BRAKE);
 
-            bool jumpDownFade = m_mouse.GetButtonDownById(MOUSE_BUTTON_JUMP_DOWN);
-            bool jumpUpFade = m_mouse.GetButtonDownById(MOUSE_BUTTON_JUMP_UP);
+            bool accelerateButtonDown = m_mouse.GetButtonDownById(MOUSE_BUTTON_ACCELERATE);
+            bool brakeButtonDown = m_mouse.GetButtonDownById(MOUSE_BUTTON_BRAKE);
 
             // Touch Test Mode
             if (touchCentered)
             {
-                if ((jumpDownFade && !jumpUp) || (jumpUpFade && !jumpDown))
+                if ((accelerateButtonDown && !brakeButton) || (brakeButtonDown && !accelerateButton))
                 {
                     m_dragStart = m_mouse.screenPosition;
                 }
             }
 
-            if (m_currentConfiguration != MouseConfigurations.DistanceBased || jumpDown || jumpUp)
+            if (m_currentConfiguration != MouseConfigurations.DistanceBased || accelerateButton || brakeButton)
             {
                 Vector2 playerPositionViewport = Vector3Constant.zero;
 
@@ -206,17 +206,17 @@ namespace Pelnevia.Downhill.Input.Devices
                     // calculate the acceleration
                     float inputAcceleration = Input2Acceleration(inputVector.magnitude, Mathf.Abs(angleDifferenceRad));
                     acceleration += inputAcceleration;
-                    m_boost = jumpUp;
+                    m_boost = brakeButton;
                 }
                 else if (m_currentConfiguration == MouseConfigurations.ButtonBased)
                 {
-                    acceleration = Mathf.Lerp(Acceleration, (jumpDown ? 1.0f : (jumpUp ? -1f : 0f)), GameTime.deltaTime * 10f);
-                    m_boost = jumpDown && jumpUp;
+                    acceleration = Mathf.Lerp(Acceleration, (accelerateButton ? 1.0f : (brakeButton ? -1f : 0f)), GameTime.deltaTime * 10f);
+                    m_boost = accelerateButton && brakeButton;
                 }
             }
 
             // capture button state for activity checks
-            m_buttonInputActive = jumpDown || jumpUp;
+            m_buttonInputActive = accelerateButton || brakeButton;
 
             // global output
             Acceleration = acceleration;
