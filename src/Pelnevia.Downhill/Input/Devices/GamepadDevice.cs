@@ -131,8 +131,8 @@ namespace Pelnevia.Downhill.Input.Devices
 
                 // camera relative 2d vector for steering calculation
                 m_playerForward2D.x = camSpacePlayerFwd.x;
-                float lampdaAngle = camSpacePlayerFwd.y == 0f ? (camSpacePlayerFwd.x > 0f ? 0f : Mathf.PI) : Mathf.Atan(camSpacePlayerFwd.y / camSpacePlayerFwd.z);
-                m_playerForward2D.z = camSpacePlayerFwd.z / Mathf.Cos(lampdaAngle);
+                float verticalAngle = camSpacePlayerFwd.y == 0f ? (camSpacePlayerFwd.x > 0f ? 0f : Mathf.PI) : Mathf.Atan(camSpacePlayerFwd.y / camSpacePlayerFwd.z);
+                m_playerForward2D.z = camSpacePlayerFwd.z / Mathf.Cos(verticalAngle);
 
                 absoluteSteerAxis.Normalize();
                 m_playerForward2D.Normalize();

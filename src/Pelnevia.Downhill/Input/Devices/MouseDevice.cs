@@ -190,8 +190,8 @@ namespace Pelnevia.Downhill.Input.Devices
                 Vector2 inputVector = mousePositionViewport - playerPositionViewport;
 
                 // PlayerCam points of the input vector
-                Vector3 playerTransformForwardTransformedX = m_cameraTransform.InverseTransformDirection(m_playerTransform.forward);
-                float playerForwardAngle = Mathf.Atan2(playerTransformForwardTransformedX.x, playerTransformForwardTransformedX.z);
+                Vector3 camSpacePlayerForward = m_cameraTransform.InverseTransformDirection(m_playerTransform.forward);
+                float playerForwardAngle = Mathf.Atan2(camSpacePlayerForward.x, camSpacePlayerForward.z);
 
                 // get angle of the input
                 float inputVectorAngle = Mathf.Atan2(inputVector.x, inputVector.y);
@@ -236,17 +236,17 @@ namespace Pelnevia.Downhill.Input.Devices
             float sign = Mathf.Sign(steerAngle);
 
             // ( steerAngle - sign(steerAngle) )^2
-            float steerAngle1 = steerAngle - sign;
-            steerAngle1 = steerAngle1 * steerAngle1;
+            float steerCurve = steerAngle - sign;
+            steerCurve = steerCurve * steerCurve;
 
             // make sure that we are curved correcty, double squaring needed
             if (Mathf.Abs(angleDifferenceRad) > RAD_90)
             {
-                steerAngle1 *= steerAngle1;
+                steerCurve *= steerCurve;
             }
 
             // negate squaring backwards
-            float steering = 1f - (steerAngle1 * steerAngle1);
+            float steering = 1f - (steerCurve * steerCurve);
 
             return (steering * steering) * sign;
         }
