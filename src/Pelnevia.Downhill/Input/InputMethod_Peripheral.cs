@@ -92,11 +92,11 @@ namespace Pelnevia.Downhill.Input
 
 		protected override void OnActivePlayModeChange()
 		{
-			m_rewiredPlayer.controllers.maps.SetMapsEnabled(IsInAnyMenu, 0); // Menu mappings
-			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu, ControllerType.Keyboard, 0);
-			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.Absolute, ControllerType.Joystick, 2, 6);
-			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.Relative, ControllerType.Joystick, 2, 8);
-			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.RelativeInverted, ControllerType.Joystick, 2, 9);
+			m_rewiredPlayer.controllers.maps.SetMapsEnabled(IsInAnyMenu, RewiredConsts.Category.DEFAULT); // Menu mappings
+			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu, ControllerType.Keyboard, RewiredConsts.Category.DEFAULT);
+			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.Absolute, ControllerType.Joystick, RewiredConsts.Category.GAMEPLAY, RewiredConsts.Layout.Joystick.STEERINGABSOLUTE);
+			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.Relative, ControllerType.Joystick, RewiredConsts.Category.GAMEPLAY, RewiredConsts.Layout.Joystick.STEERINGRELATIVE);
+			m_rewiredPlayer.controllers.maps.SetMapsEnabled(!IsInAnyMenu && m_joystickSteerMode == ControllerSteerMode.RelativeInverted, ControllerType.Joystick, RewiredConsts.Category.GAMEPLAY, RewiredConsts.Layout.Joystick.STEERINGRELATIVEINVERTED);
 
 			m_boostActive = false;
 			m_modeChanged = true;

@@ -9,15 +9,15 @@ namespace Pelnevia.Downhill.Input.Devices
     public class GamepadDevice : IInputDevice
     {
         // Rewired ids
-        private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_GAMEPLAY = 2;
-        private const int ACTION_ABSOLUTE_STEERING_X = 0;
-        private const int ACTION_ABSOLUTE_STEERING_Y = 1;
-        private const int ACTION_ACCELERATION = 3;
-        private const int ACTION_RELATIVE_STEERING = 14;
-        private const int LAYOUT_GAMEPAD_ABSOLUTE = 6;
-        private const int LAYOUT_GAMEPAD_RELATIVE = 8;
-        private const int LAYOUT_GAMEPAD_RELATIVE_INVERTED = 9;
+        private const int CATEGORY_USER_LAYOUTS = RewiredConsts.Category.DEFAULT;
+        private const int CATEGORY_GAMEPLAY = RewiredConsts.Category.GAMEPLAY;
+        private const int ACTION_ABSOLUTE_STEERING_X = RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS;
+        private const int ACTION_ABSOLUTE_STEERING_Y = RewiredConsts.Action.STEER_ABSOLUTE_VERTICAL_AXIS;
+        private const int ACTION_ACCELERATION = RewiredConsts.Action.ACCELERATION_AXIS;
+        private const int ACTION_RELATIVE_STEERING = RewiredConsts.Action.STEER_RELATIVE_AXIS;
+        private const int LAYOUT_GAMEPAD_ABSOLUTE = RewiredConsts.Layout.Joystick.STEERINGABSOLUTE;
+        private const int LAYOUT_GAMEPAD_RELATIVE = RewiredConsts.Layout.Joystick.STEERINGRELATIVE;
+        private const int LAYOUT_GAMEPAD_RELATIVE_INVERTED = RewiredConsts.Layout.Joystick.STEERINGRELATIVEINVERTED;
 
         // Player as reference to rewired
         private Player m_player;

@@ -8,14 +8,14 @@ namespace Pelnevia.Downhill.Input.Devices
     public class KeyboardDevice : IInputDevice
     {
         // Rewired ids
-        private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_GAMEPLAY = 2;
-        private const int ACTION_ACCELERATION = 3;
-        private const int ACTION_RELATIVE_STEERING = 14;
-        private const int LAYOUT_KEYBOARD_DEFAULT = 0;
-        private const int LAYOUT_KEYBOARD_INVERTED = 1;
-        private const int LAYOUT_KEYBOARD_MOUSE_STEER = 2;
-        private const int LAYOUT_KEYBOARD_TEXT_FIELD = 3;
+        private const int CATEGORY_USER_LAYOUTS = RewiredConsts.Category.DEFAULT;
+        private const int CATEGORY_GAMEPLAY = RewiredConsts.Category.GAMEPLAY;
+        private const int ACTION_ACCELERATION = RewiredConsts.Action.ACCELERATION_AXIS;
+        private const int ACTION_RELATIVE_STEERING = RewiredConsts.Action.STEER_RELATIVE_AXIS;
+        private const int LAYOUT_KEYBOARD_DEFAULT = RewiredConsts.Layout.Keyboard.DEFAULT;
+        private const int LAYOUT_KEYBOARD_INVERTED = RewiredConsts.Layout.Keyboard.DEFAULTINVERTED;
+        private const int LAYOUT_KEYBOARD_MOUSE_STEER = RewiredConsts.Layout.Keyboard.DEFAULTWITHOUTSTEERING;
+        private const int LAYOUT_KEYBOARD_TEXT_FIELD = RewiredConsts.Layout.Keyboard.TEXTINPUT;
 
         // Player as reference to rewired
         Player m_player;

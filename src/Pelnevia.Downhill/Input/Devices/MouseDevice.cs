@@ -14,11 +14,11 @@ namespace Pelnevia.Downhill.Input.Devices
         private const float RAD_170 = 170 * Mathf.Deg2Rad;
 
         // Rewired ids
-        private const int CATEGORY_USER_LAYOUTS = 0;
-        private const int CATEGORY_GAMEPLAY = 2;
-        private const int ACTION_BOOST = 15;
-        private const int ACTION_MOUSE_ACCELERATE = 29;
-        private const int ACTION_MOUSE_BRAKE = 30;
+        private const int CATEGORY_USER_LAYOUTS = RewiredConsts.Category.DEFAULT;
+        private const int CATEGORY_GAMEPLAY = RewiredConsts.Category.GAMEPLAY;
+        private const int ACTION_BOOST = RewiredConsts.Action.BOOST;
+        private const int ACTION_MOUSE_ACCELERATE = RewiredConsts.Action.MOUSE_ACCELERATE;
+        private const int ACTION_MOUSE_BRAKE = RewiredConsts.Action.MOUSE_BRAKE;
         private const int MOUSE_BUTTON_ACCELERATE = 29;
         private const int MOUSE_BUTTON_BRAKE = 30;
 
@@ -294,16 +294,16 @@ namespace Pelnevia.Downhill.Input.Devices
             switch (config)
             {
                 case MouseConfigurations.DistanceBased:
-                    return 0;
+                    return RewiredConsts.Layout.Mouse.DEFAULT;
 
                 case MouseConfigurations.ButtonBased:
-                    return 0;
+                    return RewiredConsts.Layout.Mouse.DEFAULT;
 
                 case MouseConfigurations.WithKeyboard:
-                    return 0;
+                    return RewiredConsts.Layout.Mouse.DEFAULT;
             }
 
-            return 0;
+            return RewiredConsts.Layout.Mouse.DEFAULT;
         }
     }
 }
