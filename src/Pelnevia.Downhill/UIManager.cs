@@ -45,7 +45,7 @@ namespace Pelnevia.Downhill
 
             m_overlays = new Dictionary<ResourceCollection.UI.Overlays.Types, IOverlay>();
 
-            uiPrefab = (GameObject)GameObject.Instantiate(uiPrefab);
+            uiPrefab = GameObject.Instantiate(uiPrefab);
 
             m_mainCanvas = uiPrefab.GetComponentInChildren<Canvas>();
             ScreenSiblingIndex = m_mainCanvas.transform.Find("ScreenPlaceholder").GetSiblingIndex();
@@ -120,9 +120,8 @@ namespace Pelnevia.Downhill
             IOverlay overlay = null;
             if(!m_overlays.TryGetValue(type, out overlay)) {
                 GameObject prefab = Resources.Load(GetOverlayResourcePath(type)) as GameObject;
-                GameObject instance = (GameObject)GameObject.Instantiate(prefab);
-                Transform xform = instance.transform;
-                xform.SetParent(MainCanvas.transform, false);
+                GameObject instance = GameObject.Instantiate(prefab);
+                instance.transform.SetParent(MainCanvas.transform, false);
 
                 overlay = instance.GetComponent<IOverlay>();
                 m_overlays.Add(type, overlay);
