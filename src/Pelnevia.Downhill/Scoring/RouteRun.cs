@@ -27,7 +27,7 @@ namespace Pelnevia.Downhill.Scoring
         List<long> m_currentRunHighscore;
 
         int m_lastPassedSection = -1;
-        float m_lastPassedSectionTime = 999999.0f;
+        float m_lastPassedSectionTime = HighscoreManager.UNSET_TIME;
 
         Action m_setLeaderboardCallback;
         Action<bool> m_finishCallback;
@@ -56,7 +56,7 @@ namespace Pelnevia.Downhill.Scoring
             m_leaderboards.Clear();
             m_currentRunHighscore.Clear();
 
-            long defaultTime = ScoreConverter.Time2Highscore(999999.0f);
+            long defaultTime = ScoreConverter.Time2Highscore(HighscoreManager.UNSET_TIME);
 
             for (int i = 0; i < sectionCount; ++i)
             {
@@ -206,7 +206,7 @@ namespace Pelnevia.Downhill.Scoring
 
         long GetBesttime(IScore[] score, Func<IScore, bool> filter)
         {
-            long besttime = ScoreConverter.Time2Highscore(999999.0f);
+            long besttime = ScoreConverter.Time2Highscore(HighscoreManager.UNSET_TIME);
 
             for (int i = 0; i < score.Length; ++i)
             {
@@ -466,7 +466,7 @@ namespace Pelnevia.Downhill.Scoring
         {
             if (sectionIndex < 0)
             {
-                besttimeCallback(999999.0f);
+                besttimeCallback(HighscoreManager.UNSET_TIME);
                 return;
             }
 
@@ -487,7 +487,7 @@ namespace Pelnevia.Downhill.Scoring
             }
             else
             {
-                besttimeCallback(999999.0f);
+                besttimeCallback(HighscoreManager.UNSET_TIME);
             }
         }
         
