@@ -130,8 +130,6 @@ namespace Pelnevia.Downhill.Analytics
 
 		private void AppendEventData(AnalyticsCollection.ParameterNames parameter, object data)
 		{
-			string test = parameter.ToParameterString();
-
 			if(m_singleAnalyticsMode)
 			{
 				m_analyticsTargets[0].analytics.AppendData(parameter, data);
