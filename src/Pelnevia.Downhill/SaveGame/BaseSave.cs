@@ -40,24 +40,24 @@ namespace Pelnevia.Downhill.SaveGame
 
         private void String2Params(string data, ref BaseParameter parameter)
         {
-            string[] _carriers = data.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] _parts = data.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
             FieldInfo[] _fields = parameter.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 
             for (int _ifield = 0; _ifield < _fields.Length; _ifield++)
             {
-                for (int _ipart = 0; _ipart < _carriers.Length; _ipart++)
+                for (int _ipart = 0; _ipart < _parts.Length; _ipart++)
                 {
-                    int _code = _carriers[_ipart].IndexOf('=');
+                    int _separatorIndex = _parts[_ipart].IndexOf('=');
                     int _fieldNameLength = _fields[_ifield].Name.Length;
-                    if (_code < _fieldNameLength)
+                    if (_separatorIndex < _fieldNameLength)
                     {
                         continue;
                     }
 
-                    string _fieldname = _carriers[_ipart].Substring(0, _code);
+                    string _fieldname = _parts[_ipart].Substring(0, _separatorIndex);
                     if (_fieldname.Equals(_fields[_ifield].Name))
                     {
-                        string _value = _carriers[_ipart].Substring(_fields[_ifield].Name.Length + 1);
+                        string _value = _parts[_ipart].Substring(_fields[_ifield].Name.Length + 1);
                         Type _fieldtype = _fields[_ifield].FieldType;
 
                         try
