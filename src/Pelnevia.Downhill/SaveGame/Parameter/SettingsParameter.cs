@@ -205,8 +205,8 @@ namespace Pelnevia.Downhill.SaveGame.Parameter
         /// </summary>
         public void UpdateVersionToCurrent()
         {
-            mainVn = (int)Pelnevia.Framework.Version.MajorRelease;
-            subVn = (int)Pelnevia.Framework.Version.PatchLevel;
+            mainVn = Pelnevia.Framework.Version.MajorRelease;
+            subVn = Pelnevia.Framework.Version.PatchLevel;
             Save();
         }
 
