@@ -83,10 +83,9 @@ namespace Pelnevia.Downhill.SaveGame.Parameter
             m_locomotionParameter.ResetValues();
             m_configurationValid = true;
 
-            string _typeName, _partName;
+            string _partName;
             for (int _type = 0; _type < Database.PartTypeCount; _type++)
             {
-                _typeName = Database.PartTypes[_type];
                 _partName = GetPart(_type);
                 Database.PartLists(_type).ValidatePart(_partName);
                 if (!string.IsNullOrEmpty(_partName))
