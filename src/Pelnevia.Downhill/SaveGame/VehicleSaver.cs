@@ -66,8 +66,7 @@ namespace Pelnevia.Downhill.SaveGame
 
             if (m_vehicles.ContainsKey(index))
             {
-                var vehiclePar = CreateVehicleParameter(index);
-                return vehiclePar;
+                return CreateVehicleParameter(index);
             }
 
             return null;
@@ -102,10 +101,9 @@ namespace Pelnevia.Downhill.SaveGame
             }
         }
 
-        VehicleParameter CreateVehicleParameter(int slot)
+        VehicleParameter CreateVehicleParameter(int index)
         {
-            var par = CreateParameter<VehicleParameter>(m_vehicles[slot]);
-            return par;
+            return CreateParameter<VehicleParameter>(m_vehicles[index]);
         }
     }
 }
