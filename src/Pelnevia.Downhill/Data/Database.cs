@@ -84,8 +84,7 @@ namespace Pelnevia.Downhill.Data
             try
             {
                 int id = m_partTypes.IndexOf(type);
-                PartList list = m_partLists[id];
-                return list;
+                return m_partLists[id];
             }
             catch
             {
@@ -106,7 +105,7 @@ namespace Pelnevia.Downhill.Data
 
         private void LoadPartList<T>(List<T> list)
         {
-            PartList temp = new PartList(typeof(T).Name.Replace("Row", string.Empty), list.Count);
+            PartList partList = new PartList(typeof(T).Name.Replace("Row", string.Empty), list.Count);
 
             for (int i = 0; i < list.Count; ++i)
             {
@@ -120,12 +119,12 @@ namespace Pelnevia.Downhill.Data
                 part.price = GetValue<int>("_Price", row);
                 part.locomotionParameter = GetLocomotionParameter(row);
 
-                temp.Add(part);
+                partList.Add(part);
             }
-            Pelnevia.Framework.Console.LogDebug(ConsoleCategory.DATABASE, "Loaded {0} parts in {1} DB", temp.Count, typeof(T).Name.Replace("Row", string.Empty));
+            Pelnevia.Framework.Console.LogDebug(ConsoleCategory.DATABASE, "Loaded {0} parts in {1} DB", partList.Count, typeof(T).Name.Replace("Row", string.Empty));
 
-            m_partTypes.Add(temp.Name);
-            m_partLists.Add(temp);
+            m_partTypes.Add(partList.Name);
+            m_partLists.Add(partList);
         }
 
         //---------------
