@@ -91,7 +91,7 @@ public  string GetStringDataByIndex(int index) {
 	string tempStr = string.Empty;
 	switch (index) {
 	case 0:
-		tempStr = ((object)_Prefab).ToString();
+		tempStr = _Prefab.ToString();
 		break;
 	case 1:
 		tempStr = _Available.ToString();
@@ -127,7 +127,7 @@ public string GetStringData(string colID) {
 	string tempStr = string.Empty;
 	switch (colID) {
 	case "Prefab": 
-		tempStr = ((object)_Prefab).ToString();
+		tempStr = _Prefab.ToString();
 		break;
 	case "Available": 
 		tempStr = _Available.ToString();
@@ -162,7 +162,7 @@ public string GetStringData(string colID) {
 
 public	override string ToString () {
 	string result = string.Empty;
-		result += "{Prefab : " + ((object)_Prefab).ToString() + "} ";
+		result += "{Prefab : " + _Prefab.ToString() + "} ";
 		result += "{Available : " + _Available.ToString() + "} ";
 		result += "{Default : " + _Default.ToString() + "} ";
 		result += "{Price : " + _Price.ToString() + "} ";

@@ -22,13 +22,13 @@ public  string GetStringDataByIndex(int index) {
 	string tempStr = string.Empty;
 	switch (index) {
 	case 0:
-		tempStr = ((object)_test).ToString();
+		tempStr = _test.ToString();
 		break;
 	case 1:
-		tempStr = ((object)_en).ToString();
+		tempStr = _en.ToString();
 		break;
 	case 2:
-		tempStr = ((object)_de).ToString();
+		tempStr = _de.ToString();
 		break;
 	}
 	return tempStr;
@@ -37,13 +37,13 @@ public string GetStringData(string colID) {
 	string tempStr = string.Empty;
 	switch (colID) {
 	case "test": 
-		tempStr = ((object)_test).ToString();
+		tempStr = _test.ToString();
 		break;
 	case "en": 
-		tempStr = ((object)_en).ToString();
+		tempStr = _en.ToString();
 		break;
 	case "de": 
-		tempStr = ((object)_de).ToString();
+		tempStr = _de.ToString();
 		break;
 }
 	return tempStr;		
@@ -51,9 +51,9 @@ public string GetStringData(string colID) {
 
 public	override string ToString () {
 	string result = string.Empty;
-		result += "{test : " + ((object)_test).ToString() + "} ";
-		result += "{en : " + ((object)_en).ToString() + "} ";
-		result += "{de : " + ((object)_de).ToString() + "} ";
+		result += "{test : " + _test.ToString() + "} ";
+		result += "{en : " + _en.ToString() + "} ";
+		result += "{de : " + _de.ToString() + "} ";
 	return result;
 }
 }
