@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using System.Globalization;  
 [Serializable]
-public class FrameRow : IGoogle2uRow {
+public class GearRow : IGoogle2uRow {
 public string _Prefab;
 public bool _Available;
 public bool _Default;
@@ -15,7 +15,7 @@ public float _Handling;
 public float _Grip;
 public float _Weight;
 
-public FrameRow ( string __GOOGLEFU_ID, string __Prefab, string __Available, string __Default, string __Price, string __Speed, string __Accelerate, string __Brake, string __Handling, string __Grip, string __Weight ) { 
+public GearRow ( string __GOOGLEFU_ID, string __Prefab, string __Available, string __Default, string __Price, string __Speed, string __Accelerate, string __Brake, string __Handling, string __Grip, string __Weight ) { 
 _Prefab = __Prefab.Trim();
 if(bool.TryParse(__Available, out _Available))
 {
@@ -91,7 +91,7 @@ public  string GetStringDataByIndex(int index) {
 	string tempStr = string.Empty;
 	switch (index) {
 	case 0:
-		tempStr = ((object)_Prefab).ToString();
+		tempStr = _Prefab.ToString();
 		break;
 	case 1:
 		tempStr = _Available.ToString();
@@ -127,7 +127,7 @@ public string GetStringData(string colID) {
 	string tempStr = string.Empty;
 	switch (colID) {
 	case "Prefab": 
-		tempStr = ((object)_Prefab).ToString();
+		tempStr = _Prefab.ToString();
 		break;
 	case "Available": 
 		tempStr = _Available.ToString();
@@ -162,7 +162,7 @@ public string GetStringData(string colID) {
 
 public	override string ToString () {
 	string result = string.Empty;
-		result += "{Prefab : " + ((object)_Prefab).ToString() + "} ";
+		result += "{Prefab : " + _Prefab.ToString() + "} ";
 		result += "{Available : " + _Available.ToString() + "} ";
 		result += "{Default : " + _Default.ToString() + "} ";
 		result += "{Price : " + _Price.ToString() + "} ";
