@@ -75,9 +75,9 @@ namespace Pelnevia.Downhill.UI
             // show time in minutes : seconds
             float routeTime = HighscoreManager.CurrentRun.GetCurrentRunRouteTime();
 
-            int hundredths = Mathf.RoundToInt(routeTime);
-            int minutes = Mathf.FloorToInt(hundredths / 60f);
-            hundredths -= minutes * 60;
+            int seconds = Mathf.RoundToInt(routeTime);
+            int minutes = Mathf.FloorToInt(seconds / 60f);
+            seconds -= minutes * 60;
 
             StringBuilder text = new StringBuilder();
 
@@ -120,7 +120,7 @@ namespace Pelnevia.Downhill.UI
                     break;
             }
 
-            text.Append(Conversion.Int2String(minutes, 2, 5)).Append(":").Append(Conversion.Int2String(hundredths, 2, 2));
+            text.Append(Conversion.Int2String(minutes, 2, 5)).Append(":").Append(Conversion.Int2String(seconds, 2, 2));
 
             if (m_dailyRank > 0)
             {
