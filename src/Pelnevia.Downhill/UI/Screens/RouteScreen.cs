@@ -61,7 +61,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             GameObject routePreviewObject = RoutePreview.CurrentPreview;
             List<PreviewSectionPoint> points = new List<PreviewSectionPoint>(routePreviewObject.GetComponentsInChildren<PreviewSectionPoint>());
-            points.Sort((x, y) => x.route_index.CompareTo(y.route_index));
+            points.Sort((x, y) => x.sectionIndex.CompareTo(y.sectionIndex));
             int showCount = m_showCount;
 
             for (int i = 0; i < points.Count; i++)
@@ -100,7 +100,7 @@ namespace Pelnevia.Downhill.UI.Screens
             rt.anchorMin = viewPosition;
             rt.anchorMax = viewPosition;
 
-            int sectionIndex = psp.route_index;
+            int sectionIndex = psp.sectionIndex;
 
             rt.localScale = Vector3Constant.zero;
             screen.GetComponent<UIAnim_Scale>(true).PopIn(0.5f);

@@ -4,7 +4,7 @@ namespace Pelnevia.Downhill.UI.Screens.Helper
 {
     /// <summary>
     /// Marks a point of a route's preview where a section starts. <see cref="RouteScreen"/> puts a button
-    /// over each point of the current preview, ordered by <see cref="route_index"/>.
+    /// over each point of the current preview, ordered by <see cref="sectionIndex"/>.
     /// </summary>
     public class PreviewSectionPoint : MonoBehaviour
     {
@@ -14,7 +14,7 @@ namespace Pelnevia.Downhill.UI.Screens.Helper
         /// <summary>
         /// Index of the route's section this point selects.
         /// </summary>
-        public int route_index
+        public int sectionIndex
         {
             get { return m_routeIndex; }
         }
