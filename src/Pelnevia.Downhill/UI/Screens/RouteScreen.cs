@@ -81,31 +81,31 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             if (!isActive || psp == null || psp.transform == null) return;
 
-            GameObject screen;
+            GameObject sectionPoint;
             if (m_sectionPointsPool.Count == 0)
             {
-                screen = Instantiate(m_sectionPointPrefab);
-                screen.transform.SetParent(transform, false);
+                sectionPoint = Instantiate(m_sectionPointPrefab);
+                sectionPoint.transform.SetParent(transform, false);
             }
             else
             {
-                screen = m_sectionPointsPool[0];
+                sectionPoint = m_sectionPointsPool[0];
                 m_sectionPointsPool.RemoveAt(0);
             }
 
-            screen.SetActive(true);
+            sectionPoint.SetActive(true);
 
             Vector3 viewPosition = CameraManager.menuCamera.camera.WorldToViewportPoint(psp.transform.position);
-            RectTransform rt = (RectTransform)screen.transform;
+            RectTransform rt = (RectTransform)sectionPoint.transform;
             rt.anchorMin = viewPosition;
             rt.anchorMax = viewPosition;
 
             int sectionIndex = psp.sectionIndex;
 
             rt.localScale = Vector3Constant.zero;
-            screen.GetComponent<UIAnim_Scale>(true).PopIn(0.5f);
+            sectionPoint.GetComponent<UIAnim_Scale>(true).PopIn(0.5f);
 
-            Button button = screen.GetComponent<Button>();
+            Button button = sectionPoint.GetComponent<Button>();
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
                 {
@@ -119,7 +119,7 @@ namespace Pelnevia.Downhill.UI.Screens
                     EventManager.TriggerEvent(EventCollection.Meta_RouteSelected);
                 });
 
-            m_sectionPoints.Add(screen);
+            m_sectionPoints.Add(sectionPoint);
         }
     }
 }
