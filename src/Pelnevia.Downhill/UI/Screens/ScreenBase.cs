@@ -211,8 +211,8 @@ namespace Pelnevia.Downhill.UI.Screens
                 obj.transform.SetParent(this.transform, false);
                 obj.transform.SetAsLastSibling();
 
-                ISubScreen screenBase = obj.GetComponent<ISubScreen>();
-                m_subScreens.Add(screenBase);
+                ISubScreen subScreen = obj.GetComponent<ISubScreen>();
+                m_subScreens.Add(subScreen);
             }
 
             for (int i = 0; i < m_subScreens.Count; ++i)
