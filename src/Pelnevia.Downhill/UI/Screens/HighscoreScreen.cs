@@ -81,11 +81,11 @@ namespace Pelnevia.Downhill.UI.Screens
 
         void CreateHighscoreRows()
         {
-            var highscoreRowPrototypeTransform = m_highscoreRowPrototype.transform.parent;
+            var highscoreRowParent = m_highscoreRowPrototype.transform.parent;
             m_highscoreEntries = new List<HighscoreEntry>(m_maxPerPage);
             for (int i = 0; i < m_maxPerPage; i++)
             {
-                var highscoreEntryObj = Instantiate(m_highscoreRowPrototype, highscoreRowPrototypeTransform);
+                var highscoreEntryObj = Instantiate(m_highscoreRowPrototype, highscoreRowParent);
                 highscoreEntryObj.SetActive(true);
                 var highscoreEntryElement = highscoreEntryObj.GetComponent<HighscoreEntry>();
                 m_highscoreEntries.Add(highscoreEntryElement);
