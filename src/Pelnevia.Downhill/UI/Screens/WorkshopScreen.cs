@@ -47,7 +47,7 @@ namespace Pelnevia.Downhill.UI.Screens
         void SetPlayerPosition()
         {
             Transform playerTransform = m_player.instance.playerTransform;
-            playerTransform.position = new Vector3((float)RouteManager.currentRoute * ParameterCollection.MENU_ROUTE_PREVIEW_DISTANCE - 0.78f, ParameterCollection.MENU_WORKSHOP_HEIGHT + 3.0f, -9.75f);
+            playerTransform.position = new Vector3(RouteManager.currentRoute * ParameterCollection.MENU_ROUTE_PREVIEW_DISTANCE - 0.78f, ParameterCollection.MENU_WORKSHOP_HEIGHT + 3.0f, -9.75f);
             playerTransform.rotation = Quaternion.Euler(0, 210, 0);
         }
 
