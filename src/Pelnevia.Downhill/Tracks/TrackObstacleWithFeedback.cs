@@ -52,8 +52,8 @@ namespace Pelnevia.Downhill.Tracks
 		{
 			if (m_particlePrefab != null)
 			{
-				var track = Instantiate(m_particlePrefab);
-				var particleTransform = track.transform;
+				var particleObject = Instantiate(m_particlePrefab);
+				var particleTransform = particleObject.transform;
 				Vector3 pos = particleTransform.localPosition;
 				Quaternion rot = particleTransform.localRotation;
 				Vector3 scale = particleTransform.localScale;
@@ -61,7 +61,7 @@ namespace Pelnevia.Downhill.Tracks
 				particleTransform.localPosition = pos;
 				particleTransform.localRotation = rot;
 				particleTransform.localScale = scale;
-				m_particleSystem = track.GetComponent<ParticleSystem>();
+				m_particleSystem = particleObject.GetComponent<ParticleSystem>();
 			}
 
 			if (m_shakeTransform == null)
