@@ -157,10 +157,9 @@ public class GroundInfo
     /// </summary>
     public void SetNewTrack(Material terrainMaterial, Ground[] grounds)
     {
-        Material mat = terrainMaterial;
-        m_splat0 = (Texture2D)mat.GetTexture(c_propertyID_SplatTex0);
-        m_splat1 = (Texture2D)mat.GetTexture(c_propertyID_SplatTex1);
-        Texture2D noiseTexture = (Texture2D)mat.GetTexture(c_propertyID_NoiseTex);
+        m_splat0 = (Texture2D)terrainMaterial.GetTexture(c_propertyID_SplatTex0);
+        m_splat1 = (Texture2D)terrainMaterial.GetTexture(c_propertyID_SplatTex1);
+        Texture2D noiseTexture = (Texture2D)terrainMaterial.GetTexture(c_propertyID_NoiseTex);
 
 
         m_grounds = grounds;
