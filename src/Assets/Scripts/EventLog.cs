@@ -47,9 +47,9 @@ public class EventLog : MonoBehaviour {
     private void LogEvent(string name, string info)
     {
         DateTime systemTime = DateTime.Now;
-        float realTime = Time.time;
+        float upTime = Time.time;
 
-        string message = "\n[" + systemTime.ToShortDateString() + " " + systemTime.ToShortTimeString() + "] Up: " + realTime.ToString("0.0s") + ": " + name + ": " + info;
+        string message = "\n[" + systemTime.ToShortDateString() + " " + systemTime.ToShortTimeString() + "] Up: " + upTime.ToString("0.0s") + ": " + name + ": " + info;
 
         string path = Application.dataPath + LOGPATH;
         File.AppendAllText(path, message);
