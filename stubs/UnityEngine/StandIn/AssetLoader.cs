@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset database (the real engine cannot be had here): reads the JSON assets of DESIGN.md.
+// Stand-in for Unity's asset database (the real engine cannot be had here): reads the JSON assets under Assets/Resources and Assets/Scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
