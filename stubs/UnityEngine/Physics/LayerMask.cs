@@ -11,7 +11,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         /// <summary>
-        /// Stands for the project's Tags and Layers settings (not in the first commit): Unity's
+        /// Stands for the project's Tags and Layers settings (not among the scripts): Unity's
         /// built-in layers 0..5, then the game's user layers from 8 on, named as the code names them
         /// (LayerCollection, LayerMask.GetMask calls). "Water" is the built-in layer 4.
         /// </summary>

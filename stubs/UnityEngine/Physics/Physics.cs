@@ -164,7 +164,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Stands for the project's Physics settings (the layer collision matrix, not in the first commit):
+        /// Stands for the project's Physics settings (the layer collision matrix, not among the scripts):
         /// every layer touches every layer, except the helper layers the code gives its probes, which touch
         /// only their counterpart: the vehicle's TrackRegionChecker only the TrackRegion box (its handler
         /// expects a TrackRegionCollider), the camera's CameraModifier sampler only CameraModifier spheres,
