@@ -54,7 +54,7 @@ namespace Pelnevia.Downhill.Cameras
 
         public void ScrollToPreview(int index, bool softScrolling)
         {
-            var newX = (float) index * ParameterCollection.MENU_ROUTE_PREVIEW_DISTANCE;
+            var newX = index * ParameterCollection.MENU_ROUTE_PREVIEW_DISTANCE;
             m_activeScrollTween = TweenController.StartTween(m_activeScrollTween, m_xPosition, newX, softScrolling ? 0.75f : 0f, UpdateScroll, TweenTransition.EaseBothDouble);
         }
 

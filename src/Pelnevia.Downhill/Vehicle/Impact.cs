@@ -9,13 +9,13 @@ namespace Pelnevia.Downhill.Vehicle
 		public float force;
 
 		public Impact(Vector3 position, Vector2D speed, float impactScale) {
-			this.position = (Vector2D)position;
+			this.position = position;
 			this.speed = speed;
 			this.force = speed.magnitude * impactScale;
 		}
 
 		public Impact(Collision collision, Vector2D speed) {
-			this.position = (Vector2D)collision.contacts[0].point;
+			this.position = collision.contacts[0].point;
 			this.speed = speed;
 
 			var impactScale = collision.collider.GetComponent<VehicleHitZone>().ImpactScale;

@@ -595,7 +595,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				Crash(CrashReason.ObstacleHit);
 			}
 			else {
-				Vector2D velocityXZRigidbody2D = (Vector2D) m_rigidbody.velocity;
+				Vector2D velocityXZRigidbody2D = m_rigidbody.velocity;
 				float rigidbodyMagnitudeXZ = velocityXZRigidbody2D.magnitude;
 				if (rigidbodyMagnitudeXZ > 0.001f) {
 					m_velocityXZ = velocityXZRigidbody2D.normalized * Mathf.Min(rigidbodyMagnitudeXZ/m_velocityXZMagnitude, 1f) * m_velocityXZMagnitude;
