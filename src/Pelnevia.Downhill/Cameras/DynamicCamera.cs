@@ -390,7 +390,7 @@ namespace Pelnevia.Downhill.Cameras
         public void ResetOverride(float blendTime, int resetFlags)
         {
             m_dynamicCameraParameters.Reset(blendTime, resetFlags);
-            if ((resetFlags & 16) > 0)
+            if ((resetFlags & (int)ResetFlags.ReplacementCamera) > 0)
             {
                 for (int i = 0; i < m_dynamicCameraMatcherActive.Count; i++)
                     m_dynamicCameraMatcherActive[i].Reset(blendTime);

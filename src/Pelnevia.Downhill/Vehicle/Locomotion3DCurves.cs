@@ -52,7 +52,7 @@ namespace Pelnevia.Downhill.Vehicle
                 float vDelta1_in = Mathf.Lerp(0.0f, vDelta2, 0.3f);
                 float vDelta1_out = Mathf.Lerp(vDelta2, vDelta1, 0.5f);
                 
-                float accelLimit = 20f + m_parameter.acceleration * (100f - 20f);
+                float accelLimit = TOP_ACCELERATION_MIN + m_parameter.acceleration * (TOP_ACCELERATION_MAX - TOP_ACCELERATION_MIN);
 
                 float accelFactor = Mathf.Sqrt(m_parameter.grip) * 0.3f + 0.7f;
 
@@ -85,7 +85,7 @@ namespace Pelnevia.Downhill.Vehicle
                 float vDelta1_in = Mathf.Lerp(0.0f, vDelta2, 0.5f);
                 float vDelta1_out = Mathf.Lerp(vDelta2, vDelta1, 0.5f);
 
-                float steeringBase = 5f + m_parameter.handling * (LOW_HANDLING_MAX - LOW_HANDLING_MIN);
+                float steeringBase = LOW_HANDLING_MIN + m_parameter.handling * (LOW_HANDLING_MAX - LOW_HANDLING_MIN);
                 float steering = TOP_HANDLING_MIN + m_parameter.handling * (TOP_HANDLING_MAX - TOP_HANDLING_MIN) - steeringBase;
 
                 keyframes[0] = new Keyframe(0.0f, steeringBase + steering, 0.0f, 0.0f);

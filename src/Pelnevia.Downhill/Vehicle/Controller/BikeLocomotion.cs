@@ -720,7 +720,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				dot = Mathf.Clamp(dot, -0.7f, 0.2f);
 				float sineDot = Mathf.Sin(Mathf.Acos(dot));		//sin alpha
 				m_wheelDistanceFront = m_hitFront.distance - m_wheelRadius/sineDot - 1f;
-				m_wheelContactFront = Mathf.Max(0f, 1f-m_wheelDistanceFront*2f);
+				m_wheelContactFront = Mathf.Max(0f, 1f-m_wheelDistanceFront*INV_WHEEL_CONTACT_DISTANCE);
 
 				float wheelDistanceFrontNorm = m_wheelDistanceFront/m_wheelRadius;
 
@@ -736,7 +736,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				dot = Mathf.Clamp(dot, -0.7f, 0.2f);
 				float sineDot = Mathf.Sin(Mathf.Acos(dot));
 				m_wheelDistanceRear = m_hitRear.distance - m_wheelRadius/sineDot- 1f;
-				m_wheelContactRear = Mathf.Max(0f, 1f-m_wheelDistanceRear*2f);
+				m_wheelContactRear = Mathf.Max(0f, 1f-m_wheelDistanceRear*INV_WHEEL_CONTACT_DISTANCE);
 			}
 
 			m_impactFront.Push(Mathf.Max(0f, m_wheelContactFront-wheelContactFrontOld));
@@ -871,7 +871,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				//Suffix-slopes
 				Vector3 wheelFrontRearDistance = m_hitRear.point - m_hitFront.point;
 				float xzDistance = Mathf.Sqrt(wheelFrontRearDistance.x*wheelFrontRearDistance.x + wheelFrontRearDistance.z*wheelFrontRearDistance.z);
-				float inputAngle = Mathf.Atan2(wheelFrontRearDistance.y, xzDistance) * 57.29578f;
+				float inputAngle = Mathf.Atan2(wheelFrontRearDistance.y, xzDistance) * Mathf.Rad2Deg;
 				float wheelDistanceSuffixSlopeEase = m_wheelDistanceFront*m_wheelDistanceRear*0.25f;
 				inputAngle = Mathf.Lerp(inputAngle, m_freeFallAngle, wheelDistanceSuffixSlopeEase);
 
