@@ -19,17 +19,17 @@ namespace Pelnevia.Downhill.Vehicle.Animation
 
 		private float m_smoothAnimAccel;
 
-		private int m_animLayerSteering;
+		private int m_animParamSteering;
 
-		private int m_animLayerAcceleration;
+		private int m_animParamAcceleration;
 
-		private int m_animLayerVelocity;
+		private int m_animParamVelocity;
 
-		private int m_animLayerGrounded;
+		private int m_animParamGrounded;
 
-		private int m_animLayerHeightAboveGround;
+		private int m_animParamHeightAboveGround;
 
-		private int m_animLayerVerticalSpeed;
+		private int m_animParamVerticalSpeed;
 
 		private float m_wheelContactFront;
 
@@ -58,12 +58,12 @@ namespace Pelnevia.Downhill.Vehicle.Animation
 		private void Awake()
 		{
 			m_animator = GetComponentInChildren<Animator>();
-			m_animLayerSteering = Animator.StringToHash("Steering");
-			m_animLayerAcceleration = Animator.StringToHash("Acceleration");
-			m_animLayerVelocity = Animator.StringToHash("Velocity");
-			m_animLayerGrounded = Animator.StringToHash("Grounded");
-			m_animLayerHeightAboveGround = Animator.StringToHash("HeightAboveGround");
-			m_animLayerVerticalSpeed = Animator.StringToHash("VerticalSpeed");
+			m_animParamSteering = Animator.StringToHash("Steering");
+			m_animParamAcceleration = Animator.StringToHash("Acceleration");
+			m_animParamVelocity = Animator.StringToHash("Velocity");
+			m_animParamGrounded = Animator.StringToHash("Grounded");
+			m_animParamHeightAboveGround = Animator.StringToHash("HeightAboveGround");
+			m_animParamVerticalSpeed = Animator.StringToHash("VerticalSpeed");
 			m_vehicleMovement = GetComponent<IVehicleMovement>();
 			m_vehicleState = GetComponent<IVehicleState>();
 			m_vehicleInput = GetComponent<IVehicleInput>();
@@ -122,9 +122,9 @@ namespace Pelnevia.Downhill.Vehicle.Animation
 			}
 			else
 			{
-				float value = Mathf.Clamp(steering, -1f, 1f);
-				value = value * value * value;
-				m_smoothAnimSteer = Mathf.Lerp(m_smoothAnimSteer, value, GameTime.deltaTime * m_animSteerResponsivenss);
+				float targetSteer = Mathf.Clamp(steering, -1f, 1f);
+				targetSteer = targetSteer * targetSteer * targetSteer;
+				m_smoothAnimSteer = Mathf.Lerp(m_smoothAnimSteer, targetSteer, GameTime.deltaTime * m_animSteerResponsivenss);
 				m_smoothAnimAccel = Mathf.Lerp(m_smoothAnimAccel, acceleration, GameTime.deltaTime * m_animAccelResponsivenss);
 			}
 			m_grounded = m_wheelContactFront > 0.85f || m_wheelContactRear > 0.75f;
@@ -132,22 +132,22 @@ namespace Pelnevia.Downhill.Vehicle.Animation
 
 		private void SetAnimatorParameters()
 		{
-			m_animator.SetFloat(m_animLayerSteering, m_smoothAnimSteer);
-			m_animator.SetFloat(m_animLayerAcceleration, m_smoothAnimAccel);
-			m_animator.SetFloat(m_animLayerVelocity, m_speedPercentage);
-			m_animator.SetFloat(m_animLayerVerticalSpeed, m_speed.y);
-			m_animator.SetBool(m_animLayerGrounded, m_grounded);
+			m_animator.SetFloat(m_animParamSteering, m_smoothAnimSteer);
+			m_animator.SetFloat(m_animParamAcceleration, m_smoothAnimAccel);
+			m_animator.SetFloat(m_animParamVelocity, m_speedPercentage);
+			m_animator.SetFloat(m_animParamVerticalSpeed, m_speed.y);
+			m_animator.SetBool(m_animParamGrounded, m_grounded);
 			if (!m_grounded)
 			{
 				if (m_speed.y < 0f)
 				{
-					float num = (m_wheelDistanceFront + m_wheelDistanceRear) * 0.5f / m_speed.y;
-					if (num > -0.1f)
+					float timeToGround = (m_wheelDistanceFront + m_wheelDistanceRear) * 0.5f / m_speed.y;
+					if (timeToGround > -0.1f)
 					{
-						m_animator.SetBool(m_animLayerGrounded, value: true);
+						m_animator.SetBool(m_animParamGrounded, value: true);
 					}
 				}
-				m_animator.SetFloat(m_animLayerHeightAboveGround, Mathf.Min(m_wheelDistanceFront, m_wheelDistanceRear));
+				m_animator.SetFloat(m_animParamHeightAboveGround, Mathf.Min(m_wheelDistanceFront, m_wheelDistanceRear));
 			}
 		}
 	}
