@@ -201,7 +201,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 		private float m_statisticBoostTime;
 		private float m_statisticNonBoostTime;
 
-		private bool alternate;
+		private bool m_alternate;
 		#endregion
 
 		#region Public somewhat exposed interface
@@ -748,10 +748,10 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			float brake = m_inputScaleBrake.Evaluate(m_velocityXZMagnitude) * m_inputBrake;
 
 
-			Vector2D forcefront = (1f+m_forceBalance)*GetForceForWheel (forwardWithOffset, m_hitFront.normal, raycastPositionFront, 0f, brake*0.5f, accelerationValue);
+			Vector2D forceFront = (1f+m_forceBalance)*GetForceForWheel (forwardWithOffset, m_hitFront.normal, raycastPositionFront, 0f, brake*0.5f, accelerationValue);
 			Vector2D forceRear = (1f-m_forceBalance)*GetForceForWheel (m_forward, m_hitRear.normal, raycastPositionRear, accelerate, brake*0.8f, 0f);
 
-			AddForceAtPoint (raycastPositionFront, forcefront, m_wheelContactFront);
+			AddForceAtPoint (raycastPositionFront, forceFront, m_wheelContactFront);
 			AddForceAtPoint (raycastPositionRear, forceRear, m_wheelContactRear);
 
 			//Water
@@ -1187,7 +1187,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 		}
 
 		private void AddForceAtPoint (Vector2D point, Vector2D force, float contact) {
-			alternate = !alternate;
+			m_alternate = !m_alternate;
 
 			if (contact < 1e-6f) {
 				return;
