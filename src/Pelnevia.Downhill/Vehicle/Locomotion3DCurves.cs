@@ -47,8 +47,8 @@ namespace Pelnevia.Downhill.Vehicle
                 var keyframes = new Keyframe[5];
 
                 float vDelta1 = m_parameter.speed * TOP_SPEED_MIN + TOP_SPEED_MIN;
-                float accelerationStaminaChange = (m_parameter.acceleration * 1.2f - m_parameter.speed * 0.2f) * 0.6f + 0.2f;
-                float vDelta2 = accelerationStaminaChange * vDelta1;
+                float accelerationChange = (m_parameter.acceleration * 1.2f - m_parameter.speed * 0.2f) * 0.6f + 0.2f;
+                float vDelta2 = accelerationChange * vDelta1;
                 float vDelta1_in = Mathf.Lerp(0.0f, vDelta2, 0.3f);
                 float vDelta1_out = Mathf.Lerp(vDelta2, vDelta1, 0.5f);
                 
@@ -80,8 +80,8 @@ namespace Pelnevia.Downhill.Vehicle
                 var keyframes = new Keyframe[5];
 
                 float vDelta1 = (m_parameter.speed + 1.5f) * TOP_SPEED_MIN * 0.5f + TOP_SPEED_MIN;
-                float steerStaminaChange = m_parameter.handling * 0.6f + 0.2f;
-                float vDelta2 = steerStaminaChange * vDelta1;
+                float steerChange = m_parameter.handling * 0.6f + 0.2f;
+                float vDelta2 = steerChange * vDelta1;
                 float vDelta1_in = Mathf.Lerp(0.0f, vDelta2, 0.5f);
                 float vDelta1_out = Mathf.Lerp(vDelta2, vDelta1, 0.5f);
 
@@ -112,18 +112,18 @@ namespace Pelnevia.Downhill.Vehicle
                 var keyframes = new Keyframe[4];
 
                 float vDelta1 = (m_parameter.speed + 1f) * TOP_SPEED_MIN * 0.5f + TOP_SPEED_MIN;
-                float value1 = (2.0f - m_parameter.braking - m_parameter.handling) * 0.5f * 0.2f + 0.2f;
-                float vDelta2 = value1 * vDelta1 * (2.5f - m_parameter.grip) * 0.5f;
+                float brakeChange = (2.0f - m_parameter.braking - m_parameter.handling) * 0.5f * 0.2f + 0.2f;
+                float vDelta2 = brakeChange * vDelta1 * (2.5f - m_parameter.grip) * 0.5f;
                 float vDelta1_in = Mathf.Lerp(0.0f, vDelta2, 0.5f);
 
                 float breakFactor = m_parameter.grip * 0.5f + 0.5f;
-                float brakingNeutralStamina = breakFactor * (LOW_BRAKE_MIN + m_parameter.braking * (LOW_BRAKE_MAX - LOW_BRAKE_MIN));
-                float brakingStamina = breakFactor * (TOP_BRAKE_MIN + m_parameter.braking * (TOP_BRAKE_MAX - TOP_BRAKE_MIN)) - brakingNeutralStamina;
+                float brakingBase = breakFactor * (LOW_BRAKE_MIN + m_parameter.braking * (LOW_BRAKE_MAX - LOW_BRAKE_MIN));
+                float braking = breakFactor * (TOP_BRAKE_MIN + m_parameter.braking * (TOP_BRAKE_MAX - TOP_BRAKE_MIN)) - brakingBase;
 
-                keyframes[0] = new Keyframe(0.0f, brakingNeutralStamina, 0.0f, 0.0f);
-                keyframes[1] = new Keyframe(vDelta1_in, brakingNeutralStamina + brakingStamina * 0.9f, 0.0f, 0.0f);
-                keyframes[2] = new Keyframe(vDelta2, brakingNeutralStamina + brakingStamina * 0.85f, 0.0f, 0.0f);
-                keyframes[3] = new Keyframe(vDelta1, brakingNeutralStamina + brakingStamina, 0.0f, 0.0f);
+                keyframes[0] = new Keyframe(0.0f, brakingBase, 0.0f, 0.0f);
+                keyframes[1] = new Keyframe(vDelta1_in, brakingBase + braking * 0.9f, 0.0f, 0.0f);
+                keyframes[2] = new Keyframe(vDelta2, brakingBase + braking * 0.85f, 0.0f, 0.0f);
+                keyframes[3] = new Keyframe(vDelta1, brakingBase + braking, 0.0f, 0.0f);
 
                 keyframes[0].outTangent = (keyframes[1].value * 0.5f - keyframes[0].value) / (keyframes[1].time - keyframes[0].time);
                 keyframes[1].outTangent = (keyframes[2].value - keyframes[1].value) / (keyframes[2].time - keyframes[1].time);
@@ -142,18 +142,18 @@ namespace Pelnevia.Downhill.Vehicle
             {
                 var keyframes = new Keyframe[3];
 
-                float value1 = m_parameter.speed * TOP_SPEED_MIN + TOP_SPEED_MIN;
+                float maxSpeed = m_parameter.speed * TOP_SPEED_MIN + TOP_SPEED_MIN;
 
                 float xChange = m_parameter.grip * 0.4f + 0.3f;
-                float vDelta1 = xChange * value1;
+                float vDelta1 = xChange * maxSpeed;
 
-                float value3 = TOP_SLIDE_DRAG_MIN + m_parameter.grip * (TOP_SLIDE_DRAG_MAX - TOP_SLIDE_DRAG_MIN);
-                float value2 = LOW_SLIDE_DRAG_MIN + m_parameter.grip * (LOW_SLIDE_DRAG_MAX - LOW_SLIDE_DRAG_MIN);
-                float value3_2 = value3 - value2;
+                float topSlideDrag = TOP_SLIDE_DRAG_MIN + m_parameter.grip * (TOP_SLIDE_DRAG_MAX - TOP_SLIDE_DRAG_MIN);
+                float lowSlideDrag = LOW_SLIDE_DRAG_MIN + m_parameter.grip * (LOW_SLIDE_DRAG_MAX - LOW_SLIDE_DRAG_MIN);
+                float slideDragRange = topSlideDrag - lowSlideDrag;
 
-                keyframes[0] = new Keyframe(0.0f, value2 + value3_2, 0.0f, 0.0f);
-                keyframes[1] = new Keyframe(vDelta1, value2 + value3_2 * 0.5f, 0.0f, 0.0f);
-                keyframes[2] = new Keyframe(value1, value2, 0.0f, 0.0f);
+                keyframes[0] = new Keyframe(0.0f, lowSlideDrag + slideDragRange, 0.0f, 0.0f);
+                keyframes[1] = new Keyframe(vDelta1, lowSlideDrag + slideDragRange * 0.5f, 0.0f, 0.0f);
+                keyframes[2] = new Keyframe(maxSpeed, lowSlideDrag, 0.0f, 0.0f);
 
                 keyframes[1].outTangent = 2.5f * (keyframes[2].value - keyframes[0].value) / (keyframes[2].time - keyframes[0].time);
                 keyframes[1].inTangent = keyframes[1].outTangent;
