@@ -250,17 +250,17 @@ namespace Pelnevia.Downhill.Cameras
             int targetHighPriorityCount = m_targetHighPriority.Count;
             if (targetHighPriorityCount < 1) return;
 
-            float af = 0; float ev = 0;
+            float facingSum = 0; float velocitySum = 0;
             for (int i = 0; i < targetHighPriorityCount; i++)
             {
-                af += CameraFacingRatio(m_targetHighPriority[i].forward);
-                ev += m_targetHighPriority[i].velocity;
+                facingSum += CameraFacingRatio(m_targetHighPriority[i].forward);
+                velocitySum += m_targetHighPriority[i].velocity;
             }
 
             float invTargetCount = 1f / targetHighPriorityCount;
-            float fac = af * invTargetCount;
-            float evaerage = ev * invTargetCount;
-            float vError = Mathf.Clamp01(evaerage * 0.04f);
+            float fac = facingSum * invTargetCount;
+            float averageVelocity = velocitySum * invTargetCount;
+            float vError = Mathf.Clamp01(averageVelocity * 0.04f);
 
             float pitchBlend = (1f - fac) * (0.75f + 0.25f * vError);
             float distanceBlend = 0.25f + vError - fac;

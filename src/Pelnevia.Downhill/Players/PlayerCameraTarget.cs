@@ -67,11 +67,11 @@ namespace Pelnevia.Downhill.Players
             m_vehicleInput = vehicleInput;
             m_isLocalPlayer = isLocalPlayer;
 
-            int averageVelocity = 40;
-            if (m_averageVelocity == null || m_averageVelocity.Size != averageVelocity)
+            int averageVelocitySamples = 40;
+            if (m_averageVelocity == null || m_averageVelocity.Size != averageVelocitySamples)
             {
                 m_averageVelocity = new AverageVector3();
-                m_averageVelocity.Initialize(averageVelocity);
+                m_averageVelocity.Initialize(averageVelocitySamples);
             }
 
             m_initialized = true;

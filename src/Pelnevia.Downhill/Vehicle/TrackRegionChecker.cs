@@ -23,13 +23,13 @@ namespace Pelnevia.Downhill.Vehicle
             m_transform = transform;
             gameObject.layer = LayerCollection.TrackRegionCheckerLayer;
 
-            var array = transform.parent.GetComponentsInChildren<IRequiredGroundInfo>();
+            var groundInfoUsers = transform.parent.GetComponentsInChildren<IRequiredGroundInfo>();
 
             m_groundInfo = new GroundInfo();
 
-            for (var i = 0; i < array.Length; i++)
+            for (var i = 0; i < groundInfoUsers.Length; i++)
             {
-                array[i].groundInfo = m_groundInfo;
+                groundInfoUsers[i].groundInfo = m_groundInfo;
             }
         }
 
