@@ -925,8 +925,6 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			CurrentFrontSliding = (slideBaseBrake*0.05f + currentLateralVelocity) * Mathf.Min(1f, m_wheelContactFront*5f);
 			CurrentRearSliding = (slideBaseBrake*0.1f + currentLateralVelocity) * Mathf.Min(1f, m_wheelContactRear*5f);
 
-			Vector3 wheelCenter = (m_hitFront.point + m_hitRear.point)*0.5f - m_position;
-			
 			//Update transformation
 			m_statisticTravelDistance += Vector3.Magnitude(m_transform.position-m_position);
 
