@@ -201,7 +201,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 		private float m_statisticBoostTime;
 		private float m_statisticNonBoostTime;
 
-		private bool alternate;
+		private bool m_alternate;
 		#endregion
 
 		#region Public somewhat exposed interface
@@ -595,7 +595,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				Crash(CrashReason.ObstacleHit);
 			}
 			else {
-				Vector2D velocityXZRigidbody2D = (Vector2D) m_rigidbody.velocity;
+				Vector2D velocityXZRigidbody2D = m_rigidbody.velocity;
 				float rigidbodyMagnitudeXZ = velocityXZRigidbody2D.magnitude;
 				if (rigidbodyMagnitudeXZ > 0.001f) {
 					m_velocityXZ = velocityXZRigidbody2D.normalized * Mathf.Min(rigidbodyMagnitudeXZ/m_velocityXZMagnitude, 1f) * m_velocityXZMagnitude;
@@ -720,7 +720,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				dot = Mathf.Clamp(dot, -0.7f, 0.2f);
 				float sineDot = Mathf.Sin(Mathf.Acos(dot));		//sin alpha
 				m_wheelDistanceFront = m_hitFront.distance - m_wheelRadius/sineDot - 1f;
-				m_wheelContactFront = Mathf.Max(0f, 1f-m_wheelDistanceFront*2f);
+				m_wheelContactFront = Mathf.Max(0f, 1f-m_wheelDistanceFront*INV_WHEEL_CONTACT_DISTANCE);
 
 				float wheelDistanceFrontNorm = m_wheelDistanceFront/m_wheelRadius;
 
@@ -736,7 +736,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				dot = Mathf.Clamp(dot, -0.7f, 0.2f);
 				float sineDot = Mathf.Sin(Mathf.Acos(dot));
 				m_wheelDistanceRear = m_hitRear.distance - m_wheelRadius/sineDot- 1f;
-				m_wheelContactRear = Mathf.Max(0f, 1f-m_wheelDistanceRear*2f);
+				m_wheelContactRear = Mathf.Max(0f, 1f-m_wheelDistanceRear*INV_WHEEL_CONTACT_DISTANCE);
 			}
 
 			m_impactFront.Push(Mathf.Max(0f, m_wheelContactFront-wheelContactFrontOld));
@@ -748,10 +748,10 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			float brake = m_inputScaleBrake.Evaluate(m_velocityXZMagnitude) * m_inputBrake;
 
 
-			Vector2D forcefront = (1f+m_forceBalance)*GetForceForWheel (forwardWithOffset, m_hitFront.normal, raycastPositionFront, 0f, brake*0.5f, accelerationValue);
+			Vector2D forceFront = (1f+m_forceBalance)*GetForceForWheel (forwardWithOffset, m_hitFront.normal, raycastPositionFront, 0f, brake*0.5f, accelerationValue);
 			Vector2D forceRear = (1f-m_forceBalance)*GetForceForWheel (m_forward, m_hitRear.normal, raycastPositionRear, accelerate, brake*0.8f, 0f);
 
-			AddForceAtPoint (raycastPositionFront, forcefront, m_wheelContactFront);
+			AddForceAtPoint (raycastPositionFront, forceFront, m_wheelContactFront);
 			AddForceAtPoint (raycastPositionRear, forceRear, m_wheelContactRear);
 
 			//Water
@@ -871,7 +871,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 				//Suffix-slopes
 				Vector3 wheelFrontRearDistance = m_hitRear.point - m_hitFront.point;
 				float xzDistance = Mathf.Sqrt(wheelFrontRearDistance.x*wheelFrontRearDistance.x + wheelFrontRearDistance.z*wheelFrontRearDistance.z);
-				float inputAngle = Mathf.Atan2(wheelFrontRearDistance.y, xzDistance) * 57.29578f;
+				float inputAngle = Mathf.Atan2(wheelFrontRearDistance.y, xzDistance) * Mathf.Rad2Deg;
 				float wheelDistanceSuffixSlopeEase = m_wheelDistanceFront*m_wheelDistanceRear*0.25f;
 				inputAngle = Mathf.Lerp(inputAngle, m_freeFallAngle, wheelDistanceSuffixSlopeEase);
 
@@ -925,8 +925,6 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 			CurrentFrontSliding = (slideBaseBrake*0.05f + currentLateralVelocity) * Mathf.Min(1f, m_wheelContactFront*5f);
 			CurrentRearSliding = (slideBaseBrake*0.1f + currentLateralVelocity) * Mathf.Min(1f, m_wheelContactRear*5f);
 
-			Vector3 wheelCenter = (m_hitFront.point + m_hitRear.point)*0.5f - m_position;
-			
 			//Update transformation
 			m_statisticTravelDistance += Vector3.Magnitude(m_transform.position-m_position);
 
@@ -1187,7 +1185,7 @@ namespace Pelnevia.Downhill.Vehicle.Controller {
 		}
 
 		private void AddForceAtPoint (Vector2D point, Vector2D force, float contact) {
-			alternate = !alternate;
+			m_alternate = !m_alternate;
 
 			if (contact < 1e-6f) {
 				return;
