@@ -10,7 +10,7 @@ using Pelnevia.Framework.EventSystem;
 using UnityEngine.StandIn;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly, DisableTestParallelization = true)]
 
 namespace Downhill.Tests
 {
